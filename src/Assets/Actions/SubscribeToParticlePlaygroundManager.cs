@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace Assets.Actions
+{
+    public class SubscribeToParticlePlaygroundManager : ActionBase
+    {
+
+        /// <summary>
+        /// GetComponentsInChildren includes this object and, by default, skips inactive children.
+        /// </summary>
+        protected override bool Execute()
+        {
+            var pg = this.GetComponentsInChildren<ParticlePlayground.PlaygroundParticlesC>();
+
+            foreach (var playground in pg)
+            {
+                PlaygroundParticleCollisionManager.Instance.AddPlayground(playground);
+            }
+
+            return true;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace Assets.Scripts.UnityExtension.GameObjectExtension
+{
+	public class SetParent : MonoBehaviour {
+	}
+}

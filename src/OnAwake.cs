@@ -1,0 +1,13 @@
+/// <summary>
+/// Fires once, during Awake.
+/// </summary>
+public class OnAwake : TriggerBase {
+    #region Setup
+
+    public void Awake()
+    {
+        ExecuteActions();
+    }
+
+    #endregion
+}

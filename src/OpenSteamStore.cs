@@ -1,0 +1,18 @@
+using Steamworks;
+
+public class OpenSteamStore : ActionBase
+{
+    protected override bool Execute()
+    {
+        // Uses the Steam overlay when available, otherwise opens the page through the operating
+        // system.
+        if (SteamAPI.IsSteamRunning() && SteamManager.Initialized)
+        {
+            SteamFriends.ActivateGameOverlayToWebPage("http://store.steampowered.com/app/640890/Will_Glow_the_Wisp/");
+        } else
+        {
+            System.Diagnostics.Process.Start("http://store.steampowered.com/app/640890/Will_Glow_the_Wisp/");
+        }
+        return true;
+    }
+}

@@ -1,0 +1,57 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class RandomizeTweens : ActionBase
+{
+    public GameObject GameObjectToSearchAnimations;
+
+    [Range(0, 10)]
+    public float DelayMin;
+
+    [Range(0, 10)]
+    public float DelayMax;
+
+    public Vector3 MinimumRotationVector3;
+
+    public Vector3 MaximumRotationVector3;
+
+    public Vector3 MinimumMoveVector3;
+
+    public Vector3 MaximumMoveVector3;
+
+	protected override bool Execute()
+	{
+        var animators = GameObjectToSearchAnimations.GetComponentsInChildren<DOTweenAnimation>();
+
+        foreach(DOTweenAnimation a in animators)
+        {
+            var delay = UnityEngine.Random.Range(DelayMin, DelayMax);
+            a.delay = delay;
+
+            if(a.animationType == DG.Tweening.Core.DOTweenAnimationType.LocalRotate || a.animationType == DG.Tweening.Core.DOTweenAnimationType.Rotate)
+            {
+                var randomRotationVector3 = Vector3.Lerp(MinimumRotationVector3, MaximumRotationVector3, UnityEngine.Random.Range(0, 1.0f));
+                a.endValueV3 = randomRotationVector3;
+            }
+
+            if (a.animationType == DG.Tweening.Core.DOTweenAnimationType.Move || a.animationType == DG.Tweening.Core.DOTweenAnimationType.LocalMove)
+            {
+                var randomMoveVector3 = Vector3.Lerp(MinimumMoveVector3, MaximumMoveVector3, UnityEngine.Random.Range(0, 1.0f));
+                a.endValueV3 = randomMoveVector3;
+            }
+
+            a.tween.Rewind(true);
+            a.tween.Kill(false);
+
+            if(a.isValid)
+            {
+                a.CreateTween();
+                a.tween.Play();
+            }
+            
+            a.DORestart(true);
+        }
+
+		return true;
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Names a prefab path under Resources and the sides it can dock on.
+/// </summary>
+[Serializable]
+public class TileConfiguration
+{
+    [SerializeField]
+    public string FullPath;
+    
+    [SerializeField]
+    public List<DockPoint> DockPoints;
+
+    public GameObject Instantiate()
+    {
+        GameObject tile = (GameObject) UnityEngine.Object.Instantiate(Resources.Load(FullPath));
+
+        return tile;
+    }
+}

@@ -1,0 +1,36 @@
+using Localization;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class WispDescriptionViewModel : MonoBehaviour
+{
+    /// <summary>
+    /// The last selected avatar prefab path
+    /// </summary>
+    public static string LastSelectedAvatarPrefabPath = string.Empty;
+
+    /// <summary>
+    /// The description text
+    /// </summary>
+    public Text DescriptionText;
+
+    private void Start()
+    {
+        this.Invoke(nameof(ShowText), 0.1f);
+    }
+
+    /// <summary>
+    /// Shows the text.
+    /// </summary>
+    public void ShowText()
+    {
+        var changer = FindObjectOfType<ChangeBetweenAvatars>();
+        if (LastSelectedAvatarPrefabPath == changer.CurrentAvatarInformation.PrefabPath)
+        {
+            return;
+        }
+        LastSelectedAvatarPrefabPath = changer.CurrentAvatarInformation.PrefabPath;
+        this.DescriptionText.text = string.Empty;
+        this.DescriptionText.text = Localizer.Instance.GetTranslation("Character.Description", changer.CurrentAvatarInformation.Acceleration, changer.CurrentAvatarInformation.Speed, changer.CurrentAvatarInformation.Control); ;
+    }
+}
