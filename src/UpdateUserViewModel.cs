@@ -93,7 +93,7 @@ public class UpdateUserViewModel : MonoBehaviour
     /// </summary>
     public void DisplayNameSelected()
     {
-        if (ControlScheme.Instance.ControlOption == EControlOption.Keyboard)
+        if (ControlScheme.Instance.ControlOption == ControlOption.Keyboard)
         {
             SteamUtils.ShowGamepadTextInput(EGamepadTextInputMode.k_EGamepadTextInputModeNormal, EGamepadTextInputLineMode.k_EGamepadTextInputLineModeSingleLine, Localizer.Instance.GetTranslation("Menue.Search"), 999, this.UserDisplayName.text);
             this.IsYoutuber.Select();
@@ -107,7 +107,7 @@ public class UpdateUserViewModel : MonoBehaviour
     /// </summary>
     public void LinkSelected()
     {
-        if (ControlScheme.Instance.ControlOption == EControlOption.Keyboard)
+        if (ControlScheme.Instance.ControlOption == ControlOption.Keyboard)
         {
             SteamUtils.ShowGamepadTextInput(EGamepadTextInputMode.k_EGamepadTextInputModeNormal, EGamepadTextInputLineMode.k_EGamepadTextInputLineModeSingleLine, Localizer.Instance.GetTranslation("UpdateUser.Username"), 999, this.Link.text);
             this.Save.Select();
@@ -121,7 +121,7 @@ public class UpdateUserViewModel : MonoBehaviour
     /// </summary>
     public void EmailSelected()
     {
-        if (ControlScheme.Instance.ControlOption == EControlOption.Keyboard)
+        if (ControlScheme.Instance.ControlOption == ControlOption.Keyboard)
         {
             SteamUtils.ShowGamepadTextInput(EGamepadTextInputMode.k_EGamepadTextInputModeNormal, EGamepadTextInputLineMode.k_EGamepadTextInputLineModeSingleLine, Localizer.Instance.GetTranslation("UpdateUser.Email"), 999, this.Email.text);
             this.Save.Select();
@@ -135,7 +135,7 @@ public class UpdateUserViewModel : MonoBehaviour
     /// </summary>
     public void Update()
     {
-        if (ControlScheme.Instance.ControlOption == EControlOption.Keyboard)
+        if (ControlScheme.Instance.ControlOption == ControlOption.Keyboard)
         {
             if (this.currentInputType == InputTypeStuff.Name)
             {

@@ -1,0 +1,8 @@
+/// <summary>
+/// The game's buttons whose input can be blocked (see BlockInput and IsInputBlocked).
+/// </summary>
+public enum ButtonNames
+{
+    Dash,
+    Second
+}
