@@ -31,7 +31,7 @@ public class MoveToGameObject : ActionBase
         distanceStart = Vector3.Distance(gameObjectToMoveTo.transform.position, GameObjectToMove.transform.position);
         currentLerp = 0;
         positionStart = GameObjectToMove.transform.position;
-        lastPosition = positionStart;
+        lastPosition = newPosition = positionStart;
         return true;
     }
 
