@@ -44,7 +44,7 @@ public class DoTweenAnimationManager : MonoBehaviour
     {
         DoAction(DOTweenActions.Pause, animations[AnimationInfos[currentAnimationIndex].AnimationId]);
 
-        currentAnimationIndex = animations.NextIndex(currentAnimationIndex);
+        currentAnimationIndex = AnimationInfos.NextIndex(currentAnimationIndex);
 
         // With Loop off, wrapping to index 0 ends the sequence and nothing further plays.
         if (!Loop && currentAnimationIndex == 0)
