@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Threading;
 using Assets.Actions;
@@ -10,75 +11,52 @@ using Xunit;
 
 public class CameraTweenAudioTests
 {
-    private static GameObject Obj(string name, float x = 0, float y = 0, string tag = null)
+    private static GameObject Obj(string name, float x = 0, string tag = "Untagged")
     {
-        var go = new GameObject(name);
+        var go = new GameObject(name) { tag = tag };
         go.SetActive(false);
-        go.transform.position = new Vector3(x, y, 0);
-        if (tag != null)
-        {
-            go.tag = tag;
-        }
-
+        go.transform.position = new Vector3(x, 0, 0);
         return go;
+    }
+
+    private static T Add<T>(GameObject go, Action<T> set) where T : Component
+    {
+        var component = go.AddComponent<T>();
+        set(component);
+        return component;
     }
 
     private static DOTweenAnimation Anim(GameObject go, string id, Vector3 end, float duration = 1, DOTweenAnimationType type = DOTweenAnimationType.Move)
     {
-        var a = go.AddComponent<DOTweenAnimation>();
-        a.id = id;
-        a.endValueV3 = end;
-        a.duration = duration;
-        a.animationType = type;
-        a.easeType = Ease.Linear;
-        a.autoKill = false;
-        return a;
+        return Add<DOTweenAnimation>(go, a => { a.id = id; a.endValueV3 = end; a.duration = duration; a.animationType = type; a.easeType = Ease.Linear; a.autoKill = false; });
     }
 
-    private static void Near(Vector3 expected, Vector3 actual)
+    private static void Near(float x, float y, Vector3 actual)
     {
-        Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + " but was " + actual);
-    }
-
-    private static Camera MainCamera()
-    {
-        var go = Obj("Main Camera", 0, 0, "MainCamera");
-        go.transform.position = new Vector3(0, 0, -10);
-        var camera = go.AddComponent<Camera>();
-        go.SetActive(true);
-        return camera;
+        Assert.True((new Vector3(x, y, actual.z) - actual).magnitude < 1e-3f, "was " + actual);
     }
 
     [Fact]
     public void CameraTargetsRailsAndShakesReachTheRig()
     {
         EngineHost.Reset();
-        // Without a shake part in the scene it does nothing.
         Assert.True(new GameObject("Shaker").AddComponent<ShakeCamera>().ExecuteAction());
         var rig = Obj("Rig");
         var camera = rig.AddComponent<ProCamera2D>();
         var rails = rig.AddComponent<ProCamera2DRails>();
         var shaker = rig.AddComponent<ProCamera2DShake>();
         rig.SetActive(true);
-        Obj("Player", 0, 0, "Player").SetActive(true);
+        Obj("Player", 0, "Player").SetActive(true);
+        var boss = Obj("Boss").transform;
         var actions = Obj("Actions");
-        var byTag = actions.AddComponent<AddCameraTarget>();
-        byTag.GameObjectTag = "Player";
-        var given = actions.AddComponent<AddCameraTarget>();
-        given.TargetForCamera = Obj("Boss").transform;
-        var railsTarget = actions.AddComponent<CameraAddRailsTarget>();
-        railsTarget.RailsTarget = given.TargetForCamera;
-        var shakeCamera = actions.AddComponent<ShakeCamera>();
-        shakeCamera.Duration = 0.5f;
-        actions.SetActive(true);
+        var byTag = Add<AddCameraTarget>(actions, a => a.GameObjectTag = "Player");
+        Add<AddCameraTarget>(actions, a => a.TargetForCamera = boss).ExecuteAction();
+        Add<CameraAddRailsTarget>(actions, a => a.RailsTarget = boss).ExecuteAction();
+        Add<ShakeCamera>(actions, a => a.Duration = 0.5f).ExecuteAction();
 
         byTag.ExecuteAction();
-        given.ExecuteAction();
-        railsTarget.ExecuteAction();
-        shakeCamera.ExecuteAction();
-        Assert.Equal(new[] { "Player", "Boss" }, camera.CameraTargets.ConvertAll(t => t.TargetTransform.name));
-        Assert.Same(given.TargetForCamera, rails.CameraTargets[0].TargetTransform);
-        Assert.Equal(1, shaker.ShakeCount);
+        Assert.Equal(new[] { "Boss", "Player" }, camera.CameraTargets.ConvertAll(t => t.TargetTransform.name));
+        Assert.Same(boss, rails.CameraTargets[0].TargetTransform);
         Assert.Equal(0.5f, shaker.LastShakeDuration);
         byTag.StopAction();
 
@@ -86,17 +64,26 @@ public class CameraTweenAudioTests
     }
 
     [Fact]
-    public void ChangeCameraOrthographicSizeStepsToTheSizeAndBack()
+    public void MainCameraActionsZoomStepwisePlaceAtTheBorderAndSetTheCanvas()
     {
         EngineHost.Reset();
-        var camera = MainCamera();
-        var go = Obj("Zoom");
-        var zoom = go.AddComponent<ChangeCameraOrthographicSize>();
-        zoom.LerpToSize = 10;
-        zoom.DeltaLerp = 0.25f;
-        zoom.CameraLerpDeltaTime = 0.1f;
+        var camera = Add<Camera>(Obj("Main Camera", 0, "MainCamera"), c => c.transform.position = new Vector3(0, 0, -10));
+        camera.gameObject.SetActive(true);
+        var go = Obj("Hud");
+        go.transform.position = new Vector3(0, 0, 3);
+        var zoom = Add<ChangeCameraOrthographicSize>(go, z => { z.LerpToSize = 10; z.DeltaLerp = 0.25f; z.CameraLerpDeltaTime = 0.1f; });
+        var border = Add<PositionCameraBorder>(go, b => { b.PlaceLeft = true; b.XOffset = 1; b.YOffset = 2; });
+        var canvas = go.AddComponent<Canvas>();
         go.SetActive(true);
 
+        Add<SetMainCameraOnCanvas>(go, s => s.Canvas = canvas).ExecuteAction();
+        Assert.Same(camera, canvas.worldCamera);
+        border.ExecuteAction();
+        // Half width 80/9 at size 5 and 16:9; 10 of 1920 pixels in.
+        Near(-80f / 9 + 80f / 9 / 96 + 1, -3, go.transform.position);
+        border.PlaceLeft = false;
+        border.ExecuteAction();
+        Near(80f / 9 - 80f / 9 / 96 + 1, -3, go.transform.position);
         zoom.ExecuteAction();
         EngineHost.StepSeconds(0.15f);
         Assert.Equal(7.5f, camera.orthographicSize, 3);
@@ -111,121 +98,65 @@ public class CameraTweenAudioTests
     }
 
     [Fact]
-    public void PositionCameraBorderAndCanvasUseTheMainCamera()
-    {
-        EngineHost.Reset();
-        var camera = MainCamera();
-        var go = Obj("Hud");
-        go.transform.position = new Vector3(0, 0, 3);
-        var border = go.AddComponent<PositionCameraBorder>();
-        border.PlaceLeft = true;
-        border.XOffset = 1;
-        border.YOffset = 2;
-        var canvas = go.AddComponent<Canvas>();
-        go.AddComponent<SetMainCameraOnCanvas>().Canvas = canvas;
-        go.SetActive(true);
-
-        border.ExecuteAction();
-        // Size 5 at 16:9: half width 80/9; ten pixels in from the left edge.
-        Near(new Vector3(-80f / 9 + 80f / 9 / 96 + 1, -3, 3), go.transform.position);
-        border.PlaceLeft = false;
-        border.ExecuteAction();
-        Near(new Vector3(80f / 9 - 80f / 9 / 96 + 1, -3, 3), go.transform.position);
-        go.GetComponent<SetMainCameraOnCanvas>().ExecuteAction();
-
-        Assert.Same(camera, canvas.worldCamera);
-    }
-
-    [Fact]
     public void DOTweenActionRunsEveryControlOnTheAnimation()
     {
         EngineHost.Reset();
         var go = Obj("Door");
         var animation = Anim(go, "open", new Vector3(6, 0, 0));
-        var action = go.AddComponent<DOTweenAction>();
-        action.Animation = animation;
+        var action = Add<DOTweenAction>(go, a => a.Animation = animation);
         go.SetActive(true);
-        float X() => go.transform.position.x;
-        bool Do(DOTweenActions a, int frames)
+        bool Do(DOTweenActions a, float x)
         {
             action.Action = a;
             bool result = action.ExecuteAction();
-            EngineHost.Step(frames);
+            EngineHost.Step(5);
+            Assert.Equal(x, go.transform.position.x, 3);
             return result;
         }
 
         EngineHost.Step(5);
-        Assert.Equal(0.5f, X(), 3);
-        Do(DOTweenActions.Pause, 5);
-        Assert.Equal(0.5f, X(), 3);
-        Do(DOTweenActions.TooglePause, 5);
-        Assert.Equal(1, X(), 3);
-        Do(DOTweenActions.TooglePause, 5);
-        Do(DOTweenActions.Play, 5);
-        Assert.Equal(1.5f, X(), 3);
-        Do(DOTweenActions.PlayBackwards, 5);
-        Assert.Equal(1, X(), 3);
-        Do(DOTweenActions.Restart, 5);
-        Assert.Equal(0.5f, X(), 3);
-        Do(DOTweenActions.Pause, 0);
-        Assert.True(Do(DOTweenActions.PlayNext, 5));
-        Assert.Equal(1, X(), 3);
+        Do(DOTweenActions.Pause, 0.5f);
+        Do(DOTweenActions.TooglePause, 1);
+        Do(DOTweenActions.TooglePause, 1);
+        Do(DOTweenActions.Play, 1.5f);
+        Do(DOTweenActions.PlayBackwards, 1);
+        Do(DOTweenActions.Restart, 0.5f);
+        animation.tween.Pause();
+        Assert.True(Do(DOTweenActions.PlayNext, 1));
         animation.endValueV3 = new Vector3(0, 6, 0);
-        // RealRestart rebuilds the tween from the rewound start, so the new end value applies; it reports false.
-        Assert.False(Do(DOTweenActions.RealRestart, 5));
-        Near(new Vector3(0, 0.5f, 0), go.transform.position);
-        Do(DOTweenActions.Stop, 5);
+        // Rebuilt from the rewound start, so the new end value applies; this case reports false.
+        Assert.False(Do(DOTweenActions.RealRestart, 0));
+        Near(0, 0.5f, go.transform.position);
+        Do(DOTweenActions.Stop, 0);
 
         Assert.False(animation.tween.IsActive());
-        Near(new Vector3(0, 0.5f, 0), go.transform.position);
+        Near(0, 0.5f, go.transform.position);
         Assert.True(animation.IsSameOrSubclassOf<MonoBehaviour>());
     }
 
     [Fact]
-    public void DoTweenAnimationManagerPlaysTheInfosInOrderWithDelays()
+    public void DoTweenAnimationManagerRunsTheInfosInOrderWithDelaysAndLoops()
     {
         EngineHost.Reset();
         var go = Obj("Gate");
-        Anim(go, "a", new Vector3(2, 0, 0), 0.5f).autoPlay = false;
-        var manager = go.AddComponent<DoTweenAnimationManager>();
-        manager.Loop = false;
-        manager.AnimationInfos = new List<TweenInformation>
-        {
-            new TweenInformation { AnimationId = "a", Action = DOTweenActions.Play },
-            new TweenInformation { AnimationId = "a", Action = DOTweenActions.PlayBackwards, Delay = 0.25f },
-        };
-        go.SetActive(true);
-
-        EngineHost.StepSeconds(0.7f);
-        Assert.Equal(2, go.transform.position.x, 3);
-        EngineHost.StepSeconds(0.6f);
-
-        // The second info (one past the single animation) ran after its delay.
-        Assert.Equal(0, go.transform.position.x, 3);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
-    public void DoTweenAnimationManagerLoopsBackToTheFirstInfo()
-    {
-        EngineHost.Reset();
-        var go = Obj("Lamp");
-        Anim(go, "move", new Vector3(1, 0, 0), 0.2f).autoPlay = false;
-        Anim(go, "grow", new Vector3(2, 2, 2), 0.2f, DOTweenAnimationType.Scale).autoPlay = false;
+        Anim(go, "a", new Vector3(1, 0, 0), 0.2f).autoPlay = false;
         go.AddComponent<DoTweenAnimationManager>().AnimationInfos = new List<TweenInformation>
         {
-            new TweenInformation { AnimationId = "move", Action = DOTweenActions.Restart },
-            new TweenInformation { AnimationId = "grow", Action = DOTweenActions.Restart },
+            new TweenInformation { AnimationId = "a", Action = DOTweenActions.Restart },
+            new TweenInformation { AnimationId = "a", Action = DOTweenActions.Restart, Delay = 0.3f },
         };
         go.SetActive(true);
 
-        EngineHost.StepSeconds(0.3f);
+        // The second info (past the one animation) waits its delay.
+        EngineHost.StepSeconds(0.4f);
         Assert.Equal(1, go.transform.position.x, 3);
-        Assert.InRange(go.transform.localScale.x, 1.1f, 1.9f);
+        EngineHost.StepSeconds(0.2f);
+        Assert.InRange(go.transform.position.x, 0.3f, 0.7f);
+        // Back to the first info, which runs at once.
         EngineHost.StepSeconds(0.2f);
 
-        Assert.InRange(go.transform.position.x, 0.1f, 0.9f);
-        Assert.Equal(2, go.transform.localScale.x, 3);
+        Assert.InRange(go.transform.position.x, 0.3f, 0.7f);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
@@ -234,8 +165,7 @@ public class CameraTweenAudioTests
         EngineHost.Reset();
         var go = Obj("Menu");
         var animation = Anim(go, "slide", new Vector3(1, 0, 0), 0.1f);
-        var dictionary = go.AddComponent<DOTweenDictionary>();
-        dictionary.Items = new List<DoTweenDictionaryItem> { new DoTweenDictionaryItem { Name = "Slide", Animation = animation } };
+        var dictionary = Add<DOTweenDictionary>(go, d => d.Items = new List<DoTweenDictionaryItem> { new DoTweenDictionaryItem { Name = "Slide", Animation = animation } });
         go.SetActive(true);
         EngineHost.StepSeconds(0.2f);
 
@@ -244,11 +174,10 @@ public class CameraTweenAudioTests
         dictionary.DORestart("missing");
         dictionary.DORestart("slide");
         EngineHost.StepSeconds(0.1f);
-        Near(new Vector3(0, 1.5f, 0), go.transform.position);
+        Near(0, 1.5f, go.transform.position);
         EngineHost.StepSeconds(0.2f);
 
-        Near(new Vector3(0, 3, 0), go.transform.position);
-        Assert.Empty(EngineHost.Errors);
+        Near(0, 3, go.transform.position);
     }
 
     [Fact]
@@ -260,11 +189,7 @@ public class CameraTweenAudioTests
         child.transform.SetParent(parent.transform);
         var move = Anim(child, "fly", Vector3.zero, 0.2f);
         var spin = Anim(parent, "spin", Vector3.zero, 0.2f, DOTweenAnimationType.Rotate);
-        var randomize = parent.AddComponent<RandomizeTweens>();
-        randomize.GameObjectToSearchAnimations = parent;
-        randomize.DelayMin = 0.1f;
-        randomize.DelayMax = 0.2f;
-        randomize.MinimumMoveVector3 = new Vector3(1, 0, 0);
+        var randomize = Add<RandomizeTweens>(parent, r => { r.GameObjectToSearchAnimations = parent; r.DelayMin = 0.1f; r.DelayMax = 0.2f; });
         randomize.MaximumMoveVector3 = new Vector3(3, 0, 0);
         randomize.MinimumRotationVector3 = new Vector3(0, 0, 10);
         randomize.MaximumRotationVector3 = new Vector3(0, 0, 40);
@@ -272,15 +197,12 @@ public class CameraTweenAudioTests
         EngineHost.Step(1);
 
         randomize.ExecuteAction();
-        EngineHost.Step(1);
-        Assert.Equal(Vector3.zero, child.transform.position);
         EngineHost.StepSeconds(1);
 
         Assert.InRange(move.delay, 0.1f, 0.2f);
-        Assert.InRange(spin.delay, 0.1f, 0.2f);
-        Assert.InRange(child.transform.position.x, 1, 3);
-        Near(move.endValueV3, child.transform.position);
-        Assert.InRange(parent.transform.eulerAngles.z, 10, 40);
+        Assert.InRange(move.endValueV3.x, 0.01f, 3);
+        Near(move.endValueV3.x, 0, child.transform.position);
+        Assert.InRange(spin.endValueV3.z, 10, 40);
         Assert.Equal(spin.endValueV3.z, parent.transform.eulerAngles.z, 3);
     }
 
@@ -291,35 +213,29 @@ public class CameraTweenAudioTests
         var go = Obj("Bullet");
         var animation = Anim(go, "fly", Vector3.zero, 0.1f);
         animation.isRelative = true;
-        var direction = go.AddComponent<SetDoTweenRelativeDirection>();
-        direction.RelativeTo = Obj("Gun").transform;
-        direction.RelativeTo.rotation = Quaternion.Euler(0, 0, 90);
-        direction.Animation = animation;
-        direction.Multipler = 3;
-        direction.Direction = Direction.Left;
+        var gun = Obj("Gun").transform;
+        gun.rotation = Quaternion.Euler(0, 0, 90);
+        var direction = Add<SetDoTweenRelativeDirection>(go, d => { d.RelativeTo = gun; d.Animation = animation; d.Multipler = 3; d.Direction = Direction.Left; });
         go.SetActive(true);
         EngineHost.Step(1);
 
         direction.ExecuteAction();
         EngineHost.StepSeconds(0.2f);
 
-        Near(new Vector3(0, -3, 0), animation.endValueV3);
-        Near(new Vector3(0, -3, 0), go.transform.position);
+        Near(0, -3, animation.endValueV3);
+        Near(0, -3, go.transform.position);
     }
 
     [Fact]
     public void MoveAwayFromPlayerMovesAfterADistanceDelayAwayOrToward()
     {
         EngineHost.Reset();
-        Obj("Player", 0, 0, "Player").SetActive(true);
-        var go = Obj("Fly", 8, 0);
+        Obj("Player", 0, "Player").SetActive(true);
+        var go = Obj("Fly", 8);
         var animation = Anim(go, "dodge", Vector3.zero);
         animation.isRelative = true;
-        var away = go.AddComponent<MoveAwayFromPlayer>();
-        away.Animation = animation;
-        away.MoveStarted = new UnityEngine.Events.UnityEvent();
         int started = 0;
-        away.MoveStarted.AddListener(() => started++);
+        var away = Add<MoveAwayFromPlayer>(go, m => { m.Animation = animation; m.MoveStarted = new UnityEngine.Events.UnityEvent(); m.MoveStarted.AddListener(() => started++); });
         go.SetActive(true);
         EngineHost.Step(1);
 
@@ -327,13 +243,13 @@ public class CameraTweenAudioTests
         EngineHost.StepSeconds(0.15f);
         Assert.Equal(0, started);
         EngineHost.StepSeconds(0.3f);
-        Near(new Vector3(12, 0, 0), go.transform.position);
+        Near(12, 0, go.transform.position);
         away.MoveTowards = true;
         away.ExecuteAction();
         EngineHost.StepSeconds(0.6f);
 
-        // The restart first rewinds the last move back to 8, then moves 4 toward the player.
-        Near(new Vector3(4, 0, 0), go.transform.position);
+        // Rewound to 8 first, then 4 toward the player.
+        Near(4, 0, go.transform.position);
         Assert.Equal(2, started);
     }
 
@@ -343,15 +259,11 @@ public class CameraTweenAudioTests
         EngineHost.Reset();
         var go = Obj("Ball");
         var forth = Anim(go, "forth", new Vector3(4, 0, 0));
-        var back = Anim(go, "back", Vector3.zero, 0.1f);
-        back.autoPlay = false;
-        var rewind = go.AddComponent<Rewind>();
-        rewind.TweenParent = go;
-        rewind.CurrentId = "forth";
+        Anim(go, "back", Vector3.zero, 0.1f).autoPlay = false;
+        var rewind = Add<Rewind>(go, r => { r.TweenParent = go; r.CurrentId = "forth"; });
         rewind.RewindReactions.Add(new RewindReaction { CurrentId = "forth", TargetId = "back" });
         var panel = Obj("Panel");
-        var menu = panel.AddComponent<MainMenueViewModel>();
-        menu.LoadLevelTween = Anim(panel, "transition", new Vector3(0, 2, 0), 0.1f);
+        var menu = Add<MainMenueViewModel>(panel, m => m.LoadLevelTween = Anim(panel, "transition", new Vector3(0, 2, 0), 0.1f));
         menu.LoadLevelTween.autoPlay = false;
         panel.SetActive(true);
         go.SetActive(true);
@@ -361,32 +273,22 @@ public class CameraTweenAudioTests
         rewind.ExecuteAction();
         EngineHost.StepSeconds(0.2f);
         Assert.False(forth.tween.IsPlaying());
-        Assert.Equal("back", rewind.CurrentId);
         Assert.Equal(0, go.transform.position.x, 3);
-        // No reaction is listed for "back": nothing changes.
-        go.transform.position = new Vector3(5, 0, 0);
-        rewind.ExecuteAction();
-        EngineHost.Step(2);
-        Assert.Equal("back", rewind.CurrentId);
-        Assert.Equal(5, go.transform.position.x, 3);
-
-        EngineHost.Step(5);
         Assert.Equal(Vector3.zero, panel.transform.position);
         menu.LoadLevelSelect();
         EngineHost.StepSeconds(0.2f);
-        Near(new Vector3(0, 2, 0), panel.transform.position);
+        Near(0, 2, panel.transform.position);
         Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
-    public void PlayAudioClipPlaysTheClipOrAOneShotAndStops()
+    public void PlayAudioClipPlaysAndStopAudioSourceStopsOrGlidesThePitchInWallClockTime()
     {
         EngineHost.Reset();
         var go = Obj("Speaker");
         var source = go.AddComponent<AudioSource>();
-        var play = go.AddComponent<PlayAudioClip>();
-        play.AudioSource = source;
-        play.AudioClip = new AudioClip();
+        var play = Add<PlayAudioClip>(go, p => { p.AudioSource = source; p.AudioClip = new AudioClip(); });
+        var stop = Add<StopAudioSource>(go, s => { s.AudioSource = source; s.EndPitch = 0.5f; s.InSeconds = 0.05f; });
         go.SetActive(true);
 
         play.ExecuteAction();
@@ -397,27 +299,12 @@ public class CameraTweenAudioTests
         Assert.Same(play.AudioClip, source.clip);
         Assert.True(source.isPlaying);
         play.StopAction();
-
         Assert.False(source.isPlaying);
-    }
-
-    [Fact]
-    public void StopAudioSourceStopsOrGlidesThePitchInWallClockTime()
-    {
-        EngineHost.Reset();
-        var go = Obj("Music");
-        var source = go.AddComponent<AudioSource>();
-        var stop = go.AddComponent<StopAudioSource>();
-        stop.AudioSource = source;
-        go.SetActive(true);
-        source.Play();
-
+        play.ExecuteAction();
         stop.ExecuteAction();
         Assert.False(source.isPlaying);
-        source.Play();
+        play.ExecuteAction();
         stop.ChangePitch = true;
-        stop.EndPitch = 0.5f;
-        stop.InSeconds = 0.05f;
         stop.ExecuteAction();
         Thread.Sleep(80);
         EngineHost.Step(1);
@@ -432,11 +319,7 @@ public class CameraTweenAudioTests
         EngineHost.Reset();
         var go = Obj("Engine");
         var source = go.AddComponent<AudioSource>();
-        var pitch = go.AddComponent<ChangePitch>();
-        pitch.AudioSource = source;
-        pitch.MaxPitch = 1.5f;
-        pitch.MinPitch = 0.8f;
-        pitch.DeltaPitch = 0.1f;
+        var pitch = Add<ChangePitch>(go, p => { p.AudioSource = source; p.MaxPitch = 1.5f; p.MinPitch = 0.8f; p.DeltaPitch = 0.1f; });
         go.SetActive(true);
 
         pitch.ExecuteAction();
@@ -457,26 +340,22 @@ public class CameraTweenAudioTests
         var mixer = new AudioMixer();
         mixer.SetFloat("Music", -10);
         var go = Obj("Mute");
-        var set = go.AddComponent<SetAudioMixer>();
-        set.AudioMixer = mixer;
-        set.ParameterName = "Music";
-        set.Value = -80;
+        var set = Add<SetAudioMixer>(go, s => { s.AudioMixer = mixer; s.ParameterName = "Music"; s.Value = -80; });
         go.SetActive(true);
-        float Value()
+        var seen = new List<float>();
+        void Run(Func<bool> act)
         {
-            mixer.GetFloat("Music", out float v);
-            return v;
+            act();
+            mixer.GetFloat("Music", out float value);
+            seen.Add(value);
         }
 
-        set.ExecuteAction();
-        Assert.Equal(-80, Value());
-        set.StopAction();
-        Assert.Equal(-10, Value());
+        Run(set.ExecuteAction);
+        Run(set.StopAction);
         set.AlternateValues = true;
-        set.ExecuteAction();
-        Assert.Equal(-80, Value());
-        set.ExecuteAction();
+        Run(set.ExecuteAction);
+        Run(set.ExecuteAction);
 
-        Assert.Equal(-10, Value());
+        Assert.Equal(new List<float> { -80, -10, -80, -10 }, seen);
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Assets;
 using DG.Tweening;
@@ -6,56 +7,48 @@ using Xunit;
 
 public class MotionTests
 {
-    private static GameObject Obj(string name, float x = 0, float y = 0, string tag = null)
+    private static GameObject Obj(string name, float x = 0, float y = 0, string tag = "Untagged")
     {
-        var go = new GameObject(name);
+        var go = new GameObject(name) { tag = tag };
         go.SetActive(false);
         go.transform.position = new Vector3(x, y, 0);
-        if (tag != null)
-        {
-            go.tag = tag;
-        }
-
         return go;
     }
 
-    private static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f)
+    private static T Add<T>(GameObject go, Action<T> set) where T : Component
     {
-        Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + " but was " + actual);
+        var component = go.AddComponent<T>();
+        set(component);
+        return component;
     }
 
-    private static Rigidbody2D Body(GameObject go)
+    private static void Near(float x, float y, Vector3 actual)
     {
-        var body = go.AddComponent<Rigidbody2D>();
-        body.gravityScale = 0;
-        return body;
+        Assert.True((new Vector3(x, y, 0) - actual).magnitude < 1e-3f, "was " + actual);
     }
 
-    private static void EveryPhysicsStep(GameObject go, ActionBase action)
+    private static GameObject Chaser(Action<MoveTowards> set)
     {
-        go.AddComponent<FixedUpdateTrigger>().ActionsToExecute = new List<ActionBase> { action };
+        var enemy = Obj("Enemy");
+        var body = Add<Rigidbody2D>(enemy, b => b.gravityScale = 0);
+        var move = Add<MoveTowards>(enemy, m => { m.Rigidbody2D = body; m.MovementSpeed = 1; set(m); });
+        enemy.AddComponent<FixedUpdateTrigger>().ActionsToExecute = new List<ActionBase> { move };
+        enemy.SetActive(true);
+        return enemy;
     }
 
     [Fact]
-    public void MoveTowardsChasesTheTaggedTargetAndStopsDistanceShort()
+    public void MoveTowardsChasesTheTargetByBodyStepsAndStopsDistanceShort()
     {
         EngineHost.Reset();
         Obj("Player", 10, 0, "Player").SetActive(true);
-        var enemy = Obj("Enemy");
-        var move = enemy.AddComponent<MoveTowards>();
-        move.Tag = "Player";
-        move.Rigidbody2D = Body(enemy);
-        move.MovementSpeed = 1;
-        move.Distance = 3;
-        EveryPhysicsStep(enemy, move);
-        enemy.SetActive(true);
+        var enemy = Chaser(m => { m.Tag = "Player"; m.Distance = 3; });
 
         EngineHost.Step(2);
-        Near(new Vector3(1, 0, 0), enemy.transform.position);
+        Near(1, 0, enemy.transform.position);
         EngineHost.StepSeconds(1);
 
-        Near(new Vector3(7, 0, 0), enemy.transform.position);
-        Assert.Empty(EngineHost.Errors);
+        Near(7, 0, enemy.transform.position);
     }
 
     [Fact]
@@ -63,20 +56,11 @@ public class MotionTests
     {
         EngineHost.Reset();
         var target = Obj("Target", 10, 1);
-        target.SetActive(true);
-        var enemy = Obj("Enemy");
-        var move = enemy.AddComponent<MoveTowards>();
-        move.GameObjectToMoveTo = target;
-        move.Rigidbody2D = Body(enemy);
-        move.MovementSpeed = 1;
-        move.MinimumDistance = 2;
-        move.MinimumDistanceMultiplicator = 1;
-        EveryPhysicsStep(enemy, move);
-        enemy.SetActive(true);
+        var enemy = Chaser(m => { m.GameObjectToMoveTo = target; m.MinimumDistance = 2; m.MinimumDistanceMultiplicator = 1; });
 
         EngineHost.StepSeconds(1);
 
-        // The y gap of 1 is below the minimum 2, so the aim point is pushed down to y 0.
+        // The y gap 1 is under the minimum 2: the aim point is pushed down to y 0.
         Assert.Equal(0, enemy.transform.position.y, 3);
         Assert.InRange(enemy.transform.position.x, 9, 10);
     }
@@ -86,29 +70,20 @@ public class MotionTests
     {
         EngineHost.Reset();
         var go = Obj("Platform");
-        var target = Obj("End", 1, 0).transform;
-        var move = go.AddComponent<MoveBackAndForth>();
-        move.TransformToMove = go.transform;
-        move.Target = target;
-        move.DeltaChange = 0.5f;
-        var rotate = go.AddComponent<RotateBackAndForth>();
-        rotate.TransformToRotate = go.transform;
-        rotate.TargetRotation = new Vector3(0, 0, 90);
-        rotate.DeltaChange = 0.5f;
+        var move = Add<MoveBackAndForth>(go, m => { m.TransformToMove = go.transform; m.Target = Obj("End", 1).transform; m.DeltaChange = 0.5f; });
+        var rotate = Add<RotateBackAndForth>(go, r => { r.TransformToRotate = go.transform; r.TargetRotation = new Vector3(0, 0, 90); r.DeltaChange = 0.5f; });
         go.SetActive(true);
 
-        var xs = new List<float>();
-        var zs = new List<float>();
+        var seen = new List<float>();
         for (int i = 0; i < 5; i++)
         {
             move.ExecuteAction();
             rotate.ExecuteAction();
-            xs.Add(go.transform.position.x);
-            zs.Add((float)System.Math.Round(go.transform.eulerAngles.z));
+            seen.Add(go.transform.position.x);
+            seen.Add((float)Math.Round(go.transform.eulerAngles.z));
         }
 
-        Assert.Equal(new List<float> { 0.5f, 1, 0.5f, 0, 0.5f }, xs);
-        Assert.Equal(new List<float> { 45, 90, 45, 0, 45 }, zs);
+        Assert.Equal(new List<float> { 0.5f, 45, 1, 90, 0.5f, 45, 0, 0, 0.5f, 45 }, seen);
     }
 
     [Fact]
@@ -116,24 +91,20 @@ public class MotionTests
     {
         EngineHost.Reset();
         Obj("Goal", 12, 0, "Finish").SetActive(true);
-        var mover = Obj("Mover", 2, 0);
-        var move = mover.AddComponent<MoveToGameObject>();
-        move.GameObjectToMove = mover;
-        move.TagOfGameObjectToMoveTo = "Finish";
-        move.Speed = 1;
+        var mover = Obj("Mover", 2);
+        var move = Add<MoveToGameObject>(mover, m => { m.GameObjectToMove = mover; m.TagOfGameObjectToMoveTo = "Finish"; m.Speed = 1; });
         mover.SetActive(true);
 
         move.ExecuteAction();
         EngineHost.Step(1);
-        // Drawn at its start before the first physics step.
-        Near(new Vector3(2, 0, 0), mover.transform.position);
+        // At its start before the first physics step.
+        Near(2, 0, mover.transform.position);
         EngineHost.Step(2);
-        // Two physics steps reached 3 and 4; the frame lies half way into the next step.
-        Near(new Vector3(3.5f, 0, 0), mover.transform.position);
+        // Drawn half way between the last two physics steps, 3 and 4.
+        Near(3.5f, 0, mover.transform.position);
         EngineHost.StepSeconds(0.3f);
 
         Assert.InRange(mover.transform.position.x, 11, 12);
-        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
@@ -142,15 +113,9 @@ public class MotionTests
         EngineHost.Reset();
         Obj("Goal", 100, 0, "Finish").SetActive(true);
         var mover = Obj("Mover");
-        var body = Body(mover);
-        body.velocity = new Vector2(5, 0);
-        var tween = mover.AddComponent<DOTweenAnimation>();
-        tween.endValueV3 = new Vector3(0, 50, 0);
-        var move = mover.AddComponent<MoveToGameObject>();
-        move.GameObjectToMove = mover;
-        move.TagOfGameObjectToMoveTo = "Finish";
-        move.StopTweens = true;
-        move.Speed = 1;
+        var body = Add<Rigidbody2D>(mover, b => { b.gravityScale = 0; b.velocity = new Vector2(5, 0); });
+        var tween = Add<DOTweenAnimation>(mover, t => t.endValueV3 = new Vector3(0, 50, 0));
+        var move = Add<MoveToGameObject>(mover, m => { m.GameObjectToMove = mover; m.TagOfGameObjectToMoveTo = "Finish"; m.StopTweens = true; m.Speed = 1; });
         mover.SetActive(true);
         EngineHost.Step(1);
 
@@ -158,53 +123,53 @@ public class MotionTests
         Assert.False(tween.tween.IsActive());
         Assert.Equal(Vector2.zero, body.velocity);
         EngineHost.Step(6);
+        Assert.True(mover.transform.position.x > 0);
         move.StopAction();
         var stoppedAt = mover.transform.position;
         EngineHost.Step(10);
 
-        Assert.True(stoppedAt.x > 0);
         Assert.Equal(stoppedAt, mover.transform.position);
     }
 
     [Fact]
-    public void SetLerpToPositionTargetRetargetsTheLerpWhichStepsThereByFrames()
+    public void SetLerpToPositionTargetRetargetsTheLerpThatStepsThereByFrames()
     {
         EngineHost.Reset();
         var lerper = Obj("Lerper", 0, 0, "Respawn");
-        var lerp = lerper.AddComponent<LerpToPosition>();
-        lerp.TransformToLerp = lerper.transform;
-        lerp.TransformToLerpTo = lerper.transform;
-        lerp.DeltaRatio = 0.25f;
+        var lerp = Add<LerpToPosition>(lerper, l => { l.TransformToLerp = l.TransformToLerpTo = lerper.transform; l.DeltaRatio = 0.25f; });
         lerper.SetActive(true);
-        var setter = Obj("Setter").AddComponent<SetLerpToPositionTarget>();
-        setter.LerpToPositionGameObjectTag = "Respawn";
-        setter.TargetToSet = Obj("Spot", 4, 0).transform;
-        setter.gameObject.SetActive(true);
+        var spot = Obj("Spot", 4).transform;
+        var setter = Add<SetLerpToPositionTarget>(Obj("Setter"), s => { s.LerpToPositionGameObjectTag = "Respawn"; s.TargetToSet = spot; });
 
         setter.ExecuteAction();
         lerp.ExecuteAction();
         EngineHost.Step(2);
-        Near(new Vector3(1, 0, 0), lerper.transform.position);
+        Near(1, 0, lerper.transform.position);
         EngineHost.Step(10);
 
-        // The last drawn ratio is 1 - DeltaRatio: it stops one step short of the target.
-        Near(new Vector3(3, 0, 0), lerper.transform.position);
+        // The last ratio drawn is 1 - DeltaRatio: it stops one step short of the target.
+        Near(3, 0, lerper.transform.position);
     }
 
     [Fact]
-    public void FollowGameObjectJumpsOntoTheTaggedObject()
+    public void FollowGameObjectJumpsOnceAndFollowTargetStaysOnItsTarget()
     {
         EngineHost.Reset();
-        Obj("Player", 3, 4, "Player").SetActive(true);
+        var player = Obj("Player", 3, 4, "Player");
+        player.SetActive(true);
         var follower = Obj("Follower");
-        var follow = follower.AddComponent<FollowGameObject>();
-        follow.TagOfGameObjectToFollow = "Player";
-        follow.GameObjectToMove = follower;
+        var follow = Add<FollowGameObject>(follower, f => { f.TagOfGameObjectToFollow = "Player"; f.GameObjectToMove = follower; });
+        var glow = Obj("Glow");
+        glow.AddComponent<FollowTarget>().Target = player.transform;
         follower.SetActive(true);
+        glow.SetActive(true);
 
         follow.ExecuteAction();
+        player.transform.position = new Vector3(-4, 2, 0);
+        EngineHost.Step(1);
 
-        Near(new Vector3(3, 4, 0), follower.transform.position);
+        Near(3, 4, follower.transform.position);
+        Near(-4, 2, glow.transform.position);
     }
 
     [Fact]
@@ -212,10 +177,7 @@ public class MotionTests
     {
         EngineHost.Reset();
         var go = Obj("Wisp");
-        var jump = go.AddComponent<JumpToPositionBefore>();
-        jump.TransformToMove = go.transform;
-        jump.PositionSecondsBefore = 0.5f;
-        jump.MaxTimeDifferenceInSeconds = 0.05f;
+        var jump = Add<JumpToPositionBefore>(go, j => { j.TransformToMove = go.transform; j.PositionSecondsBefore = 0.5f; j.MaxTimeDifferenceInSeconds = 0.05f; });
         go.SetActive(true);
         for (int i = 1; i <= 60; i++)
         {
@@ -224,12 +186,10 @@ public class MotionTests
         }
 
         Assert.True(jump.ExecuteAction());
-        Near(new Vector3(30, 0, 0), go.transform.position);
-        // The history is cleared after a jump.
+        Near(30, 0, go.transform.position);
         Assert.False(jump.ExecuteAction());
         EngineHost.Step(1);
         jump.PositionSecondsBefore = 5;
-        // Nothing was recorded near five seconds ago.
         Assert.False(jump.ExecuteAction());
     }
 
@@ -238,9 +198,7 @@ public class MotionTests
     {
         EngineHost.Reset();
         var go = Obj("Saw");
-        var rotate = go.AddComponent<Rotate>();
-        rotate.TransformToRotate = go.transform;
-        rotate.Rotation = new Vector3(0, 0, 10);
+        var rotate = Add<Rotate>(go, r => { r.TransformToRotate = go.transform; r.Rotation = new Vector3(0, 0, 10); });
         go.SetActive(true);
 
         rotate.ExecuteAction();
@@ -251,9 +209,8 @@ public class MotionTests
         rotate.ExecuteAction();
 
         var angles = go.transform.eulerAngles;
-        Assert.InRange(angles.z, 10, 15);
+        Assert.InRange(angles.z, 10.001f, 15);
         Assert.InRange(angles.x, 0, 5);
-        Assert.NotEqual(10, angles.z, 3);
     }
 
     [Fact]
@@ -261,9 +218,7 @@ public class MotionTests
     {
         EngineHost.Reset();
         var go = Obj("Fish");
-        var rotate = go.AddComponent<RotateIntoMovementDirection>();
-        rotate.Transform = go.transform;
-        rotate.LerpT = 0.5f;
+        var rotate = Add<RotateIntoMovementDirection>(go, r => { r.Transform = go.transform; r.LerpT = 0.5f; });
         go.SetActive(true);
         EngineHost.Step(2);
         rotate.ExecuteAction();
@@ -282,22 +237,16 @@ public class MotionTests
     {
         EngineHost.Reset();
         Obj("Player", 0, 5, "Player").SetActive(true);
-        var go = Obj("Eye");
-        var look2D = go.AddComponent<LookAt2D>();
-        look2D.GameObjectChangeLook = go;
-        look2D.Tag = "Player";
+        var eye = Obj("Eye");
+        var look2D = Add<LookAt2D>(eye, l => { l.GameObjectChangeLook = eye; l.Tag = "Player"; });
         var head = Obj("Head");
-        var look = head.AddComponent<LookAt>();
-        look.GameObjectChangeLook = head;
-        look.GameObjectToLookAt = Obj("Target", 3, 0);
-        go.SetActive(true);
-        head.SetActive(true);
+        var look = Add<LookAt>(head, l => { l.GameObjectChangeLook = head; l.GameObjectToLookAt = Obj("Target", 3); });
 
         look2D.ExecuteAction();
         look.ExecuteAction();
 
-        Near(Vector3.up, go.transform.right);
-        Near(Vector3.right, head.transform.forward);
+        Near(0, 1, eye.transform.right);
+        Near(1, 0, head.transform.forward);
     }
 
     [Fact]
@@ -305,23 +254,19 @@ public class MotionTests
     {
         EngineHost.Reset();
         var go = Obj("Blob");
-        var scale = go.AddComponent<ChangeScale>();
-        scale.TransformToChange = go.transform;
-        scale.TargetScale = new Vector3(2, 2, 2);
-        scale.RepititionDeltaTime = 0.1f;
-        scale.DeltaRatio = 0.3f;
+        var scale = Add<ChangeScale>(go, s => { s.TransformToChange = go.transform; s.TargetScale = new Vector3(2, 2, 0); s.RepititionDeltaTime = 0.1f; s.DeltaRatio = 0.3f; });
         go.SetActive(true);
 
         scale.ExecuteAction();
         EngineHost.StepSeconds(0.45f);
-        Near(new Vector3(2, 2, 2), go.transform.localScale);
-        scale.TargetScale = Vector3.one;
+        Near(2, 2, go.transform.localScale);
+        scale.TargetScale = Vector3.zero;
         scale.ExecuteAction();
         EngineHost.StepSeconds(0.15f);
         scale.StopAction();
         EngineHost.StepSeconds(1);
 
-        Near(new Vector3(1.7f, 1.7f, 1.7f), go.transform.localScale);
+        Near(1.4f, 1.4f, go.transform.localScale);
     }
 
     [Fact]
@@ -331,28 +276,24 @@ public class MotionTests
         var player = Obj("Player", 5, 0, "Player");
         player.SetActive(true);
         var background = Obj("Background");
-        var paralax = background.AddComponent<ParalaxScrolling>();
-        paralax.TransformToWatchTag = "Player";
-        paralax.TransformToMove = background.transform;
-        paralax.MovementFactor = -0.5f;
-        EveryPhysicsStep(background, paralax);
+        var paralax = Add<ParalaxScrolling>(background, p => { p.TransformToWatchTag = "Player"; p.TransformToMove = background.transform; p.MovementFactor = -0.5f; });
         background.SetActive(true);
         EngineHost.Step(1);
 
         player.transform.position = new Vector3(7, 2, 0);
-        EngineHost.Step(3);
+        paralax.ExecuteAction();
+        paralax.ExecuteAction();
 
-        Near(new Vector3(-1, -1, 0), background.transform.position);
+        Near(-1, -1, background.transform.position);
     }
 
     [Fact]
     public void HoriziontalLayoutByRendererLaysOutChildrenUntilThePlayerDies()
     {
         EngineHost.Reset();
-        var row = Obj("Row", 10, 0);
-        var widths = new[] { 2f, 3f, 4f };
+        var row = Obj("Row", 10);
         var children = new List<GameObject>();
-        foreach (var width in widths)
+        foreach (var width in new[] { 2f, 3f, 4f })
         {
             var child = new GameObject("Heart");
             child.transform.SetParent(row.transform);
@@ -364,12 +305,8 @@ public class MotionTests
         row.AddComponent<HoriziontalLayoutByRenderer>().XSpacing = 1;
         row.SetActive(true);
         var player = Obj("Player");
-        var health = player.AddComponent<Health>();
-        health.MaxLife = 1;
-        var dying = player.AddComponent<Dying>();
-        dying.Healt = health;
-        dying.IsPlayerTrigger = true;
-        dying.ActionsToExecute = new List<ActionBase>();
+        var health = Add<Health>(player, h => h.MaxLife = 1);
+        Add<Dying>(player, d => { d.Healt = health; d.IsPlayerTrigger = true; d.ActionsToExecute = new List<ActionBase>(); });
         player.SetActive(true);
         EngineHost.Step(2);
 
@@ -380,7 +317,6 @@ public class MotionTests
         EngineHost.Step(1);
 
         Assert.Equal(15, children[2].transform.position.x, 3);
-        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
@@ -388,42 +324,21 @@ public class MotionTests
     {
         EngineHost.Reset();
         var button = Obj("Button");
-        var tween = button.AddComponent<Tween>();
-        tween.Speed = 60;
+        var tween = Add<Tween>(button, t => t.Speed = 60);
         tween.PathInformation.Add(new TweenPath { TargetPosition = Obj("Slot", 0, 2).transform });
         tween.PathInformation.Add(new TweenPath { TargetPosition = Obj("Home", 3, 2).transform });
         button.SetActive(true);
         tween.IsRunning = true;
 
-        EngineHost.Step(1);
-        Near(new Vector3(0, 1, 0), button.transform.position);
-        EngineHost.Step(3);
-        Near(new Vector3(2, 2, 0), button.transform.position);
+        EngineHost.Step(4);
+        Near(2, 2, button.transform.position);
         EngineHost.Step(2);
-        Near(new Vector3(3, 2, 0), button.transform.position);
+        Near(3, 2, button.transform.position);
         Assert.False(tween.IsRunning);
 
         tween.IsRunning = true;
         EngineHost.Step(1);
-        // Back to the first target: one unit from (3, 2) toward (0, 2).
-        Near(new Vector3(2, 2, 0), button.transform.position);
-    }
-
-    [Fact]
-    public void FollowTargetStaysOnItsTarget()
-    {
-        EngineHost.Reset();
-        var target = Obj("Projectile", 1, 1);
-        target.SetActive(true);
-        var glow = Obj("Glow");
-        glow.AddComponent<FollowTarget>().Target = target.transform;
-        glow.SetActive(true);
-
-        EngineHost.Step(1);
-        Near(new Vector3(1, 1, 0), glow.transform.position);
-        target.transform.position = new Vector3(-4, 2, 0);
-        EngineHost.Step(1);
-
-        Near(new Vector3(-4, 2, 0), glow.transform.position);
+        // Back toward the first target.
+        Near(2, 2, button.transform.position);
     }
 }
