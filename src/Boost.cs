@@ -107,7 +107,8 @@ public class Boost : ActionBase
 
     public void Awake()
     {
-        
+        GameEvents.Instance.PlayerDied += Instance_PlayerDied;
+        GameEvents.Instance.LevelFinished += Instance_PlayerDied;
         StartExecuteBoost();
     }
 

@@ -87,6 +87,7 @@ public class SetRigidBodyViewModel : MonoBehaviour
             {
                 GameSaveManager.Save(new RigidbodyDataObject(), option);
             }
+            files = GameSaveManager.LoadFiles<RigidbodyDataObject>().Select(Path.GetFileName).ToList();
         }
 
         this.Name.AddOptions(files);
@@ -123,7 +124,7 @@ public class SetRigidBodyViewModel : MonoBehaviour
             BoostRepeatRate = float.Parse(this.BoostRepeatRate.text),
             BoostEndTimeOffset = int.Parse(this.BoostEndTimeOffset.text)
         };
-        GameSaveManager.Save(rigidbodyDataObject, this.options[this.selectedIndex]);
+        GameSaveManager.Save(rigidbodyDataObject, this.Name.options[this.selectedIndex].text);
     }
 
     /// <summary>
