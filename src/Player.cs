@@ -139,15 +139,6 @@ public class Player
     }
 
     /// <summary>
-    /// Same as CurrentLevel.
-    /// </summary>
-    [XmlIgnore]
-    public LevelInformation LoadedLevel
-    {
-        get { return this.CurrentLevel; }
-    }
-
-    /// <summary>
     /// Stars of the last finished run.
     /// </summary>
     [XmlIgnore]

@@ -15,7 +15,7 @@ public class TrackSendCurrentLevelEvent : ActionBase
         TrackSendEvent.EventCategory = Player.CurrentPlayer.PlayerName;
         TrackSendEvent.EventAction = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         TrackSendEvent.EventLabel = EventLabel;
-        TrackSendEvent.EventValue = Player.CurrentPlayer.LoadedLevel.TimesLevelStarted;
+        TrackSendEvent.EventValue = Player.CurrentPlayer.CurrentLevel.TimesLevelStarted;
 
         // Returns false when analytics is unavailable.
         return TrackSendEvent.ExecuteAction();

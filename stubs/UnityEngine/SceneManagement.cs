@@ -1,5 +1,6 @@
-// Stand-in for Unity's UnityEngine.SceneManagement: a build list of scene paths set by the host; loads switch the active
-// scene at the end of the frame, destroy what is not kept and raise sceneLoaded (where the host builds the scene).
+// Stand-in for Unity's UnityEngine.SceneManagement: a build list of scene paths (the game's Resources/BuildScenes.txt,
+// or set by the host); loads switch the active scene at the end of the frame, destroy what is not kept and raise
+// sceneLoaded (where the host builds the scene).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -110,6 +111,9 @@ public static class SceneManager
     internal static void Clear()
     {
         BuildScenes.Clear();
+        var buildFile = Path.Combine(EngineHost.ResourcesFolder, "BuildScenes.txt");
+        if (File.Exists(buildFile))
+            BuildScenes.AddRange(File.ReadAllLines(buildFile).Where(p => p.Length > 0));
         active = new Scene { name = string.Empty, path = null, buildIndex = -1 };
         pendingIndex = -1;
         pendingOperation = null;
