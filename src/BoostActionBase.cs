@@ -46,6 +46,8 @@ public class BoostActionBase : ActionBase
     /// </summary>
     public override void ApplyRecording(SerializedBaseAction recording)
     {
+        if (recording.SerializedAction == null)
+            return;
         var boostAction = recording.GetAction<SerializedBoostAction>();
         Direction = boostAction.Direction;
     }

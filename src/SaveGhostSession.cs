@@ -14,6 +14,10 @@ public class SaveGhostSession : ActionBase
 	{
         var ghostSession = Player.CurrentPlayer.CurrentlyRecordingGhostSession;
         Player.CurrentPlayer.CurrentLevel.SerializedGhostInformation = ClassSerializer.Serialize(ghostSession.GhostRecording);
+        if (!string.IsNullOrEmpty(FileName))
+        {
+            ghostSession.Save(FileName);
+        }
 
         if(SaveLocal)
         {

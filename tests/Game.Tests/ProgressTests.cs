@@ -174,7 +174,7 @@ public class ProgressTests
         Assert.Equal(2, Player.CurrentPlayer.CurrentStars);
 
         var level = Player.CurrentPlayer.GetLevel(Level1);
-        Assert.InRange(level.BestTime, 40000, 40100);
+        Assert.Equal(40000, level.BestTime);
         Assert.Equal(3, level.Stars);
         var helper = new LevelInformationCollectionHelper(TypeOfLevelInformations.Highscores);
         LevelInformation stored = null;
@@ -211,6 +211,7 @@ public class ProgressTests
         var goal = Make<CallUnityEvent>(a => a.Action = new UnityEvent());
         goal.Action.AddListener(GameEvents.Instance.InvokeLevelFinished);
 
+        EngineHost.FrameDeltaTime = 0.5f;
         EngineHost.StepSeconds(seconds);
         goal.ExecuteAction();
         return (newBest, time);
