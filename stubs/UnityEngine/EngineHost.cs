@@ -33,6 +33,9 @@ public static class EngineHost
     /// <summary>Every address passed to Application.OpenURL.</summary>
     public static readonly List<string> OpenedUrls = new List<string>();
 
+    /// <summary>Messages of Debug.Log.</summary>
+    public static readonly List<string> Logs = new List<string>();
+
     /// <summary>Messages of Debug.LogError and Debug.LogException (including exceptions thrown by scripts).</summary>
     public static readonly List<string> Errors = new List<string>();
 
@@ -84,6 +87,7 @@ public static class EngineHost
         QuitRequested = false;
         OpenedUrls.Clear();
         Errors.Clear();
+        Logs.Clear();
         ResetLayers();
     }
 

@@ -8,6 +8,7 @@ public static class Debug
 {
     public static void Log(object message)
     {
+        EngineHost.Logs.Add(message?.ToString());
     }
 
     public static void LogWarning(object message)
