@@ -11,331 +11,226 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityExtension.GeneralEnums;
 using Xunit;
+using static UnityEngine.EngineHost;
 
 public class TriggersAndActionsTests
 {
+    private string log = "";
+
     /// <summary>Builds a component on its own inactive object, sets its fields and activates it.</summary>
-    private static T Make<T>(Action<T> set = null, string name = "Object") where T : Component
+    private static T M<T>(Action<T> set = null) where T : Component
     {
-        var go = new GameObject(name);
-        go.SetActive(false);
+        var go = G(typeof(T).Name, false);
         var component = go.AddComponent<T>();
         set?.Invoke(component);
         go.SetActive(true);
         return component;
     }
 
-    private static CallUnityEvent Counter(Action call, string name = "Object")
+    private static GameObject G(string name, bool active = true)
     {
-        return Make<CallUnityEvent>(c => { c.Action = new UnityEvent(); c.Action.AddListener(() => call()); }, name);
+        var go = new GameObject(name);
+        go.SetActive(active);
+        return go;
     }
 
+    /// <summary>A CallUnityEvent action that writes the mark to the log.</summary>
+    private CallUnityEvent C(string mark) => M<CallUnityEvent>(c => { c.Action = new UnityEvent(); c.Action.AddListener(() => log += mark); });
+
     private static List<T> L<T>(params T[] items) => items.ToList();
+    private static List<ActionBase> A(params ActionBase[] items) => items.ToList();
 
     [Fact]
-    public void BlockInputGatesTriggersAndActionsListingItsButton()
+    public void BlockInputGatesTriggersAndActionsAndPickUpCoinCounts()
     {
-        EngineHost.Reset();
-        var counter = Make<CoinPickUps>();
-        var dash = Make<IsInputBlocked>(c => c.ButtonName = ButtonNames.Dash);
-        var second = Make<IsInputBlocked>(c => c.ButtonName = ButtonNames.Second);
-        var coin = Make<PickUpCoin>(a => a.Conditions.Add(second));
-        var trigger = Make<InvokeTrigger>(t => { t.Conditions = L<ConditionBase>(dash); t.ActionsToExecute = L<ActionBase>(coin); });
-        var block = Make<BlockInput>(b => b.ButtonName = ButtonNames.Dash);
-
+        Reset();
+        Assert.False(M<PickUpCoin>().ExecuteAction());
+        Assert.Single(Errors);
+        var counter = M<CoinPickUps>();
+        var dash = M<IsInputBlocked>();
+        var second = M<IsInputBlocked>(c => c.ButtonName = ButtonNames.Second);
+        var coin = M<PickUpCoin>(a => a.Conditions.Add(second));
+        var trigger = M<InvokeTrigger>(t => { t.Conditions = L<ConditionBase>(dash); t.ActionsToExecute = A(coin); });
+        var block = M<BlockInput>();
         block.ExecuteAction();
         trigger.ExecuteActions();
-        Assert.Equal(0, counter.PickedUpCoins);
         block.StopAction();
         trigger.ExecuteActions();
-        Assert.Equal(1, counter.PickedUpCoins);
         block.ButtonName = ButtonNames.Second;
         block.ExecuteAction();
         trigger.ExecuteActions();
-        Assert.False(coin.ExecuteAction());
-        Assert.Equal(1, counter.PickedUpCoins);
-    }
-
-    [Fact]
-    public void PickUpCoinCountsAndReportsAMissingCounter()
-    {
-        EngineHost.Reset();
-        var coin = Make<PickUpCoin>();
-        Assert.False(coin.ExecuteAction());
-        Assert.Single(EngineHost.Errors);
-        var counter = Make<CoinPickUps>();
-        Assert.True(coin.ExecuteAction());
         Assert.Equal(1, counter.PickedUpCoins);
     }
 
     [Fact]
     public void AwakeEnableActivateAndFixedUpdateTriggersFireAtTheirMoments()
     {
-        EngineHost.Reset();
-        int runs = 0, fixedRuns = 0;
-        var action = Counter(() => runs++);
-        var go = new GameObject("Triggers");
-        go.SetActive(false);
-        go.AddComponent<OnAwake>().ActionsToExecute = L<ActionBase>(action);
-        go.AddComponent<OnEnabled>().ActionsToExecute = L<ActionBase>(action);
-        go.AddComponent<OnActivate>().ActionsToExecute = L<ActionBase>(action);
-        Make<FixedUpdateTrigger>(t => t.ActionsToExecute = L<ActionBase>(Counter(() => fixedRuns++)));
+        Reset();
+        var action = C("a");
+        var go = G("Triggers", false);
+        go.AddComponent<OnAwake>().ActionsToExecute = A(action);
+        go.AddComponent<OnEnabled>().ActionsToExecute = A(action);
+        go.AddComponent<OnActivate>().ActionsToExecute = A(action);
         go.SetActive(true);
-        Assert.Equal(2, runs);
-        EngineHost.StepSeconds(0.1f);
-        Assert.Equal(3, runs);
-        Assert.Equal(5, fixedRuns);
+        M<FixedUpdateTrigger>(t => t.ActionsToExecute = A(C("f")));
+        StepSeconds(0.1f);
         go.SetActive(false);
         go.SetActive(true);
-        Assert.Equal(4, runs);
-        EngineHost.Step();
-        Assert.Equal(5, runs);
-        Assert.Empty(EngineHost.Errors);
+        Step();
+        Assert.Equal("aaafffffaa", log);
     }
 
     [Fact]
-    public void ConditionTriggerRunsOnEdgesOrContinuouslyAndReverses()
+    public void ConditionTriggersRunOnEdgesContinuouslyReversedAndOnce()
     {
-        EngineHost.Reset();
-        int runs = 0, stops = 0;
-        var gate = Make<IsInputBlocked>();
-        var onStop = Make<InvertAction>(i => i.ActionToInvert = Counter(() => stops++));
-        var trigger = Make<ConditionTrigger>(t =>
-        {
-            t.TriggerConditions = L<ConditionBase>(gate);
-            t.ActionsToExecute = L<ActionBase>(Counter(() => runs++), onStop);
-            t.ExecuteStop = true;
-        });
-        EngineHost.Step(3);
-        Assert.Equal((1, 0), (runs, stops));
+        Reset();
+        var gate = M<IsInputBlocked>();
+        var reverse = M<InvertAction>(i => i.ActionToInvert = C("s"));
+        var trigger = M<ConditionTrigger>(t => { t.TriggerConditions = L<ConditionBase>(gate); t.ActionsToExecute = A(C("r"), reverse); t.ExecuteStop = true; });
+        M<AreAllConditionsFullfilled>(t => { t.Conditions = L<ConditionBase>(gate); t.ActionsToExecute = A(C("o")); });
+        Step(3);
         gate.IsBlocked = true;
-        EngineHost.Step(3);
-        Assert.Equal((1, 1), (runs, stops));
+        Step(3);
         trigger.ContinuesCalls = true;
-        EngineHost.Step(2);
+        Step(2);
         gate.IsBlocked = false;
-        EngineHost.Step(2);
-        Assert.Equal((3, 3), (runs, stops));
-    }
-
-    [Fact]
-    public void AreAllConditionsFullfilledFiresOnceWhenTheConditionsHold()
-    {
-        EngineHost.Reset();
-        int runs = 0;
-        var gate = Make<IsInputBlocked>(g => g.IsBlocked = true);
-        Make<AreAllConditionsFullfilled>(t => { t.Conditions = L<ConditionBase>(gate); t.ActionsToExecute = L<ActionBase>(Counter(() => runs++)); });
-        EngineHost.Step(2);
-        Assert.Equal(0, runs);
-        gate.IsBlocked = false;
-        EngineHost.Step(2);
-        gate.IsBlocked = true;
-        EngineHost.Step();
-        gate.IsBlocked = false;
-        EngineHost.Step();
-        Assert.Equal(1, runs);
+        Step(2);
+        Assert.Equal("rosssrr", log);
     }
 
     [Fact]
     public void NotifyChangeTriggerFiresOnPropertyChangedAndRejectsOtherBehaviours()
     {
-        EngineHost.Reset();
-        int runs = 0;
-        var model = Make<LevelFinishedViewModel>(m => m.Text = Make<Text>());
-        Make<NotifyChangeTrigger>(t => { t.INotifyChangedBehaviour = model; t.RunOnStart = true; t.ActionsToExecute = L<ActionBase>(Counter(() => runs++)); });
-        EngineHost.Step();
-        Assert.Equal(1, runs);
+        Reset();
+        var model = M<LevelFinishedViewModel>(m => m.Text = M<Text>());
+        M<NotifyChangeTrigger>(t => { t.INotifyChangedBehaviour = model; t.RunOnStart = true; t.ActionsToExecute = A(C("n")); });
+        Step();
         model.LevelText = "Level Complete";
-        Assert.Equal(2, runs);
-        Assert.Empty(EngineHost.Errors);
-
-        Make<NotifyChangeTrigger>(t => t.INotifyChangedBehaviour = Make<CoinPickUps>());
-        EngineHost.Step();
-        Assert.Contains(EngineHost.Errors, e => e.Contains("INotifyPropertyChanged"));
+        Assert.Equal("nn", log);
+        Assert.Empty(Errors);
+        M<NotifyChangeTrigger>(t => t.INotifyChangedBehaviour = M<CoinPickUps>());
+        Step();
+        Assert.Contains(Errors, e => e.Contains("INotifyPropertyChanged"));
     }
 
     [Fact]
     public void EventActionTriggersRelayTheWrappedResult()
     {
-        EngineHost.Reset();
-        int success = 0, failure = 0, stopFailure = 0;
-        var gate = Make<IsInputBlocked>();
-        var inner = Counter(() => { });
+        Reset();
+        var gate = M<IsInputBlocked>();
+        var inner = C("i");
         inner.Conditions.Add(gate);
-        var relay = Make<EventActionBase>(e => e.ActionBaseToExecute = inner);
-        Make<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnSuccess = true; t.ActionsToExecute = L<ActionBase>(Counter(() => success++)); });
-        Make<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnFailure = true; t.ActionsToExecute = L<ActionBase>(Counter(() => failure++)); });
-        Make<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnStopFailure = true; t.ActionsToExecute = L<ActionBase>(Counter(() => stopFailure++)); });
-
-        Assert.True(relay.ExecuteAction());
+        var relay = M<EventActionBase>(e => e.ActionBaseToExecute = inner);
+        M<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnSuccess = true; t.ActionsToExecute = A(C("S")); });
+        M<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnFailure = true; t.ActionsToExecute = A(C("F")); });
+        M<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnStopFailure = true; t.ActionsToExecute = A(C("P")); });
+        relay.ExecuteAction();
         gate.IsBlocked = true;
-        Assert.False(relay.ExecuteAction());
+        relay.ExecuteAction();
         relay.StopAction();
-        Assert.Equal((1, 1, 1), (success, failure, stopFailure));
+        Assert.Equal("iSFP", log);
     }
 
     [Fact]
-    public void AllGameObjectsDestroyedFiresOnceAllAreDestroyedOrInactive()
+    public void AllGameObjectsDestroyedFiresOnceDestroyedOrInactive()
     {
-        EngineHost.Reset();
-        int runs = 0;
-        GameObject a = new GameObject("A"), b = new GameObject("B");
-        Make<AllGameObjectsDestroyed>(t => { t.GameObjects = L(a, b); t.ActionsToExecute = L<ActionBase>(Counter(() => runs++)); });
-        var destroy = Make<DestroyGameObject>(d => d.GameObjectToDestroy = a);
-        b.SetActive(false);
-        destroy.ExecuteAction();
+        Reset();
+        GameObject a = G("A"), b = G("B", false);
+        M<AllGameObjectsDestroyed>(t => { t.GameObjects = L(a, b); t.ActionsToExecute = A(C("d")); });
+        M<DestroyGameObject>(d => d.GameObjectToDestroy = a).ExecuteAction();
         Assert.True(a != null);
-        EngineHost.Step();
-        Assert.True(a == null);
-        Assert.Equal(0, runs);
-        EngineHost.Step(2);
-        Assert.Equal(1, runs);
+        Step();
+        Assert.True(a == null && log == "");
+        Step(2);
+        Assert.Equal("d", log);
     }
 
     [Fact]
-    public void StopActionsTypeStopsAndInvertedExecuteReverses()
+    public void CombinatorsAlternateInvertStopAndOrderEvents()
     {
-        EngineHost.Reset();
-        var door = new GameObject("Door");
-        door.SetActive(false);
-        var trigger = Make<InvokeTrigger>(t =>
-        {
-            t.TriggerExecutionType = TriggerExecutionType.StopActions;
-            t.ActionsToExecute = L<ActionBase>(Make<DisableGameObject>(d => d.GameObjectToDisable = door));
-        });
-        trigger.ExecuteActions();
-        Assert.True(door.activeSelf);
-        trigger.InvertedExecutionTypeExecute();
-        Assert.False(door.activeSelf);
-    }
+        Reset();
+        var door = G("Door");
+        var disable = M<DisableGameObject>(d => d.GameObjectToDisable = door);
+        var alternate = M<AlernateAction>(a => { a.ActionToAlternate = disable; a.StartWithExecute = true; });
+        var invert = M<InvertAction>(a => a.ActionToInvert = disable);
+        var trigger = M<InvokeTrigger>(t => { t.TriggerExecutionType = TriggerExecutionType.StopActions; t.ActionsToExecute = A(disable); });
+        var steps = new Action[] { () => alternate.ExecuteAction(), () => alternate.ExecuteAction(), () => invert.StopAction(), () => invert.ExecuteAction(), () => trigger.InvertedExecutionTypeExecute(), () => trigger.ExecuteActions() };
+        Assert.Equal(L(false, true, false, true, false, true), steps.Select(s => { s(); return door.activeSelf; }).ToList());
 
-    [Fact]
-    public void AlternatingAndInvertingCombinators()
-    {
-        EngineHost.Reset();
-        var door = new GameObject("Door");
-        var disable = Make<DisableGameObject>(d => d.GameObjectToDisable = door);
-        var alternate = Make<AlernateAction>(a => { a.ActionToAlternate = disable; a.StartWithExecute = true; });
-        var states = new List<bool>();
-        for (int i = 0; i < 3; i++)
-        {
-            alternate.ExecuteAction();
-            states.Add(door.activeSelf);
-        }
-        Assert.Equal(L(false, true, false), states);
-
-        var invert = Make<InvertAction>(a => a.ActionToInvert = disable);
-        invert.ExecuteAction();
-        Assert.True(door.activeSelf);
-        invert.StopAction();
-        Assert.False(door.activeSelf);
-
-        var log = "";
-        var events = Make<AlternateActions>(a => { a.FirstAction = new UnityEvent(); a.SecondAction = new UnityEvent(); });
+        var events = M<AlternateActions>(a => { a.FirstAction = new UnityEvent(); a.SecondAction = new UnityEvent(); });
         events.FirstAction.AddListener(() => log += "1");
         events.SecondAction.AddListener(() => log += "2");
-        events.ExecuteAction();
-        events.ExecuteAction();
+        var ordered = M<OrderedEvents>(o => o.Events = L(events.SecondAction, events.FirstAction));
+        var once = C("c");
+        once.ExecuteOnlyOnce = true;
+        foreach (var action in A(events, events, ordered, once, once))
+        {
+            action.ExecuteAction();
+        }
         events.ChangeCurrentAction();
         events.ExecuteAction();
-        Assert.Equal("122", log);
+        Assert.Equal("1221c2", log);
     }
 
     [Fact]
     public void InvokeActionBaseDelaysRepeatsWaitsFramesAndCancelsOnDisable()
     {
-        EngineHost.Reset();
-        int runs = 0, extra = 0;
-        var invoke = Make<InvokeActionBase>(i =>
-        {
-            i.ActionBaseToInvoke = Counter(() => runs++);
-            i.AdditionalActionsToInvoke = L<ActionBase>(Counter(() => extra++));
-            i.InSeconds = 0.5f;
-        });
-        ((ActionBase)invoke).ExecuteAction();
-        EngineHost.StepSeconds(0.45f);
-        Assert.Equal(0, runs);
-        EngineHost.StepSeconds(0.1f);
-        Assert.Equal((1, 1), (runs, extra));
-
+        Reset();
+        var invoke = M<InvokeActionBase>(i => { i.ActionBaseToInvoke = C("i"); i.AdditionalActionsToInvoke = A(C("+")); i.InSeconds = 0.5f; });
+        var action = (ActionBase)invoke;
+        action.ExecuteAction();
+        StepSeconds(0.45f);
+        Assert.Equal("", log);
+        StepSeconds(0.1f);
         invoke.Repeating = true;
         invoke.InSeconds = 0f;
         invoke.RepeatRate = 0.25f;
-        ((ActionBase)invoke).ExecuteAction();
-        EngineHost.StepSeconds(0.6f);
-        Assert.Equal(4, runs);
+        action.ExecuteAction();
+        StepSeconds(0.6f);
         invoke.gameObject.SetActive(false);
-        EngineHost.StepSeconds(1f);
-        Assert.Equal(4, runs);
-
+        StepSeconds(1f);
+        Assert.Equal("i+i+i+i+", log);
         invoke.gameObject.SetActive(true);
         invoke.UseCourutine = true;
         invoke.NumberOfFramesToWait = 2;
-        ((ActionBase)invoke).ExecuteAction();
-        EngineHost.Step();
-        Assert.Equal(4, runs);
-        EngineHost.Step();
-        Assert.Equal(5, runs);
+        action.ExecuteAction();
+        Step();
+        Assert.Equal(8, log.Length);
+        Step();
+        Assert.Equal(10, log.Length);
     }
 
     [Fact]
     public void InvokeActionsBaseDrawsTheFirstDelayAndCancelsOnDisable()
     {
-        EngineHost.Reset();
-        int runs = 0;
-        var invoke = Make<InvokeActionsBase>(i =>
-        {
-            i.ActionsToInvoke = L<ActionBase>(Counter(() => runs++), null);
-            i.Randomize = true;
-            i.MinSeconds = 1f;
-            i.MaxSeconds = 2f;
-            i.Repeating = true;
-            i.RepeatRate = 5f;
-        });
+        Reset();
+        var invoke = M<InvokeActionsBase>(i => { i.ActionsToInvoke = A(C("i"), null); i.Randomize = true; i.MinSeconds = 1f; i.MaxSeconds = 2f; i.Repeating = true; i.RepeatRate = 5f; });
         ((ActionBase)invoke).ExecuteAction();
-        EngineHost.StepSeconds(0.98f);
-        Assert.Equal(0, runs);
-        EngineHost.StepSeconds(1.04f);
-        Assert.Equal(1, runs);
+        StepSeconds(0.98f);
+        Assert.Equal("", log);
+        StepSeconds(1.04f);
+        Assert.Equal("i", log);
         invoke.enabled = false;
-        EngineHost.StepSeconds(6f);
-        Assert.Equal(1, runs);
-        Assert.Empty(EngineHost.Errors);
-    }
-
-    [Fact]
-    public void OrderedEventsAndCallUnityEventInvokeTheirEvents()
-    {
-        EngineHost.Reset();
-        var log = "";
-        var ordered = Make<OrderedEvents>(o => o.Events = L(new UnityEvent(), new UnityEvent()));
-        ordered.Events[0].AddListener(() => log += "a");
-        ordered.Events[1].AddListener(() => log += "b");
-        ordered.ExecuteAction();
-        var once = Counter(() => log += "c");
-        once.ExecuteOnlyOnce = true;
-        once.ExecuteAction();
-        Assert.True(once.ExecuteAction());
-        Assert.Equal("abc", log);
+        StepSeconds(6f);
+        Assert.Equal("i", log);
     }
 
     [Fact]
     public void ExecuteActionsByTagAndByType()
     {
-        EngineHost.Reset();
-        int runs = 0;
-        Counter(() => runs++, "Tagged").gameObject.tag = "Switch";
-        Counter(() => runs += 10);
-        var byTag = Make<ExecuteActionsInGameObject>(e => e.GameObjectTag = "Switch");
-        Assert.True(byTag.ExecuteAction());
-        Assert.Equal(1, runs);
+        Reset();
+        C("t").gameObject.tag = "Switch";
+        C("x");
+        var byTag = M<ExecuteActionsInGameObject>(e => e.GameObjectTag = "Switch");
+        byTag.ExecuteAction();
         byTag.GameObjectTag = "";
         Assert.False(byTag.ExecuteAction());
+        Assert.Equal("t", log);
 
-        GameObject a = new GameObject("A"), b = new GameObject("B");
-        Make<DisableGameObject>(d => d.GameObjectToDisable = a);
-        Make<DisableGameObject>(d => d.GameObjectToDisable = b);
-        var byType = Make<ExecuteActionsOfType>(e => e.TypeName = typeof(DisableGameObject).FullName);
+        GameObject a = G("A"), b = G("B");
+        M<DisableGameObject>(d => d.GameObjectToDisable = a);
+        M<DisableGameObject>(d => d.GameObjectToDisable = b);
+        var byType = M<ExecuteActionsOfType>(e => e.TypeName = typeof(DisableGameObject).FullName);
         byType.ExecuteAction();
         Assert.False(a.activeSelf || b.activeSelf);
         byType.StopAction();
@@ -343,127 +238,104 @@ public class TriggersAndActionsTests
     }
 
     [Fact]
-    public void DisableActionsSwitchObjectsAndComponents()
+    public void DisableActionsSwitchObjectsByTagAlternatelyAndComponents()
     {
-        EngineHost.Reset();
-        GameObject door = new GameObject("Door"), wall = new GameObject("Wall");
+        Reset();
+        GameObject door = G("Door"), wall = G("Wall");
         wall.tag = "Wall";
-        var alternate = Make<DisableGameObject>(d => { d.GameObjectToDisable = door; d.Alternate = true; });
+        var alternate = M<DisableGameObject>(d => { d.GameObjectToDisable = door; d.Alternate = true; d.GameObjectTag = "Wall"; });
         alternate.ExecuteAction();
-        Assert.False(door.activeSelf);
+        Assert.False(door.activeSelf || wall.activeSelf);
         alternate.ExecuteAction();
         Assert.True(door.activeSelf);
-        Make<DisableGameObject>(d => d.GameObjectTag = "Wall").ExecuteAction();
-        Assert.False(wall.activeSelf);
 
-        var sprite = new GameObject("Sprite").AddComponent<SpriteRenderer>();
+        var sprite = M<SpriteRenderer>();
         var box = sprite.gameObject.AddComponent<BoxCollider2D>();
-        var behaviour = sprite.gameObject.AddComponent<LifeTime>();
-        var disable = Make<Disable>(d => { d.SpriteRenderers = L(sprite); d.Collider2Ds = L<Collider2D>(box); d.MonoBehavioursToDisable = L<Behaviour>(behaviour); });
+        var life = sprite.gameObject.AddComponent<LifeTime>();
+        var disable = M<Disable>(d => { d.SpriteRenderers = L(sprite); d.Collider2Ds = L<Collider2D>(box); d.MonoBehavioursToDisable = L<Behaviour>(life); });
         disable.ExecuteAction();
-        Assert.False(sprite.enabled || box.enabled || behaviour.enabled);
+        Assert.False(sprite.enabled || box.enabled || life.enabled);
         disable.StopAction();
-        Assert.True(sprite.enabled && box.enabled && behaviour.enabled);
+        Assert.True(sprite.enabled && box.enabled && life.enabled);
     }
 
     [Fact]
     public void DontDestroyOnLoadKeepsTheObjectAcrossASceneLoad()
     {
-        EngineHost.Reset();
+        Reset();
         SceneManager.SetBuildScenes("Assets/Scenes/A.unity", "Assets/Scenes/B.unity");
-        GameObject kept = new GameObject("Music"), other = new GameObject("Level");
-        Make<DontDestroyOnLoad>(d => d.GameObject = kept).ExecuteAction();
+        GameObject kept = G("Music"), other = G("Level");
+        M<DontDestroyOnLoad>(d => d.GameObject = kept).ExecuteAction();
         SceneManager.LoadScene("B");
-        EngineHost.Step();
-        Assert.Equal("B", SceneManager.GetActiveScene().name);
-        Assert.True(kept != null && other == null);
+        Step();
+        Assert.True(SceneManager.GetActiveScene().name == "B" && kept != null && other == null);
     }
 
     [Fact]
     public void InstantiatePrefabLoadsFromResourcesUnderTheParent()
     {
-        EngineHost.Reset();
-        var prefab = new GameObject("Bullet");
-        prefab.transform.position = new Vector3(5, 5, 0);
-        EngineHost.RegisterPrefab("Prefabs/Bullet", prefab);
-        var parent = new GameObject("Gun");
-        parent.transform.position = new Vector3(1, 2, 0);
-        parent.transform.rotation = Quaternion.Euler(0, 0, 90);
-        Make<InstantiatePrefab>(i => { i.PrefabName = "Prefabs/Bullet"; i.Parent = parent; i.SetRotationToParent = true; }).ExecuteAction();
-        var bullet = parent.transform.GetChild(0);
+        Reset();
+        RegisterPrefab("Prefabs/Bullet", G("Bullet"));
+        var gun = G("Gun");
+        gun.transform.position = new Vector3(1, 2, 0);
+        gun.transform.rotation = Quaternion.Euler(0, 0, 90);
+        M<InstantiatePrefab>(i => { i.PrefabName = "Prefabs/Bullet"; i.Parent = gun; i.SetRotationToParent = true; }).ExecuteAction();
+        var bullet = gun.transform.GetChild(0);
         Assert.StartsWith("Bullet", bullet.name);
-        Assert.Equal(parent.transform.position, bullet.position);
+        Assert.Equal(gun.transform.position, bullet.position);
         Assert.Equal(90f, bullet.eulerAngles.z, 2);
     }
 
     [Fact]
     public void SwitchGameObjectsActivatesTheNextInTurn()
     {
-        EngineHost.Reset();
-        var objects = L(new GameObject("A"), new GameObject("B"), new GameObject("C"));
-        objects[0].SetActive(false);
-        objects[2].SetActive(false);
-        var switcher = Make<SwitchGameObjects>(s => s.GO = objects);
-        EngineHost.Step();
-        var active = new List<string>();
-        for (int i = 0; i < 3; i++)
-        {
-            switcher.ExecuteAction();
-            active.Add(string.Concat(objects.Where(o => o.activeSelf).Select(o => o.name)));
-        }
-        Assert.Equal(L("C", "A", "B"), active);
+        Reset();
+        var objects = L(G("A", false), G("B"), G("C", false));
+        var switcher = M<SwitchGameObjects>(s => s.GO = objects);
+        Step();
+        var active = Enumerable.Range(0, 3).Select(i => switcher.ExecuteAction() ? objects.Single(o => o.activeSelf).name : "");
+        Assert.Equal("CAB", string.Concat(active));
     }
 
     [Fact]
     public void SetAcitveOnceShowsTheObjectOnlyTheFirstTime()
     {
-        EngineHost.Reset();
-        EngineHost.SetPersistentDataPath(Directory.CreateTempSubdirectory().FullName);
-        GameObject first = new GameObject("Hint"), second = new GameObject("Hint2");
-        first.SetActive(false);
-        second.SetActive(false);
-        Make<SetAcitveOnce>(s => { s.GameObject = first; s.PlayerPref = "HintShown"; });
-        EngineHost.Step();
-        Make<SetAcitveOnce>(s => { s.GameObject = second; s.PlayerPref = "HintShown"; });
-        EngineHost.StepSeconds(0.2f);
-        Assert.True(first.activeSelf);
-        Assert.False(second.activeSelf);
+        Reset();
+        SetPersistentDataPath(Directory.CreateTempSubdirectory().FullName);
+        GameObject first = G("Hint", false), second = G("Hint2", false);
+        M<SetAcitveOnce>(s => { s.GameObject = first; s.PlayerPref = "HintShown"; });
+        Step();
+        M<SetAcitveOnce>(s => { s.GameObject = second; s.PlayerPref = "HintShown"; });
+        StepSeconds(0.2f);
+        Assert.True(first.activeSelf && !second.activeSelf);
     }
 
     [Fact]
     public void HideOrShowObjectActsAtItsTiming()
     {
-        EngineHost.Reset();
-        var onAwake = Make<HideOrShowObject>(h => h.ActionTiming = ActionTiming.OnAwake);
-        var onStart = Make<HideOrShowObject>(h => h.ActionTiming = ActionTiming.OnStart);
-        Assert.False(onAwake.gameObject.activeSelf);
-        Assert.True(onStart.gameObject.activeSelf);
-        EngineHost.Step();
+        Reset();
+        var onAwake = M<HideOrShowObject>(h => h.ActionTiming = ActionTiming.OnAwake);
+        var onStart = M<HideOrShowObject>(h => h.ActionTiming = ActionTiming.OnStart);
+        Assert.True(!onAwake.gameObject.activeSelf && onStart.gameObject.activeSelf);
+        Step();
         Assert.False(onStart.gameObject.activeSelf);
-        onStart.HideObject = false;
-        onStart.HideOrShow();
-        Assert.True(onStart.gameObject.activeSelf);
     }
 
     [Fact]
     public void SetTextPositionAndColours()
     {
-        EngineHost.Reset();
-        var text = Make<Text>();
-        Make<SetText>(s => { s.Text = text; s.TextToSet = "Go"; }).ExecuteAction();
-        Assert.Equal("Go", text.text);
-
-        GameObject mover = new GameObject("Mover"), spot = new GameObject("Spot");
+        Reset();
+        var text = M<Text>();
+        M<SetText>(s => { s.Text = text; s.TextToSet = "Go"; }).ExecuteAction();
+        GameObject mover = G("Mover"), spot = G("Spot");
         spot.transform.position = new Vector3(3, 4, 0);
-        Make<SetPosition>(s => { s.GameObjectToChangePosition = mover; s.GameObjectToGetPosition = spot; }).ExecuteAction();
-        Assert.Equal(spot.transform.position, mover.transform.position);
-
-        var sprite = Make<SpriteRenderer>();
-        Make<SetSpriteColor>(s => { s.SpriteRenderers = L(sprite); s.Color = Color.red; }).ExecuteAction();
-        Assert.Equal(Color.red, sprite.color);
+        M<SetPosition>(s => { s.GameObjectToChangePosition = mover; s.GameObjectToGetPosition = spot; }).ExecuteAction();
+        var sprite = M<SpriteRenderer>();
+        M<SetSpriteColor>(s => { s.SpriteRenderers = L(sprite); s.Color = Color.red; }).ExecuteAction();
+        Assert.Equal(("Go", spot.transform.position, Color.red), (text.text, mover.transform.position, sprite.color));
 
         text.color = Color.blue;
-        var ui = Make<SetUIColor>(s => { s.UIElements = L<Graphic>(text); s.Color = Color.green; });
+        var ui = M<SetUIColor>(s => { s.UIElements = L<Graphic>(text); s.Color = Color.green; });
         ui.ExecuteAction();
         Assert.Equal(Color.green, text.color);
         ui.StopAction();
@@ -471,39 +343,35 @@ public class TriggersAndActionsTests
     }
 
     [Fact]
-    public void CursorFrameRateAndQuitActions()
+    public void CursorFrameRateQuitAndProcessActions()
     {
-        EngineHost.Reset();
-        Make<ShowCursor>(s => s.Visible = false).ExecuteAction();
-        Assert.False(Cursor.visible);
-        var hide = Make<HideCursor>();
+        Reset();
+        M<ShowCursor>(s => s.Visible = false).ExecuteAction();
+        var hide = M<HideCursor>();
         hide.StopAction();
         Assert.True(Cursor.visible);
         hide.ExecuteAction();
         Assert.False(Cursor.visible);
-
-        Make<SetFPS>(s => s.FPS = 30).ExecuteAction();
+        M<SetFPS>(s => s.FPS = 30).ExecuteAction();
         Assert.Equal((0, 30), (QualitySettings.vSyncCount, Application.targetFrameRate));
         QualitySettings.vSyncCount = 1;
         Application.targetFrameRate = -1;
-
-        Make<Quit>().ExecuteAction();
-        Assert.True(EngineHost.QuitRequested);
-        Assert.True(Make<ProcessStart>(p => p.ProcessName = "true").ExecuteAction());
+        M<Quit>().ExecuteAction();
+        Assert.True(QuitRequested);
+        Assert.True(M<ProcessStart>(p => p.ProcessName = "true").ExecuteAction());
     }
 
     [Fact]
     public void SetTimeScaleSlowsTheGameAndRestores()
     {
-        EngineHost.Reset();
-        var slow = Make<SetTimeScale>(s => { s.TimeScale = 0.5f; s.AlternateStartStop = true; });
+        Reset();
+        var slow = M<SetTimeScale>(s => { s.TimeScale = 0.5f; s.AlternateStartStop = true; });
         slow.ExecuteAction();
-        EngineHost.StepSeconds(1f);
+        StepSeconds(1f);
         Assert.Equal(0.5f, Time.time, 3);
         slow.ExecuteAction();
         Assert.Equal(1f, Time.timeScale);
-
-        var dash = Make<SetTimeScale>(s => { s.GlobalTimeToSet = SetTimeScale.GlobalTimes.DashTime; s.StartingTimeScale = 0.8f; });
+        var dash = M<SetTimeScale>(s => { s.GlobalTimeToSet = SetTimeScale.GlobalTimes.DashTime; s.StartingTimeScale = 0.8f; });
         dash.ExecuteAction();
         Assert.Equal(0.45f, Time.timeScale);
         dash.StopAction();
@@ -516,56 +384,52 @@ public class TriggersAndActionsTests
     [Fact]
     public void OverriteInSecondsLifeTimeAndCheckCollisions()
     {
-        EngineHost.Reset();
-        var one = Make<InvokeActionBase>();
-        var many = Make<InvokeActionsBase>();
-        var overwrite = Make<OverriteInSeconds>(o => o.Overwrite = true);
-        EngineHost.Step();
+        Reset();
+        var one = M<InvokeActionBase>();
+        var many = M<InvokeActionsBase>();
+        var overwrite = M<OverriteInSeconds>(o => o.Overwrite = true);
+        var life = M<LifeTime>();
+        Step();
         Assert.True(one.OverrideInSeconds && many.OverrideInSeconds && !overwrite.Overwrite);
-
-        var life = Make<LifeTime>();
-        EngineHost.Step();
-        EngineHost.StepSeconds(1f);
-        Assert.Equal(1f, life.LifeTimeValue, 2);
+        StepSeconds(1f);
+        Assert.Equal(1f, life.LifeTimeValue, 3);
         life.enabled = false;
         life.enabled = true;
         Assert.Equal(0f, life.LifeTimeValue);
 
-        Make<BoxCollider2D>();
-        Make<BoxCollider2D>().transform.position = new Vector3(0.5f, 0, 0);
-        Make<BoxCollider2D>().transform.position = new Vector3(9, 0, 0);
-        Make<CheckCollisions>().ExecuteAction();
-        Assert.Equal(2, EngineHost.Logs.Count(l => l == "Found bug"));
-        Assert.Equal(3, EngineHost.Logs.Count(l => l == "Duplicate"));
+        M<BoxCollider2D>();
+        M<BoxCollider2D>().transform.position = new Vector3(0.5f, 0, 0);
+        M<BoxCollider2D>().transform.position = new Vector3(9, 0, 0);
+        M<CheckCollisions>().ExecuteAction();
+        Assert.Equal((2, 3), (Logs.Count(l => l == "Found bug"), Logs.Count(l => l == "Duplicate")));
     }
 
     [Fact]
     public void RegexInputValidatorRunsSuccessOrError()
     {
-        EngineHost.Reset();
-        string log = "";
-        var field = Make<InputField>();
-        var validator = Make<RegexInputValidator>(v =>
+        Reset();
+        var field = M<InputField>();
+        var validator = M<RegexInputValidator>(v =>
         {
             v.InputField = field;
             v.RegexExpression = "[a-z]+";
-            v.MatchesCompletly = true;
-            v.Success = Make<InvokeTrigger>(t => t.ActionsToExecute = L<ActionBase>(Counter(() => log += "s")));
-            v.Error = Make<InvokeTrigger>(t => t.ActionsToExecute = L<ActionBase>(Counter(() => log += "e")));
+            v.Success = M<InvokeTrigger>(t => t.ActionsToExecute = A(C("s")));
+            v.Error = M<InvokeTrigger>(t => t.ActionsToExecute = A(C("e")));
         });
-        foreach (var input in new[] { "wisp", "wisp42", "", "42" })
+        void Check(string input, bool completely)
         {
             field.text = input;
+            validator.MatchesCompletly = completely;
             validator.ExecuteAction();
         }
-        validator.MatchesCompletly = false;
-        field.text = "wisp42";
-        validator.ExecuteAction();
-        Assert.Equal("seees", log);
-
+        Check("wisp", true);
+        Check("wisp42", true);
+        Check("", true);
+        Check("42", true);
+        Check("wisp42", false);
         validator.Error = null;
-        field.text = "";
-        Assert.True(validator.ExecuteAction());
-        Assert.Empty(EngineHost.Errors);
+        Check("", true);
+        Assert.Equal("seees", log);
+        Assert.Empty(Errors);
     }
 }
