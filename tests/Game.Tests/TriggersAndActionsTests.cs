@@ -37,6 +37,13 @@ public class TriggersAndActionsTests
     /// <summary>A CallUnityEvent action that writes the mark to the log.</summary>
     private CallUnityEvent C(string mark) => M<CallUnityEvent>(c => { c.Action = new UnityEvent(); c.Action.AddListener(() => log += mark); });
 
+    /// <summary>Steps the time and marks the log.</summary>
+    private void S(float seconds)
+    {
+        StepSeconds(seconds);
+        log += "|";
+    }
+
     private static List<T> L<T>(params T[] items) => items.ToList();
     private static List<ActionBase> A(params ActionBase[] items) => items.ToList();
 
@@ -179,25 +186,22 @@ public class TriggersAndActionsTests
         var invoke = M<InvokeActionBase>(i => { i.ActionBaseToInvoke = C("i"); i.AdditionalActionsToInvoke = A(C("+")); i.InSeconds = 0.5f; });
         var action = (ActionBase)invoke;
         action.ExecuteAction();
-        StepSeconds(0.45f);
-        Assert.Equal("", log);
-        StepSeconds(0.1f);
+        S(0.45f);
+        S(0.1f);
         invoke.Repeating = true;
         invoke.InSeconds = 0f;
         invoke.RepeatRate = 0.25f;
         action.ExecuteAction();
-        StepSeconds(0.6f);
+        S(0.6f);
         invoke.gameObject.SetActive(false);
-        StepSeconds(1f);
-        Assert.Equal("i+i+i+i+", log);
+        S(1f);
         invoke.gameObject.SetActive(true);
         invoke.UseCourutine = true;
         invoke.NumberOfFramesToWait = 2;
         action.ExecuteAction();
-        Step();
-        Assert.Equal(8, log.Length);
-        Step();
-        Assert.Equal(10, log.Length);
+        S(1f / 60);
+        S(1f / 60);
+        Assert.Equal("|i+|i+i+i+|||i+|", log);
     }
 
     [Fact]
@@ -206,13 +210,11 @@ public class TriggersAndActionsTests
         Reset();
         var invoke = M<InvokeActionsBase>(i => { i.ActionsToInvoke = A(C("i"), null); i.Randomize = true; i.MinSeconds = 1f; i.MaxSeconds = 2f; i.Repeating = true; i.RepeatRate = 5f; });
         ((ActionBase)invoke).ExecuteAction();
-        StepSeconds(0.98f);
-        Assert.Equal("", log);
-        StepSeconds(1.04f);
-        Assert.Equal("i", log);
+        S(0.98f);
+        S(1.04f);
         invoke.enabled = false;
-        StepSeconds(6f);
-        Assert.Equal("i", log);
+        S(6f);
+        Assert.Equal("|i||", log);
     }
 
     [Fact]
@@ -250,13 +252,12 @@ public class TriggersAndActionsTests
         Assert.True(door.activeSelf);
 
         var sprite = M<SpriteRenderer>();
-        var box = sprite.gameObject.AddComponent<BoxCollider2D>();
         var life = sprite.gameObject.AddComponent<LifeTime>();
-        var disable = M<Disable>(d => { d.SpriteRenderers = L(sprite); d.Collider2Ds = L<Collider2D>(box); d.MonoBehavioursToDisable = L<Behaviour>(life); });
+        var disable = M<Disable>(d => { d.RenderersToDisable = L<Renderer>(sprite); d.MonoBehavioursToDisable = L<Behaviour>(life); });
         disable.ExecuteAction();
-        Assert.False(sprite.enabled || box.enabled || life.enabled);
+        Assert.False(sprite.enabled || life.enabled);
         disable.StopAction();
-        Assert.True(sprite.enabled && box.enabled && life.enabled);
+        Assert.True(sprite.enabled && life.enabled);
     }
 
     [Fact]
