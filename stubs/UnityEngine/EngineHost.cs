@@ -76,6 +76,8 @@ public static class EngineHost
         EventSystem.current = null;
         Cursor.visible = true;
         Cursor.lockState = CursorLockMode.None;
+        QualitySettings.vSyncCount = 1;
+        Application.targetFrameRate = -1;
         Random.InitState(0);
         Now = FixedNow = LevelStart = Unscaled = 0;
         FrameDeltaTime = 1f / 60f;

@@ -355,8 +355,6 @@ public class TriggersAndActionsTests
         Assert.False(Cursor.visible);
         M<SetFPS>(s => s.FPS = 30).ExecuteAction();
         Assert.Equal((0, 30), (QualitySettings.vSyncCount, Application.targetFrameRate));
-        QualitySettings.vSyncCount = 1;
-        Application.targetFrameRate = -1;
         M<Quit>().ExecuteAction();
         Assert.True(QuitRequested);
         Assert.True(M<ProcessStart>(p => p.ProcessName = "true").ExecuteAction());
