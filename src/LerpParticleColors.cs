@@ -141,14 +141,14 @@ public class LerpParticleColors : ActionBase
         // Only invertLerping sets the direction, so switching mid-way continues from the current
         // value.
         this.invertLerping = true;
-        InvokeRepeating("LerpToColor", 0f, this.DeltaTime);
+        InvokeRepeating("LerpToColor", 0f, this.InvertDeltaTime);
         return true;
     }
 
     protected override bool Execute()
     {
         this.invertLerping = false;
-        InvokeRepeating("LerpToColor", 0f, this.InvertDeltaTime);
+        InvokeRepeating("LerpToColor", 0f, this.DeltaTime);
         return true;
     }
 }

@@ -57,6 +57,7 @@ public class LevelFinishedViewModel : MonoBehaviour, INotifyPropertyChanged
 
     public void Awake()
     {
+        this.Initialize(Player.CurrentPlayer.CurrentStars);
     }
 
     public void Initialize(int grade)

@@ -199,7 +199,7 @@ public class LevelSelectionGenerator : MonoBehaviour
             {
                 xPos *= -1;
             }
-            float yPos = UnityEngine.Random.Range(100 - xPos, 120);
+            float yPos = UnityEngine.Random.Range(100 - Math.Abs(xPos), 120);
             if (UnityEngine.Random.Range(0, 100) >= 50)
             {
                 yPos *= -1;
@@ -325,7 +325,7 @@ public class LevelSelectionGenerator : MonoBehaviour
             {
                 xPos *= -1;
             }
-            float yPos = UnityEngine.Random.Range(100 - xPos, 120);
+            float yPos = UnityEngine.Random.Range(100 - Math.Abs(xPos), 120);
             if (UnityEngine.Random.Range(0, 100) >= 50)
             {
                 yPos *= -1;

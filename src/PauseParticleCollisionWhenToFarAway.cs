@@ -7,7 +7,13 @@ public class PauseParticleCollisionWhenToFarAway : ActionBase
     public float MaxDistance;
     protected override bool Execute()
     {
-        // Has no effect beyond the base recording and always reports success.
+        foreach (var particle in FindObjectsOfType<ParticlePlayground.PlaygroundParticlesC>())
+        {
+            foreach (var collider in particle.colliders)
+            {
+                collider.enabled = Vector3.Distance(particle.transform.position, this.TransformForCollisionExcusion.position) <= this.MaxDistance;
+            }
+        }
         return true;
     }
 }
