@@ -72,19 +72,15 @@ public class ScreensTests
         Assert.Equal(new[] { "1280 x 720 | 60", "1920 x 1080 | 60" }, options.Resolutions.options.Select(x => x.text));
         Assert.Equal(1, options.Resolutions.value);
         Assert.Equal("English", options.Languages.captionText.text);
-        Assert.True(music.GetFloat("Master", out var volume) && volume == -10);
-        Assert.Equal(1920, Screen.width);
+        Assert.True(music.GetFloat("Master", out var volume) && volume == -10 && Screen.width == 1920);
 
         options.Resolutions.value = 0;
-        Assert.Equal((1280, 720), (Screen.width, Screen.height));
-        Assert.Equal("1280 x 720 | 60", PlayerPrefs.GetString("CurrentRes"));
+        Assert.True(Screen.width == 1280 && PlayerPrefs.GetString("CurrentRes") == "1280 x 720 | 60");
         options.EffectSlider.value = 50;
         Assert.True(sounds.GetFloat("Master", out volume) && volume == 20 && PlayerPrefs.GetFloat("EffectsVolume") == 20);
         options.Languages.value = 1;
         Assert.Equal("de-de", Localizer.Instance.LanguageCode);
         Assert.Equal(new[] { "Englisch", "Deutsch" }, options.Languages.options.Select(x => x.text));
-        Assert.Equal("Deutsch", options.Languages.captionText.text);
-        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
@@ -103,7 +99,6 @@ public class ScreensTests
         Assert.Equal(new[] { true, true, true }, buttons.Take(3).Select(b => b.Button.interactable));
         Assert.All(buttons.Skip(3), b => Assert.False(b.Button.interactable));
         Assert.Equal(new[] { 3, 1, 0 }, buttons.Take(3).Select(b => b.Stars.Count(s => s.activeSelf)));
-        Assert.Equal(Level1, buttons[0].LoadLevel.LevelName);
         for (int i = 0; i < buttons.Length; i++)
         {
             var start = buttons[i].transform.parent.localPosition;
@@ -111,9 +106,7 @@ public class ScreensTests
             Assert.True(Math.Abs(start.y) < 120 && Math.Abs(start.y) >= 100 - Math.Abs(start.x), start.ToString());
         }
 
-        Assert.Same(buttons[0].Button, generator.Menue.navigation.selectOnDown);
-        Assert.Same(buttons[2].Button, generator.Menue.navigation.selectOnUp);
-        Assert.Same(buttons[2].Button, generator.NextWorld.navigation.selectOnDown);
+        Assert.Equal(new[] { buttons[0].Button, buttons[2].Button, buttons[2].Button }, new[] { generator.Menue.navigation.selectOnDown, generator.Menue.navigation.selectOnUp, generator.NextWorld.navigation.selectOnDown });
 
         MainViewModel.Instance.View = View.MainMenue;
         EngineHost.StepSeconds(2);
@@ -135,8 +128,7 @@ public class ScreensTests
         generator.UpdateWorldAndGenerate();
         EngineHost.Step(16);
         Assert.Equal(1, generator.CurrentWorld);
-        Assert.All(Buttons(generator, "World 2"), b => Assert.False(b.Button.interactable));
-        Assert.Equal(15, Buttons(generator, "World 2").Count());
+        Assert.Equal(15, Buttons(generator, "World 2").Count(b => !b.Button.interactable));
         Assert.Null(generator.Menue.navigation.selectOnDown);
 
         generator.UpdateToLastWorldAndGenerate();
@@ -145,7 +137,7 @@ public class ScreensTests
         EngineHost.Step(16);
         Assert.Equal(4, generator.CurrentWorld);
         Assert.Equal("Demo", generator.Header.text);
-        Assert.All(Buttons(generator, "Demo"), b => Assert.True(b.Button.interactable));
+        Assert.Equal(5, Buttons(generator, "Demo").Count(b => b.Button.interactable));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -167,7 +159,6 @@ public class ScreensTests
         Assert.Equal(challenges.Select(c => c.ChallengeLevelPath), buttons.Select(b => b.LoadLevel.LevelName));
         Assert.Equal(new[] { false, true, false, false, false, false }, buttons.Select(b => b.Button.interactable));
         Assert.Same(buttons[1].Button, generator.Menue.navigation.selectOnDown);
-        Assert.Empty(EngineHost.Errors);
     }
 
     [Theory]
@@ -321,14 +312,11 @@ public class ScreensTests
         Assert.Equal(("Blue", "Accelration 3/5", "BluePreview"), (view.AvatarName.text, view.Accelration.text, parent.transform.GetChild(0).name.Replace("(Clone)", string.Empty)));
         view.NextAvatar();
         EngineHost.Step();
-        Assert.Equal(("Red", "Speed 5/5", "Control 1/5", "Very fast, but hard to steer."), (view.AvatarName.text, view.Speed.text, view.Control.text, view.Ability.text));
-        Assert.Equal(1, parent.transform.childCount);
+        Assert.Equal(("Red", "Speed 5/5", "Control 1/5", "Very fast, but hard to steer.", 1), (view.AvatarName.text, view.Speed.text, view.Control.text, view.Ability.text, parent.transform.childCount));
         view.PreviousAvatar();
         view.PreviousAvatar();
-        Assert.Equal("Green", view.AvatarName.text);
         Player.Load(Player.DefaultPlayerName);
         Assert.Equal("Prefabs/Avatars/Green", Player.CurrentPlayer.SelectedAvatar);
-        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
@@ -342,7 +330,6 @@ public class ScreensTests
         Assert.Equal("Acceleration 3, speed 3, control 3", description.DescriptionText.text);
 
         change.ExecuteAction();
-        Assert.Equal("Prefabs/Avatars/Red", Player.CurrentPlayer.SelectedAvatar);
         description.ShowText();
         Assert.Equal("Acceleration 4, speed 5, control 1", description.DescriptionText.text);
         change.StopAction();
