@@ -49,7 +49,7 @@ namespace Assets.Actions
 
                 if (!Mathf.Approximately(ForceMultiplier, -1))
                 {
-                    obj.GetComponentInChildren<AddForce>().Force *= ForceMultiplier;
+                    obj.GetComponentInChildren<AddForce>(true).Force *= ForceMultiplier;
                 }
 
                 PooledObjects.Add(obj);
@@ -74,7 +74,7 @@ namespace Assets.Actions
 
                 if (!Mathf.Approximately(ForceMultiplier, -1))
                 {
-                    newObj.GetComponentInChildren<AddForce>().Force *= ForceMultiplier;
+                    newObj.GetComponentInChildren<AddForce>(true).Force *= ForceMultiplier;
                 }
 
                 PooledObjects.Add(newObj);

@@ -39,7 +39,7 @@ namespace UnityExtension.NetworkExtension
             }
             else
             {
-                InvokeMethod(networkIdentity, methodName, (object)parameter);
+                InvokeMethod(networkIdentity, methodName, parameter);
             }
         }
 
@@ -54,7 +54,7 @@ namespace UnityExtension.NetworkExtension
             }
             else
             {
-                InvokeMethod(networkIdentity, methodName, (object)parameter);
+                InvokeMethod(networkIdentity, methodName, parameter);
             }
         }
 
