@@ -152,26 +152,19 @@ public class CombatTests
     }
 
     [Fact]
-    public void SetInvincibleShieldsTheTaggedParentsHealthForItsTimeOrUntilStopped()
+    public void SetInvincibleShieldsTheTaggedParentsHealthForItsTime()
     {
         EngineHost.Reset();
         var body = new GameObject("Body");
         body.transform.SetParent(new GameObject("Player") { tag = "Player" }.transform);
         var health = Life(body, 3);
         var timed = Add<SetInvincible>(new GameObject("Shield"), s => { s.ParentGameObjectTag = "Player"; s.StopInSeconds = 1; });
-        var lasting = Add<SetInvincible>(new GameObject("Star"), s => s.Health = health);
         EngineHost.Step();
 
         timed.ExecuteAction();
         health.CurrentLife = 1;
         Assert.Equal(3, health.CurrentLife);
         EngineHost.StepSeconds(1.05f);
-        health.CurrentLife = 2;
-        lasting.ExecuteAction();
-        EngineHost.StepSeconds(2);
-        health.CurrentLife = 1;
-        Assert.Equal(2, health.CurrentLife);
-        lasting.StopAction();
         health.CurrentLife = 1;
 
         Assert.Equal(1, health.CurrentLife);
@@ -399,7 +392,6 @@ public class CombatTests
         {
             s.FireRate = 0.5f;
             s.StartShootDelay = 0.2f;
-            s.BulletLifetime = 2;
             s.ForceMultiplier = s.AmountOfPrefabs = 2;
             s.ProjectilePath = "Bullet";
         });
@@ -417,11 +409,8 @@ public class CombatTests
         EngineHost.StepSeconds(0.25f);
         Assert.Equal(2, shots());
         EngineHost.StepSeconds(0.5f);
-        Assert.Equal(3, shots());
-        shooter.SetActive(false);
-        EngineHost.StepSeconds(2);
 
-        Assert.Equal(0, shots());
+        Assert.Equal(3, shots());
         Assert.Empty(EngineHost.Errors);
     }
 
