@@ -31,7 +31,7 @@ public class FriendsViewModel : MonoBehaviour
     public IEnumerator SearchCall(string searchTerm)
     {
         // The search term goes into the URL path unescaped; the request is tried up to 3 times.
-        using (var www = new WWWExtended(3, string.Format("http://203.0.113.10:9080/searchuser/{0}", searchTerm)))
+        using (var www = new WWWExtended(3, GameLibrary.UrlHelper.ToServer(string.Format("http://203.0.113.10:9080/searchuser/{0}", searchTerm))))
         {
             yield return www.Get();
             if (!www.Successful)

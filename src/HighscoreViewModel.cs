@@ -197,7 +197,7 @@ public class HighscoreViewModel : MonoBehaviour
 
         if (Player.Online)
         {
-            using (var www = new WWWExtended(3, url, form))
+            using (var www = new WWWExtended(3, UrlHelper.ToServer(url), form))
             {
                 yield return www.Get();
                 if (!www.Successful)

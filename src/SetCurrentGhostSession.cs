@@ -130,7 +130,7 @@ public class SetCurrentGhostSession : ActionBase
             form.AddField("User", Player.CurrentPlayer.UserEncrypted);
             string url = string.Format(System.Globalization.CultureInfo.InvariantCulture, "http://203.0.113.1:9080/getScoresOfFriends/{0}/", GameLibrary.UrlHelper.EscapeLevelForUrl(pathToLoad));
 
-            using (WWWExtended www = new WWWExtended(3, url, form))
+            using (WWWExtended www = new WWWExtended(3, GameLibrary.UrlHelper.ToServer(url), form))
             {
                 yield return null;
                 yield return www.Get();

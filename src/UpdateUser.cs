@@ -35,7 +35,7 @@ public class UpdateUser : ActionBase
         WWWForm form = new WWWForm();
         form.AddField("User", Player.CurrentPlayer.UserEncrypted);
 
-        using (WWWExtended www = new WWWExtended(3, this.Url, form))
+        using (WWWExtended www = new WWWExtended(3, GameLibrary.UrlHelper.ToServer(this.Url), form))
         {
             yield return www.Get();
 

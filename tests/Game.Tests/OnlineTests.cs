@@ -1,0 +1,361 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using GameLibrary;
+using GameLibrary.LanvoFenCommunication.DataObjects;
+using GameLibrary.WillGlowTheWisp;
+using Localization;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityExtension.Persistence;
+using Xunit;
+
+public class OnlineTests : IDisposable
+{
+    private const string Level1 = "Assets/Scenes/The Beginning/Level1.unity";
+    private readonly GameServer server;
+    private readonly CultureInfo culture = CultureInfo.CurrentCulture;
+
+    public OnlineTests()
+    {
+        EngineHost.Reset();
+        EngineHost.SetPersistentDataPath(Path.Combine(Path.GetTempPath(), "online-" + Guid.NewGuid()));
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        this.server = new GameServer(((IPEndPoint)probe.LocalEndpoint).Port);
+        probe.Stop();
+        this.server.Users.AddRange(new[] { Ann, Bob, new User { Name = "joanna", DisplayNameYouTuber = "Jo" } });
+        this.server.Results.AddRange(new[]
+        {
+            Result(Bob, 20000), Result(Ann, 12345), Result(new User { Name = "Tester", DisplayNameYouTuber = "Me" }, 30000),
+            Result(new User { Name = "cat", DisplayNameYouTuber = "Cat", IsYoutuber = true, Link = "ftp://cat.example" }, 25000),
+            new LevelInformation { Path = Level1, UserName = Bob, BestTime = 1000 }
+        });
+        this.server.Start();
+        UrlHelper.Server = "127.0.0.1:" + this.server.Port;
+        Player.Load("Tester");
+        Player.Online = true;
+        new GameObject("Localizer").AddComponent<Localizer>();
+    }
+
+    private static User Ann => new User { Name = "ann", DisplayNameYouTuber = "Ann", IsYoutuber = true, Link = "https://ann.example" };
+
+    private static User Bob => new User { Name = "bob", DisplayNameYouTuber = "Bob", Link = "https://bob.example" };
+
+    public void Dispose()
+    {
+        this.server.Stop();
+        UrlHelper.Server = "127.0.0.1:9";
+        Player.Online = false;
+        SteamManager.Initialized = false;
+        SteamUtils.HostEnteredText = null;
+        CultureInfo.CurrentCulture = this.culture;
+        EngineHost.Reset();
+    }
+
+    [Fact]
+    public void HighscoresComeFromTheServerFilteredAndPaged()
+    {
+        var view = Highscores(out var rows);
+
+        Until(() => rows[0].Name.text == "Ann");
+        Assert.Equal(new[] { "Ann", "Bob", "Cat" }, rows.Select(x => x.Name.text));
+        Assert.Equal(Localizer.Instance.GetTranslation("EndLevel.Sec", "12.345"), rows[0].Value.text);
+        Assert.True(rows[0].Link.gameObject.activeSelf);
+        Assert.Equal("https://ann.example", rows[0].Link.GetComponent<ProcessStart>().ProcessName);
+        Assert.False(rows[1].Link.gameObject.activeSelf);
+        Assert.False(rows[2].Link.gameObject.activeSelf);
+
+        view.NextStart();
+        Until(() => rows[0].Name.text == "Me");
+        Assert.Equal(string.Empty, rows[1].Name.text);
+        Assert.False(rows[1].AddFriend.gameObject.activeSelf);
+
+        view.OnlyContentCreators.isOn = true;
+        view.ClearStartAndGetHighscores();
+        Until(() => rows[1].Name.text == "Cat");
+        Assert.Equal("Ann", rows[0].Name.text);
+
+        view.OnlyContentCreators.isOn = false;
+        view.Friends.value = 1;
+        view.GetHighscores();
+        Until(() => rows[0].Name.text == "Me" && rows[1].Name.text == string.Empty);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void AddFriendOnARowSavesTheFriendAndRefreshesRowsAndFilter()
+    {
+        var view = Highscores(out var rows);
+        Until(() => rows[1].Name.text == "Bob");
+
+        rows[1].AddFriend.onClick.Invoke();
+
+        Assert.True(rows[1].RemoveFriend.gameObject.activeSelf);
+        Assert.False(rows[1].AddFriend.gameObject.activeSelf);
+        Assert.Equal(new[] { "None", "Me", "Bob" }, view.Friends.options.Select(x => x.text));
+        Player.Load("Tester");
+        Assert.Equal("bob", Assert.Single(Player.CurrentPlayer.Friends).Name);
+
+        rows[1].RemoveFriend.onClick.Invoke();
+        Assert.Empty(Player.CurrentPlayer.Friends);
+    }
+
+    [Fact]
+    public void HighscoresFallBackToTheLocalCacheWhenTheServerIsUnreachable()
+    {
+        var view = Highscores(out var rows);
+        Until(() => rows[0].Name.text == "Ann");
+        var cache = new LevelInformationCollectionHelper(TypeOfLevelInformations.Highscores);
+        Assert.True(SpinWait.SpinUntil(() => cache.LoadLevelInformations(Level1).LevelInformations.Count == 3, 5000));
+        foreach (var row in rows)
+        {
+            row.Initalize(null);
+        }
+
+        this.server.Stop();
+        view.GetHighscores();
+
+        Until(() => rows[0].Name.text == "Ann");
+        Assert.Equal("Cat", rows[2].Name.text);
+    }
+
+    [Fact]
+    public void FriendsViewShowsFriendsOrTheServersSearchResults()
+    {
+        var main = new GameObject("Main").AddComponent<MainViewModel>();
+        var go = new GameObject("Friends");
+        go.SetActive(false);
+        var friends = go.AddComponent<FriendsViewModel>();
+        friends.FriendRowsParent = go;
+        friends.SearchInput = go.AddComponent<InputField>();
+        friends.SearchInput.onValueChanged.AddListener(friends.Search);
+        friends.Menue = go.AddComponent<Button>();
+        var rows = Enumerable.Range(0, 3).Select(x => FriendRow(go.transform)).ToArray();
+        Player.CurrentPlayer.Friends.Add(Bob);
+        go.SetActive(true);
+        EngineHost.Step();
+
+        main.View = View.Friends;
+        Assert.Equal(new[] { "Bob", "", "" }, rows.Select(x => x.Name.text));
+        Assert.True(rows[0].RemoveFriend.gameObject.activeSelf);
+
+        friends.Search("an");
+        Until(() => rows[0].Name.text == "Ann");
+        Assert.Equal("Jo", rows[1].Name.text);
+        Assert.True(rows[0].AddFriend.gameObject.activeSelf);
+        Assert.Equal("https://ann.example", rows[0].Link.GetComponent<ProcessStart>().ProcessName);
+        Assert.False(rows[1].Link.gameObject.activeSelf);
+
+        friends.Search(string.Empty);
+        Assert.Equal(new[] { "Bob", "", "" }, rows.Select(x => x.Name.text));
+
+        SteamManager.Initialized = true;
+        Input.SetKey(KeyCode.JoystickButton0, true);
+        EngineHost.Step(2);
+        friends.SearchSelected();
+        Assert.Equal(Localizer.Instance.GetTranslation("Menue.Search"), SteamUtils.LastTextInputDescription);
+        SteamUtils.HostEnteredText = "jo";
+        Until(() => rows[0].Name.text == "Jo");
+        Assert.Equal("jo", friends.SearchInput.text);
+        Assert.Equal(string.Empty, rows[1].Name.text);
+    }
+
+    [Fact]
+    public void UpdateUserChecksTheFormAndSendsTheUser()
+    {
+        var go = new GameObject("UpdateUser");
+        go.SetActive(false);
+        var form = go.AddComponent<UpdateUserViewModel>();
+        form.UserDisplayName = go.AddComponent<InputField>();
+        form.Link = new GameObject("Link").AddComponent<InputField>();
+        form.Email = new GameObject("Email").AddComponent<InputField>();
+        form.IsYoutuber = go.AddComponent<Toggle>();
+        form.Error = go.AddComponent<Text>();
+        form.Save = go.AddComponent<Button>();
+        form.UpdateUserHttp = go.AddComponent<UpdateUser>();
+        form.UpdateUserHttp.ErrorReachingServer.AddListener(form.ErrorReachingServer);
+        go.SetActive(true);
+        EngineHost.Step();
+
+        form.UserDisplayName.text = "Tess";
+        form.IsYoutuber.isOn = true;
+        form.UpdateUser();
+        Assert.Equal(Localizer.Instance.GetTranslation("UpdateUser.Error"), form.Error.text);
+        form.Link.text = "https://tess.example";
+        form.Email.text = "not-an-address";
+        form.UpdateUser();
+        Assert.Equal(Localizer.Instance.GetTranslation("UpdateUser.EmailError"), form.Error.text);
+        Assert.DoesNotContain(this.server.Users, x => x.Name == "Tester");
+
+        form.Email.text = "tess@mail.example";
+        form.UpdateUser();
+        Until(() => this.server.Users.Any(x => x.Name == "Tester" && x.DisplayNameYouTuber == "Tess" && x.IsYoutuber));
+        Assert.Equal("tess@mail.example", GameSaveManager.Load<Player>("Tester").User.Email);
+
+        this.server.Stop();
+        form.UpdateUser();
+        Until(() => form.Error.text == Localizer.Instance.GetTranslation("UpdateUser.ErrorReachingServer"));
+    }
+
+    [Fact]
+    public void RememberMeSavesTheUserEncryptedAndLogsInWithIt()
+    {
+        Player.Online = false;
+        Player.CurrentPlayer.User.PasswordHash = "hash";
+        Remember(true).ExecuteAction();
+        Assert.DoesNotContain("Tester", File.ReadAllText(GameSaveManager.GetPath(typeof(User), "Default")));
+
+        EngineHost.Reset();
+        var next = Remember(true);
+        Assert.Equal("Tester", next.Login.RememberedUser.Name);
+        Assert.True(Player.Online);
+
+        Player.Online = false;
+        GameInformation.Instance.AutoLogIn = false;
+        Remember(true);
+        GameInformation.Instance.AutoLogIn = true;
+        Assert.False(Player.Online);
+
+        next.Remember.isOn = false;
+        next.ExecuteAction();
+        Assert.Null(Remember(true).Login.RememberedUser);
+        Assert.False(Player.Online);
+    }
+
+    [Fact]
+    public void PlayingOfflineIsKeptAndHighscoresThenUseLocalDataOnly()
+    {
+        Options().PlayOffline(true);
+        Assert.False(Player.Online);
+        EngineHost.SetPersistentDataPath(Application.persistentDataPath);
+        var options = Options();
+        Assert.True(options.PlayOfflineToogle.isOn);
+        Assert.True(options.PlayOfflineTooglePrivacyStatement.isOn);
+
+        Highscores(out var rows);
+        EngineHost.Step(5);
+        Assert.All(rows, x => Assert.Equal(string.Empty, x.Name.text));
+
+        options.PlayOffline(false);
+        Assert.True(Player.Online);
+        Assert.False(options.PlayOfflineToogle.isOn);
+    }
+
+    private static LevelInformation Result(User user, int bestTime)
+    {
+        return new LevelInformation { Path = Level1, Finished = true, BestTime = bestTime, UserName = user };
+    }
+
+    /// <summary>Steps frames until the condition holds (the request runs on the local server).</summary>
+    private static void Until(Func<bool> condition)
+    {
+        var end = DateTime.UtcNow.AddSeconds(10);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out");
+            EngineHost.Step();
+            Thread.Sleep(2);
+        }
+    }
+
+    private static HighscoreViewModel Highscores(out HighscoreRowViewModel[] rows)
+    {
+        var go = new GameObject("Highscores");
+        go.SetActive(false);
+        var view = go.AddComponent<HighscoreViewModel>();
+        view.Worlds = Dropdown();
+        view.Levels = Dropdown();
+        view.Friends = Dropdown();
+        view.OnlyContentCreators = go.AddComponent<Toggle>();
+        view.NumberOfHighscores = 3;
+        rows = Enumerable.Range(0, 3).Select(x => HighscoreRow(go.transform)).ToArray();
+        go.SetActive(true);
+        EngineHost.Step();
+        return view;
+    }
+
+    private static Dropdown Dropdown()
+    {
+        var dropdown = new GameObject("Dropdown").AddComponent<Dropdown>();
+        dropdown.captionText = dropdown.gameObject.AddComponent<Text>();
+        dropdown.itemText = new GameObject("Item").AddComponent<Text>();
+        return dropdown;
+    }
+
+    private static HighscoreRowViewModel HighscoreRow(Transform parent)
+    {
+        var go = Row(parent, out var add, out var remove, out var link);
+        var row = go.AddComponent<HighscoreRowViewModel>();
+        row.Name = go.AddComponent<Text>();
+        row.Value = new GameObject("Value").AddComponent<Text>();
+        row.AddFriend = add;
+        row.RemoveFriend = remove;
+        row.Link = link;
+        return row;
+    }
+
+    private static FriendRowViewModel FriendRow(Transform parent)
+    {
+        var go = Row(parent, out var add, out var remove, out var link);
+        var row = go.AddComponent<FriendRowViewModel>();
+        row.Name = go.AddComponent<Text>();
+        row.AddFriend = add;
+        row.RemoveFriend = remove;
+        row.Link = link;
+        return row;
+    }
+
+    /// <summary>A row with its AddFriend action, wired to the add and remove buttons, and a link button.</summary>
+    private static GameObject Row(Transform parent, out Button add, out Button remove, out Button link)
+    {
+        var go = new GameObject("Row");
+        go.transform.SetParent(parent);
+        var action = go.AddComponent<AddFriend>();
+        add = new GameObject("Add").AddComponent<Button>();
+        remove = new GameObject("Remove").AddComponent<Button>();
+        add.onClick.AddListener(() => action.ExecuteAction());
+        remove.onClick.AddListener(() => action.ExecuteAction());
+        link = new GameObject("Link").AddComponent<Button>();
+        link.gameObject.AddComponent<ProcessStart>();
+        return go;
+    }
+
+    private static RememberMe Remember(bool on)
+    {
+        var go = new GameObject("Login");
+        go.SetActive(false);
+        var remember = go.AddComponent<RememberMe>();
+        remember.Login = go.AddComponent<Login>();
+        remember.Remember = go.AddComponent<Toggle>();
+        remember.Remember.isOn = on;
+        remember.LoginAction = go.AddComponent<SetOnline>();
+        ((SetOnline)remember.LoginAction).Online = true;
+        go.SetActive(true);
+        EngineHost.Step();
+        return remember;
+    }
+
+    private static OptionsViewModel Options()
+    {
+        var go = new GameObject("Options");
+        go.SetActive(false);
+        var options = go.AddComponent<OptionsViewModel>();
+        options.Fullscreen = go.AddComponent<Toggle>();
+        options.MusicSlider = go.AddComponent<Slider>();
+        options.EffectSlider = new GameObject("Effects").AddComponent<Slider>();
+        options.PlayOfflineToogle = new GameObject("Offline").AddComponent<Toggle>();
+        options.PlayOfflineTooglePrivacyStatement = new GameObject("Privacy").AddComponent<Toggle>();
+        options.Languages = Dropdown();
+        options.Resolutions = Dropdown();
+        go.SetActive(true);
+        EngineHost.Step();
+        return options;
+    }
+}
