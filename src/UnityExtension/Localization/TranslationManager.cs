@@ -24,6 +24,7 @@ namespace UnityExtension.Localization
         }
 
         private string mLanguageCode;
+        [XmlIgnore]
         public string LanguageCode
         {
             get { return this.mLanguageCode; }
