@@ -7,10 +7,12 @@ using System.Net.Sockets;
 using System.Threading;
 using GameLibrary;
 using GameLibrary.LanvoFenCommunication.DataObjects;
+using GameLibrary.Persistence;
 using GameLibrary.WillGlowTheWisp;
 using Localization;
 using Steamworks;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityExtension.Persistence;
 using Xunit;
@@ -246,6 +248,28 @@ public class OnlineTests : IDisposable
         options.PlayOffline(false);
         Assert.True(Player.Online);
         Assert.False(options.PlayOfflineToogle.isOn);
+    }
+
+    [Fact]
+    public void GhostOfTheNextBestIsDownloadedFromTheServer()
+    {
+        this.server.Results[0].SerializedGhostInformation = ClassSerializer.Serialize(new GhostRecording("Bob", Level1, 0.1f));
+        this.server.Results[1].SerializedGhostInformation = ClassSerializer.Serialize(new GhostRecording("Ann", Level1, 0.1f));
+        Player.CurrentPlayer.CurrentSelectedLevel = Level1;
+        Player.CurrentPlayer.PreferedGhostPlayer = "Next best";
+        var go = new GameObject("Ghost");
+        go.SetActive(false);
+        var ghost = go.AddComponent<SetCurrentGhostSession>();
+        var done = 0;
+        ghost.AfterSettingData = new UnityEvent();
+        ghost.AfterSettingData.AddListener(() => done++);
+        go.SetActive(true);
+
+        Until(() => done == 1);
+        Assert.Equal("Ann", Player.CurrentPlayer.GhostSession.GhostRecording.AvatarName);
+        Assert.Equal("ann", ghost.CurrentPlayerName);
+        Assert.Equal(Level1, Player.CurrentPlayer.LastLevelGhostDownloaded);
+        Player.CurrentPlayer.PreferedGhostPlayer = null;
     }
 
     private static LevelInformation Result(User user, int bestTime)
