@@ -102,16 +102,24 @@ public class GameServer
                 return;
             }
 
-            string reply;
-            lock (this.gate)
+            try
             {
-                reply = this.Answer(context.Request);
-            }
+                string reply;
+                lock (this.gate)
+                {
+                    reply = this.Answer(context.Request);
+                }
 
-            context.Response.StatusCode = reply == null ? 404 : 200;
-            var bytes = Encoding.UTF8.GetBytes(reply ?? "Not found");
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+                context.Response.StatusCode = reply == null ? 404 : 200;
+                var bytes = Encoding.UTF8.GetBytes(reply ?? "Not found");
+                context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+                context.Response.Close();
+            }
+            catch (Exception)
+            {
+                // A malformed request or a client that went away ends only that request.
+                context.Response.Abort();
+            }
         }
     }
 

@@ -139,7 +139,7 @@ public class OnlineTests : IDisposable
         friends.SearchInput = go.AddComponent<InputField>();
         friends.SearchInput.onValueChanged.AddListener(friends.Search);
         friends.Menue = go.AddComponent<Button>();
-        var rows = Enumerable.Range(0, 3).Select(x => FriendRow(go.transform)).ToArray();
+        var rows = Enumerable.Range(0, 3).Select(x => Row<FriendRowViewModel>(go.transform)).ToArray();
         Player.CurrentPlayer.Friends.Add(Bob);
         go.SetActive(true);
         EngineHost.Step();
@@ -176,8 +176,8 @@ public class OnlineTests : IDisposable
         go.SetActive(false);
         var form = go.AddComponent<UpdateUserViewModel>();
         form.UserDisplayName = go.AddComponent<InputField>();
-        form.Link = new GameObject("Link").AddComponent<InputField>();
-        form.Email = new GameObject("Email").AddComponent<InputField>();
+        form.Link = go.AddComponent<InputField>();
+        form.Email = go.AddComponent<InputField>();
         form.IsYoutuber = go.AddComponent<Toggle>();
         form.Error = go.AddComponent<Text>();
         form.Save = go.AddComponent<Button>();
@@ -299,7 +299,8 @@ public class OnlineTests : IDisposable
         view.Friends = Dropdown();
         view.OnlyContentCreators = go.AddComponent<Toggle>();
         view.NumberOfHighscores = 3;
-        rows = Enumerable.Range(0, 3).Select(x => HighscoreRow(go.transform)).ToArray();
+        rows = Enumerable.Range(0, 3).Select(x => Row<HighscoreRowViewModel>(go.transform)).ToArray();
+        Array.ForEach(rows, x => x.Value = new GameObject("Value").AddComponent<Text>());
         go.SetActive(true);
         EngineHost.Step();
         return view;
@@ -313,42 +314,24 @@ public class OnlineTests : IDisposable
         return dropdown;
     }
 
-    private static HighscoreRowViewModel HighscoreRow(Transform parent)
-    {
-        var go = Row(parent, out var add, out var remove, out var link);
-        var row = go.AddComponent<HighscoreRowViewModel>();
-        row.Name = go.AddComponent<Text>();
-        row.Value = new GameObject("Value").AddComponent<Text>();
-        row.AddFriend = add;
-        row.RemoveFriend = remove;
-        row.Link = link;
-        return row;
-    }
-
-    private static FriendRowViewModel FriendRow(Transform parent)
-    {
-        var go = Row(parent, out var add, out var remove, out var link);
-        var row = go.AddComponent<FriendRowViewModel>();
-        row.Name = go.AddComponent<Text>();
-        row.AddFriend = add;
-        row.RemoveFriend = remove;
-        row.Link = link;
-        return row;
-    }
-
-    /// <summary>A row with its AddFriend action, wired to the add and remove buttons, and a link button.</summary>
-    private static GameObject Row(Transform parent, out Button add, out Button remove, out Button link)
+    /// <summary>A row with its AddFriend action wired to the add and remove buttons, and a link button with ProcessStart.</summary>
+    private static T Row<T>(Transform parent) where T : MonoBehaviour
     {
         var go = new GameObject("Row");
         go.transform.SetParent(parent);
         var action = go.AddComponent<AddFriend>();
-        add = new GameObject("Add").AddComponent<Button>();
-        remove = new GameObject("Remove").AddComponent<Button>();
-        add.onClick.AddListener(() => action.ExecuteAction());
-        remove.onClick.AddListener(() => action.ExecuteAction());
-        link = new GameObject("Link").AddComponent<Button>();
-        link.gameObject.AddComponent<ProcessStart>();
-        return go;
+        var row = go.AddComponent<T>();
+        typeof(T).GetField("Name").SetValue(row, go.AddComponent<Text>());
+        foreach (var name in new[] { "AddFriend", "RemoveFriend" })
+        {
+            var button = new GameObject(name).AddComponent<Button>();
+            button.onClick.AddListener(() => action.ExecuteAction());
+            typeof(T).GetField(name).SetValue(row, button);
+        }
+
+        var link = new GameObject("Link").AddComponent<ProcessStart>();
+        typeof(T).GetField("Link").SetValue(row, link.gameObject.AddComponent<Button>());
+        return row;
     }
 
     private static RememberMe Remember(bool on)
