@@ -307,7 +307,7 @@ public class LevelGenerator : ActionBase
             }
             else
             {
-                if (shortestConnection.Count() > newShortestConnection.Count())
+                if (newShortestConnection.Any() && shortestConnection.Count() > newShortestConnection.Count())
                 {
                     shortestConnection = newShortestConnection;
                     targetDock = connectTo;

@@ -82,6 +82,7 @@ public static class EngineHost
         Time.frameCount = 0;
         Sync();
         QuitRequested = false;
+        Application.isPlaying = true;
         OpenedUrls.Clear();
         Errors.Clear();
         ResetLayers();

@@ -75,7 +75,8 @@ public static class Application
         }
     }
 
-    public static bool isPlaying => true;
+    /// <summary>True in play mode; the host sets false to run edit-mode code.</summary>
+    public static bool isPlaying { get; set; } = true;
     public static bool isEditor => false;
     public static int targetFrameRate { get; set; } = -1;
     public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
