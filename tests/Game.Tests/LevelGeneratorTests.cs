@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameLibrary;
@@ -6,15 +7,18 @@ using Xunit;
 
 public class LevelGeneratorTests
 {
-    private static readonly DockPoint[] Sides = { DockPoint.Up, DockPoint.Down, DockPoint.Left, DockPoint.Right };
+    private static readonly DockPoint[] Sides = Enum.GetValues<DockPoint>();
 
     [Theory]
     [InlineData(true)]
     [InlineData(false)]
     public void GeneratesAChainOfTilesFromStartToGoal(bool playMode)
     {
+        EngineHost.Reset();
         var generator = Generator(7);
         generator.GenerateSidetracks = false;
+        // With this seed the chain runs into itself twice and backtracks.
+        UnityEngine.Random.InitState(4);
         if (playMode)
         {
             generator.ExecuteAction();
@@ -56,6 +60,7 @@ public class LevelGeneratorTests
     [Fact]
     public void SideTracksJoinOpenDocksInTheGeneratedLevel()
     {
+        EngineHost.Reset();
         var generator = Generator(5);
         generator.ExecuteAction();
         Play(generator);
@@ -67,6 +72,7 @@ public class LevelGeneratorTests
     [Fact]
     public void SideTrackTakesTheShortestPathEvenWhenALaterDockIsOutOfReach()
     {
+        EngineHost.Reset();
         var generator = Generator(3);
         var parts = new List<ILevelPart>();
         Dock Up(int x)
@@ -96,20 +102,16 @@ public class LevelGeneratorTests
     [Fact]
     public void ShortestConnectionWalksAroundOccupiedCellsWithinTheMaximumLength()
     {
+        EngineHost.Reset();
         var occupied = new List<PathfindingTile> { new PathfindingTile(1, -1), new PathfindingTile(1, 0), new PathfindingTile(1, 1) };
-        var start = new PathfindingTile(0, 0);
-        var target = new PathfindingTile(2, 0);
+        PathfindingTile start = new PathfindingTile(0, 0), target = new PathfindingTile(2, 0);
 
         var path = start.GetShortestConnection(occupied, target, 7).ToList();
 
         Assert.Equal(7, path.Count);
-        Assert.Equal((0, 0), (path[0].PositionX, path[0].PositionY));
-        Assert.Equal((2, 0), (path[6].PositionX, path[6].PositionY));
-        for (var i = 1; i < path.Count; i++)
-        {
-            Assert.Equal(1, System.Math.Abs(path[i].PositionX - path[i - 1].PositionX) + System.Math.Abs(path[i].PositionY - path[i - 1].PositionY));
-            Assert.True(PathfindingTile.IsPositionFree(occupied, path[i].PositionX, path[i].PositionY));
-        }
+        Assert.Equal((0, 0, 2, 0), (path[0].PositionX, path[0].PositionY, path[6].PositionX, path[6].PositionY));
+        Assert.All(path.Zip(path.Skip(1)), p => Assert.Equal(1, Math.Abs(p.First.PositionX - p.Second.PositionX) + Math.Abs(p.First.PositionY - p.Second.PositionY)));
+        Assert.All(path, p => Assert.True(PathfindingTile.IsPositionFree(occupied, p.PositionX, p.PositionY)));
 
         Assert.Empty(start.GetShortestConnection(occupied, target, 6));
         occupied.AddRange(new[] { new PathfindingTile(3, 0), new PathfindingTile(2, 1), new PathfindingTile(2, -1) });
@@ -125,13 +127,14 @@ public class LevelGeneratorTests
     [InlineData(-1, -1, null, ObstacleType.Static, "")]
     public void ObstaclesAreFilteredByTileShapeDifficultyAndType(int min, int max, ObstacleType? included, ObstacleType? excluded, string expected)
     {
+        EngineHost.Reset();
         var spawner = HorizontalTile();
         var filter = new GameObject("Filter").AddComponent<ObstaclesConfiguration>();
         filter.Reset();
         filter.MinDifficulty = min;
         filter.MaxDifficulty = max;
-        filter.IncludedTypes.AddRange(included.HasValue ? new[] { included.Value } : new ObstacleType[0]);
-        filter.ExcludedTypes.AddRange(excluded.HasValue ? new[] { excluded.Value } : new ObstacleType[0]);
+        filter.IncludedTypes.AddRange(new[] { included }.OfType<ObstacleType>());
+        filter.ExcludedTypes.AddRange(new[] { excluded }.OfType<ObstacleType>());
         spawner.ObstaclesConfiguration.OverrideValues(filter);
 
         spawner.ExecuteAction();
@@ -144,6 +147,7 @@ public class LevelGeneratorTests
     [Fact]
     public void SpawnerReplacesItsObstacleWithTheFixedOneAtTheSpawnMarker()
     {
+        EngineHost.Reset();
         var spawner = HorizontalTile();
         var shooter = new GameObject("Shooter");
         shooter.AddComponent<BoxCollider2D>();
@@ -164,7 +168,6 @@ public class LevelGeneratorTests
     /// <summary>A four-way tile with its Up and Down docks closed by end pieces.</summary>
     private static ObstacleSpawner HorizontalTile()
     {
-        EngineHost.Reset();
         var tile = Tile("Tiles/Cross", false, Sides).Instantiate();
         foreach (var dock in tile.GetComponentsInChildren<Dock>().Where(d => d.DockSide == DockPoint.Up || d.DockSide == DockPoint.Down))
         {
@@ -176,7 +179,6 @@ public class LevelGeneratorTests
 
     private static LevelGenerator Generator(int tiles)
     {
-        EngineHost.Reset();
         var go = new GameObject("Generator");
         go.SetActive(false);
         var generator = go.AddComponent<LevelGenerator>();
