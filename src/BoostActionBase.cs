@@ -47,7 +47,9 @@ public class BoostActionBase : ActionBase
     public override void ApplyRecording(SerializedBaseAction recording)
     {
         if (recording.SerializedAction == null)
+        {
             return;
+        }
         var boostAction = recording.GetAction<SerializedBoostAction>();
         Direction = boostAction.Direction;
     }
