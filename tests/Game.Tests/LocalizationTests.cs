@@ -11,6 +11,7 @@ using UnityEngine.UI;
 using UnityExtension.Localization;
 using UnityExtension.Persistence;
 using Xunit;
+using static SceneObjects;
 
 public class LocalizationTests : IDisposable
 {
@@ -114,28 +115,5 @@ public class LocalizationTests : IDisposable
     private static void Set(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
-    }
-
-    private static OptionsViewModel Options()
-    {
-        var go = new GameObject("Options");
-        go.SetActive(false);
-        var options = go.AddComponent<OptionsViewModel>();
-        options.Fullscreen = go.AddComponent<Toggle>();
-        options.MusicSlider = go.AddComponent<Slider>();
-        options.EffectSlider = new GameObject("Effects").AddComponent<Slider>();
-        options.PlayOfflineToogle = new GameObject("Offline").AddComponent<Toggle>();
-        options.PlayOfflineTooglePrivacyStatement = new GameObject("Privacy").AddComponent<Toggle>();
-        options.Languages = Dropdown();
-        options.Resolutions = Dropdown();
-        go.SetActive(true);
-        return options;
-    }
-
-    private static Dropdown Dropdown()
-    {
-        var dropdown = new GameObject("Dropdown").AddComponent<Dropdown>();
-        dropdown.captionText = dropdown.gameObject.AddComponent<Text>();
-        return dropdown;
     }
 }

@@ -16,6 +16,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityExtension.Persistence;
 using Xunit;
+using static SceneObjects;
 
 public class OnlineTests : IDisposable
 {
@@ -306,14 +307,6 @@ public class OnlineTests : IDisposable
         return view;
     }
 
-    private static Dropdown Dropdown()
-    {
-        var dropdown = new GameObject("Dropdown").AddComponent<Dropdown>();
-        dropdown.captionText = dropdown.gameObject.AddComponent<Text>();
-        dropdown.itemText = new GameObject("Item").AddComponent<Text>();
-        return dropdown;
-    }
-
     /// <summary>A row with its AddFriend action wired to the add and remove buttons, and a link button with ProcessStart.</summary>
     private static T Row<T>(Transform parent) where T : MonoBehaviour
     {
@@ -347,22 +340,5 @@ public class OnlineTests : IDisposable
         go.SetActive(true);
         EngineHost.Step();
         return remember;
-    }
-
-    private static OptionsViewModel Options()
-    {
-        var go = new GameObject("Options");
-        go.SetActive(false);
-        var options = go.AddComponent<OptionsViewModel>();
-        options.Fullscreen = go.AddComponent<Toggle>();
-        options.MusicSlider = go.AddComponent<Slider>();
-        options.EffectSlider = new GameObject("Effects").AddComponent<Slider>();
-        options.PlayOfflineToogle = new GameObject("Offline").AddComponent<Toggle>();
-        options.PlayOfflineTooglePrivacyStatement = new GameObject("Privacy").AddComponent<Toggle>();
-        options.Languages = Dropdown();
-        options.Resolutions = Dropdown();
-        go.SetActive(true);
-        EngineHost.Step();
-        return options;
     }
 }
