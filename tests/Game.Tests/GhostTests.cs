@@ -12,6 +12,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityExtension.Persistence;
 using Xunit;
+using static SceneObjects;
 
 public class GhostTests
 {
@@ -234,16 +235,6 @@ public class GhostTests
     private static GameObject Ghost(string name)
     {
         return UnityEngine.Object.FindObjectsOfType<Transform>().Select(x => x.gameObject).FirstOrDefault(x => x.name.StartsWith(name));
-    }
-
-    private static T Make<T>(Action<T> set = null) where T : ActionBase
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var action = go.AddComponent<T>();
-        set?.Invoke(action);
-        go.SetActive(true);
-        return action;
     }
 
     /// <summary>Player Anna in a fresh save folder, with Level1 selected and loaded.</summary>

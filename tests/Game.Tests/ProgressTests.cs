@@ -10,6 +10,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityExtension.Persistence;
 using Xunit;
+using static SceneObjects;
 
 public class ProgressTests
 {
@@ -222,16 +223,6 @@ public class ProgressTests
         Make(set).ExecuteAction();
         EngineHost.Step();
         return SceneManager.GetActiveScene().path;
-    }
-
-    private static T Make<T>(Action<T> set = null) where T : ActionBase
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var action = go.AddComponent<T>();
-        set?.Invoke(action);
-        go.SetActive(true);
-        return action;
     }
 
     private static void Fresh(string player = Player.DefaultPlayerName)

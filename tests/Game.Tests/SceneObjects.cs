@@ -1,9 +1,21 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>Scene objects that several test classes build the same way.</summary>
 internal static class SceneObjects
 {
+    /// <summary>Builds an object inactive with the component, sets its fields as a scene would, then activates it.</summary>
+    public static T Make<T>(Action<T> set = null) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var component = go.GetComponent<T>() ?? go.AddComponent<T>();
+        set?.Invoke(component);
+        go.SetActive(true);
+        return component;
+    }
+
     public static Dropdown Dropdown()
     {
         var dropdown = new GameObject("Dropdown").AddComponent<Dropdown>();

@@ -12,6 +12,7 @@ using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static SceneObjects;
 
 public class ScreensTests
 {
@@ -21,12 +22,12 @@ public class ScreensTests
     public void MainMenuTweenLeadsToTheLevelSelectionAndViewBoundControlsFollow()
     {
         NewProfile();
-        var levelButton = Add<Button>();
-        Add<ChangeButtonStateBasedOnView>(c => { c.Button = levelButton; c.EnabledView = View.LevelSelection; });
-        var friendsPanel = Add<ChangeButtonStateBasedOnView>(c => { c.DeactivateGameObject = true; c.EnabledView = View.Friends; });
-        var setView = Add<SetView>(a => a.View = View.LevelSelection);
-        var tween = Add<DOTweenAnimation>(t => { t.autoPlay = false; t.isRelative = true; t.endValueV3 = Vector3.left * 10; t.duration = 0.5f; t.hasOnComplete = true; t.onComplete = new UnityEvent(); t.onComplete.AddListener(() => setView.ExecuteAction()); });
-        var menu = Add<MainMenueViewModel>(m => m.LoadLevelTween = tween);
+        var levelButton = Make<Button>();
+        Make<ChangeButtonStateBasedOnView>(c => { c.Button = levelButton; c.EnabledView = View.LevelSelection; });
+        var friendsPanel = Make<ChangeButtonStateBasedOnView>(c => { c.DeactivateGameObject = true; c.EnabledView = View.Friends; });
+        var setView = Make<SetView>(a => a.View = View.LevelSelection);
+        var tween = Make<DOTweenAnimation>(t => { t.autoPlay = false; t.isRelative = true; t.endValueV3 = Vector3.left * 10; t.duration = 0.5f; t.hasOnComplete = true; t.onComplete = new UnityEvent(); t.onComplete.AddListener(() => setView.ExecuteAction()); });
+        var menu = Make<MainMenueViewModel>(m => m.LoadLevelTween = tween);
         var views = new List<View>();
         MainViewModel.Instance.ViewChanged += views.Add;
         EngineHost.Step();
@@ -51,15 +52,15 @@ public class ScreensTests
         Screen.resolutions = new[] { res720, res720, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         var music = new AudioMixer();
         var sounds = new AudioMixer();
-        var options = Add<OptionsViewModel>(o =>
+        var options = Make<OptionsViewModel>(o =>
         {
             o.Resolutions = NewDropdown();
             o.Languages = NewDropdown();
-            o.Fullscreen = Add<Toggle>();
-            o.MusicSlider = Add<Slider>();
-            o.EffectSlider = Add<Slider>();
-            o.PlayOfflineToogle = Add<Toggle>();
-            o.PlayOfflineTooglePrivacyStatement = Add<Toggle>();
+            o.Fullscreen = Make<Toggle>();
+            o.MusicSlider = Make<Slider>();
+            o.EffectSlider = Make<Slider>();
+            o.PlayOfflineToogle = Make<Toggle>();
+            o.PlayOfflineTooglePrivacyStatement = Make<Toggle>();
             o.Music = music;
             o.Sounds = sounds;
             o.Resolutions.onValueChanged.AddListener(i => o.SaveResolution());
@@ -157,7 +158,7 @@ public class ScreensTests
         Player.CurrentPlayer.AddOrUpdateLevel("Assets/Scenes/The Beginning/Level2.unity", 1, true);
         var challenges = new[] { "1 - Beat The Developer 1 (1-13)", "2 - Reversed (2-4)", "3 - Beat the Developer 2 (2-7)", "4 - Beat the Developer 3 (3-12)", "5 - Beat the Developer 4 (4-7)", "6 - Beat the Developer 5 (4-9)" }
             .Select((c, i) => new Achievement { ChallengeLevelPath = "Assets/Scenes/Challenges/" + c + ".unity", PathToLevelForTrigger = "Assets/Scenes/The Beginning/Level" + (i + 1) + ".unity" }).ToList();
-        Add<AchievmentManager>(m => m.Achievements = challenges);
+        Make<AchievmentManager>(m => m.Achievements = challenges);
         var generator = LevelSelection();
 
         generator.GenerateChallengeLevels();
@@ -183,8 +184,8 @@ public class ScreensTests
         SceneManager.SetBuildScenes(scenes);
         SceneManager.LoadScene(buildIndex);
         EngineHost.Step();
-        Add<Localizer>();
-        var info = Add<LevelInfoViewModel>(v => v.Text = Add<Text>());
+        Make<Localizer>();
+        var info = Make<LevelInfoViewModel>(v => v.Text = Make<Text>());
         EngineHost.Step();
 
         Assert.Equal(expected, info.Text.text);
@@ -197,9 +198,9 @@ public class ScreensTests
     {
         NewProfile();
         SceneManager.SetBuildScenes(Level1);
-        var next = Add<LevelSelection>(a => a.LevelName = "next");
-        var stars = Add<AddStars>(a => a.TimesForStars = new List<float> { 3, 2, 1 });
-        var panel = Build<LevelFinishedViewModel>(p => { p.Text = Add<Text>(); p.AutoLevelChange = true; p.TimeTillNextLevel = 3; p.ActionsToInvokeWhenFinished = new List<ActionBase> { next }; });
+        var next = Make<LevelSelection>(a => a.LevelName = "next");
+        var stars = Make<AddStars>(a => a.TimesForStars = new List<float> { 3, 2, 1 });
+        var panel = Build<LevelFinishedViewModel>(p => { p.Text = Make<Text>(); p.AutoLevelChange = true; p.TimeTillNextLevel = 3; p.ActionsToInvokeWhenFinished = new List<ActionBase> { next }; });
         EngineHost.StepSeconds(1.5f);
 
         stars.ExecuteAction();
@@ -253,15 +254,15 @@ public class ScreensTests
     public void ButtonViewColoursTextAndTrailByState()
     {
         EngineHost.Reset();
-        var view = Add<ButtonView>(v =>
+        var view = Make<ButtonView>(v =>
         {
-            v.Text = Add<Text>();
-            v.Button = Add<Button>();
-            v.ParticleSystem = Add<PlaygroundParticlesC>(p => p.lifetimeColor.SetKeys(new[] { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 0.7f) }, new[] { new GradientAlphaKey(1, 0), new GradientAlphaKey(0, 1) }));
+            v.Text = Make<Text>();
+            v.Button = Make<Button>();
+            v.ParticleSystem = Make<PlaygroundParticlesC>(p => p.lifetimeColor.SetKeys(new[] { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 0.7f) }, new[] { new GradientAlphaKey(1, 0), new GradientAlphaKey(0, 1) }));
             (v.NormalColor, v.HighlitedColor, v.DeactivatedColor) = (Color.white, Color.yellow, Color.gray);
         });
-        var select = Add<SelectButtonView>(a => { a.ButtonView = view; a.SelectButton = true; });
-        var deselect = Add<SelectButtonView>(a => a.ButtonView = view);
+        var select = Make<SelectButtonView>(a => { a.ButtonView = view; a.SelectButton = true; });
+        var deselect = Make<SelectButtonView>(a => a.ButtonView = view);
         Func<Color, bool> shows = c => view.Text.color == c && view.ParticleSystem.lifetimeColor.Evaluate(0.7f) == new Color(c.r, c.g, c.b, 0.3f);
         EngineHost.Step();
         Assert.True(shows(Color.white));
@@ -283,13 +284,13 @@ public class ScreensTests
     public void SelectActionsFocusTheUiObject()
     {
         EngineHost.Reset();
-        var events = Add<EventSystem>();
-        var button = Add<Button>();
-        var other = Add<Transform>().gameObject;
+        var events = Make<EventSystem>();
+        var button = Make<Button>();
+        var other = Make<Transform>().gameObject;
 
-        Add<SelectControl>(a => a.Selectable = button).ExecuteAction();
+        Make<SelectControl>(a => a.Selectable = button).ExecuteAction();
         Assert.Same(button.gameObject, events.currentSelectedGameObject);
-        Add<EventSelectGameObject>(a => a.GameObject = other).ExecuteAction();
+        Make<EventSelectGameObject>(a => a.GameObject = other).ExecuteAction();
         Assert.Same(other, events.currentSelectedGameObject);
     }
 
@@ -297,9 +298,9 @@ public class ScreensTests
     public void ChangeColorsFlattensEachGradientStepwiseAndStopRestores()
     {
         EngineHost.Reset();
-        var particles = Add<PlaygroundParticlesC>(p => p.lifetimeColors.AddRange(new[] { new PlaygroundGradientC(), new PlaygroundGradientC() }));
-        var sprite = Add<SpriteRenderer>(s => s.color = Color.blue);
-        var change = Add<ChangeColors>(a => { a.ParticleSystems = new List<PlaygroundParticlesC> { particles }; a.Sprites = new List<SpriteRenderer> { sprite }; a.Color = Color.red; a.DeltaLerp = 0.5f; });
+        var particles = Make<PlaygroundParticlesC>(p => p.lifetimeColors.AddRange(new[] { new PlaygroundGradientC(), new PlaygroundGradientC() }));
+        var sprite = Make<SpriteRenderer>(s => s.color = Color.blue);
+        var change = Make<ChangeColors>(a => { a.ParticleSystems = new List<PlaygroundParticlesC> { particles }; a.Sprites = new List<SpriteRenderer> { sprite }; a.Color = Color.red; a.DeltaLerp = 0.5f; });
         EngineHost.Step();
 
         change.ExecuteAction();
@@ -314,8 +315,8 @@ public class ScreensTests
     public void AvatarViewBrowsesTheAvatarListShowingAndSavingEachChoice()
     {
         NewProfile();
-        var parent = Add<Transform>().gameObject;
-        var view = Add<AvatarView>(v => { v.AvatarName = Add<Text>(); v.Accelration = Add<Text>(); v.Speed = Add<Text>(); v.Control = Add<Text>(); v.Ability = Add<Text>(); v.ParentGameObject = parent; });
+        var parent = Make<Transform>().gameObject;
+        var view = Make<AvatarView>(v => { v.AvatarName = Make<Text>(); v.Accelration = Make<Text>(); v.Speed = Make<Text>(); v.Control = Make<Text>(); v.Ability = Make<Text>(); v.ParentGameObject = parent; });
 
         view.Initialize();
         Assert.Equal(("Blue", "Accelration 3/5", "BluePreview"), (view.AvatarName.text, view.Accelration.text, parent.transform.GetChild(0).name.Replace("(Clone)", string.Empty)));
@@ -332,9 +333,9 @@ public class ScreensTests
     public void ChangeBetweenAvatarsCyclesTheChoiceThatTheDescriptionShows()
     {
         NewProfile();
-        Add<Localizer>();
-        var change = Add<ChangeBetweenAvatars>();
-        var description = Add<WispDescriptionViewModel>(d => d.DescriptionText = Add<Text>());
+        Make<Localizer>();
+        var change = Make<ChangeBetweenAvatars>();
+        var description = Make<WispDescriptionViewModel>(d => d.DescriptionText = Make<Text>());
         EngineHost.StepSeconds(0.2f);
         Assert.Equal("Acceleration 3, speed 3, control 3", description.DescriptionText.text);
 
@@ -367,28 +368,28 @@ public class ScreensTests
         buttonView.Stars.ForEach(s => { s.SetActive(false); s.transform.SetParent(visual.transform); });
         EngineHost.RegisterPrefab("Prefabs/LevelButton", prefab);
         prefab.SetActive(true);
-        var generator = Add<LevelSelectionGenerator>(g =>
+        var generator = Make<LevelSelectionGenerator>(g =>
         {
-            g.Header = Add<Text>();
+            g.Header = Make<Text>();
             g.LevelButtonPath = "Prefabs/LevelButton";
             g.WorldInformations = new[] { "The Beginning", "World 2", "World 3", "World 4", "Demo" }
                 .Select(w => new WorldInformation { HeaderTranslationKey = w == "Demo" ? "DemoHeader" : "Highscore.World", PathBeginnig = "Assets/Scenes/" + w }).ToList();
-            g.LevelButtonPositionsOrdered = Enumerable.Range(0, 15).Select(i => Add<Transform>(t => t.position = new Vector3(i * 20 - 140, -40, 0))).ToList();
-            (g.NextWorld, g.LastWorld, g.Menue, g.Achievments) = (Add<Button>(), Add<Button>(), Add<Button>(), Add<Button>());
+            g.LevelButtonPositionsOrdered = Enumerable.Range(0, 15).Select(i => Make<Transform>(t => t.position = new Vector3(i * 20 - 140, -40, 0))).ToList();
+            (g.NextWorld, g.LastWorld, g.Menue, g.Achievments) = (Make<Button>(), Make<Button>(), Make<Button>(), Make<Button>());
         });
         EngineHost.Step();
         return generator;
     }
 
-    private static NextLevelCountdownViewModel Countdown() => Add<NextLevelCountdownViewModel>(c =>
+    private static NextLevelCountdownViewModel Countdown() => Make<NextLevelCountdownViewModel>(c =>
     {
         c.WaitingTime = 3;
-        c.CountdownText = Add<Text>();
-        c.CountdownAudio = Add<AudioSource>();
-        c.Actions = new List<ActionBase> { Add<LevelSelection>(a => a.LevelName = "next") };
+        c.CountdownText = Make<Text>();
+        c.CountdownAudio = Make<AudioSource>();
+        c.Actions = new List<ActionBase> { Make<LevelSelection>(a => a.LevelName = "next") };
     });
 
-    private static Dropdown NewDropdown() => Add<Dropdown>(d => d.captionText = Add<Text>());
+    private static Dropdown NewDropdown() => Make<Dropdown>(d => d.captionText = Make<Text>());
 
     /// <summary>A fresh save folder and default profile, with the menu's MainViewModel and Localizer.</summary>
     private static void NewProfile()
@@ -398,8 +399,8 @@ public class ScreensTests
         Directory.CreateDirectory(folder);
         EngineHost.SetPersistentDataPath(folder);
         Player.Load(Player.DefaultPlayerName);
-        Add<MainViewModel>();
-        Add<Localizer>();
+        Make<MainViewModel>();
+        Make<Localizer>();
     }
 
     private static T Build<T>(Action<T> setup) where T : Component
@@ -408,14 +409,6 @@ public class ScreensTests
         go.SetActive(false);
         var component = go.GetComponent<T>() ?? go.AddComponent<T>();
         setup(component);
-        return component;
-    }
-
-    /// <summary>Builds an object inactive with the component, sets its fields as a scene would, then activates it.</summary>
-    private static T Add<T>(Action<T> setup = null) where T : Component
-    {
-        var component = Build<T>(setup ?? (c => { }));
-        component.gameObject.SetActive(true);
         return component;
     }
 }

@@ -11,21 +11,12 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityExtension.GeneralEnums;
 using Xunit;
+using static SceneObjects;
 using static UnityEngine.EngineHost;
 
 public class TriggersAndActionsTests
 {
     private string log = "";
-
-    /// <summary>Builds a component on its own inactive object, sets its fields and activates it.</summary>
-    private static T M<T>(Action<T> set = null) where T : Component
-    {
-        var go = G(typeof(T).Name, false);
-        var component = go.AddComponent<T>();
-        set?.Invoke(component);
-        go.SetActive(true);
-        return component;
-    }
 
     private static GameObject G(string name, bool active = true)
     {
@@ -35,7 +26,7 @@ public class TriggersAndActionsTests
     }
 
     /// <summary>A CallUnityEvent action that writes the mark to the log.</summary>
-    private CallUnityEvent C(string mark) => M<CallUnityEvent>(c => { c.Action = new UnityEvent(); c.Action.AddListener(() => log += mark); });
+    private CallUnityEvent C(string mark) => Make<CallUnityEvent>(c => { c.Action = new UnityEvent(); c.Action.AddListener(() => log += mark); });
 
     /// <summary>Steps the time and marks the log.</summary>
     private void S(float seconds)
@@ -51,14 +42,14 @@ public class TriggersAndActionsTests
     public void BlockInputGatesTriggersAndActionsAndPickUpCoinCounts()
     {
         Reset();
-        Assert.False(M<PickUpCoin>().ExecuteAction());
+        Assert.False(Make<PickUpCoin>().ExecuteAction());
         Assert.Single(Errors);
-        var counter = M<CoinPickUps>();
-        var dash = M<IsInputBlocked>();
-        var second = M<IsInputBlocked>(c => c.ButtonName = ButtonNames.Second);
-        var coin = M<PickUpCoin>(a => a.Conditions.Add(second));
-        var trigger = M<InvokeTrigger>(t => { t.Conditions = L<ConditionBase>(dash); t.ActionsToExecute = A(coin); });
-        var block = M<BlockInput>();
+        var counter = Make<CoinPickUps>();
+        var dash = Make<IsInputBlocked>();
+        var second = Make<IsInputBlocked>(c => c.ButtonName = ButtonNames.Second);
+        var coin = Make<PickUpCoin>(a => a.Conditions.Add(second));
+        var trigger = Make<InvokeTrigger>(t => { t.Conditions = L<ConditionBase>(dash); t.ActionsToExecute = A(coin); });
+        var block = Make<BlockInput>();
         block.ExecuteAction();
         trigger.ExecuteActions();
         block.StopAction();
@@ -79,7 +70,7 @@ public class TriggersAndActionsTests
         go.AddComponent<OnEnabled>().ActionsToExecute = A(action);
         go.AddComponent<OnActivate>().ActionsToExecute = A(action);
         go.SetActive(true);
-        M<FixedUpdateTrigger>(t => t.ActionsToExecute = A(C("f")));
+        Make<FixedUpdateTrigger>(t => t.ActionsToExecute = A(C("f")));
         StepSeconds(0.1f);
         go.SetActive(false);
         go.SetActive(true);
@@ -91,10 +82,10 @@ public class TriggersAndActionsTests
     public void ConditionTriggersRunOnEdgesContinuouslyReversedAndOnce()
     {
         Reset();
-        var gate = M<IsInputBlocked>();
-        var reverse = M<InvertAction>(i => i.ActionToInvert = C("s"));
-        var trigger = M<ConditionTrigger>(t => { t.TriggerConditions = L<ConditionBase>(gate); t.ActionsToExecute = A(C("r"), reverse); t.ExecuteStop = true; });
-        M<AreAllConditionsFullfilled>(t => { t.Conditions = L<ConditionBase>(gate); t.ActionsToExecute = A(C("o")); });
+        var gate = Make<IsInputBlocked>();
+        var reverse = Make<InvertAction>(i => i.ActionToInvert = C("s"));
+        var trigger = Make<ConditionTrigger>(t => { t.TriggerConditions = L<ConditionBase>(gate); t.ActionsToExecute = A(C("r"), reverse); t.ExecuteStop = true; });
+        Make<AreAllConditionsFullfilled>(t => { t.Conditions = L<ConditionBase>(gate); t.ActionsToExecute = A(C("o")); });
         Step(3);
         gate.IsBlocked = true;
         Step(3);
@@ -109,13 +100,13 @@ public class TriggersAndActionsTests
     public void NotifyChangeTriggerFiresOnPropertyChangedAndRejectsOtherBehaviours()
     {
         Reset();
-        var model = M<LevelFinishedViewModel>(m => m.Text = M<Text>());
-        M<NotifyChangeTrigger>(t => { t.INotifyChangedBehaviour = model; t.RunOnStart = true; t.ActionsToExecute = A(C("n")); });
+        var model = Make<LevelFinishedViewModel>(m => m.Text = Make<Text>());
+        Make<NotifyChangeTrigger>(t => { t.INotifyChangedBehaviour = model; t.RunOnStart = true; t.ActionsToExecute = A(C("n")); });
         Step();
         model.LevelText = "Level Complete";
         Assert.Equal("nn", log);
         Assert.Empty(Errors);
-        M<NotifyChangeTrigger>(t => t.INotifyChangedBehaviour = M<CoinPickUps>());
+        Make<NotifyChangeTrigger>(t => t.INotifyChangedBehaviour = Make<CoinPickUps>());
         Step();
         Assert.Contains(Errors, e => e.Contains("INotifyPropertyChanged"));
     }
@@ -124,13 +115,13 @@ public class TriggersAndActionsTests
     public void EventActionTriggersRelayTheWrappedResult()
     {
         Reset();
-        var gate = M<IsInputBlocked>();
+        var gate = Make<IsInputBlocked>();
         var inner = C("i");
         inner.Conditions.Add(gate);
-        var relay = M<EventActionBase>(e => e.ActionBaseToExecute = inner);
-        M<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnSuccess = true; t.ActionsToExecute = A(C("S")); });
-        M<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnFailure = true; t.ActionsToExecute = A(C("F")); });
-        M<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnStopFailure = true; t.ActionsToExecute = A(C("P")); });
+        var relay = Make<EventActionBase>(e => e.ActionBaseToExecute = inner);
+        Make<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnSuccess = true; t.ActionsToExecute = A(C("S")); });
+        Make<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnFailure = true; t.ActionsToExecute = A(C("F")); });
+        Make<EventActionTriggerBase>(t => { t.EventActionBase = relay; t.ExecuteOnStopFailure = true; t.ActionsToExecute = A(C("P")); });
         relay.ExecuteAction();
         gate.IsBlocked = true;
         relay.ExecuteAction();
@@ -143,8 +134,8 @@ public class TriggersAndActionsTests
     {
         Reset();
         GameObject a = G("A"), b = G("B", false);
-        M<AllGameObjectsDestroyed>(t => { t.GameObjects = L(a, b); t.ActionsToExecute = A(C("d")); });
-        M<DestroyGameObject>(d => d.GameObjectToDestroy = a).ExecuteAction();
+        Make<AllGameObjectsDestroyed>(t => { t.GameObjects = L(a, b); t.ActionsToExecute = A(C("d")); });
+        Make<DestroyGameObject>(d => d.GameObjectToDestroy = a).ExecuteAction();
         Assert.True(a != null);
         Step();
         Assert.True(a == null && log == "");
@@ -157,17 +148,17 @@ public class TriggersAndActionsTests
     {
         Reset();
         var door = G("Door");
-        var disable = M<DisableGameObject>(d => d.GameObjectToDisable = door);
-        var alternate = M<AlernateAction>(a => { a.ActionToAlternate = disable; a.StartWithExecute = true; });
-        var invert = M<InvertAction>(a => a.ActionToInvert = disable);
-        var trigger = M<InvokeTrigger>(t => { t.TriggerExecutionType = TriggerExecutionType.StopActions; t.ActionsToExecute = A(disable); });
+        var disable = Make<DisableGameObject>(d => d.GameObjectToDisable = door);
+        var alternate = Make<AlernateAction>(a => { a.ActionToAlternate = disable; a.StartWithExecute = true; });
+        var invert = Make<InvertAction>(a => a.ActionToInvert = disable);
+        var trigger = Make<InvokeTrigger>(t => { t.TriggerExecutionType = TriggerExecutionType.StopActions; t.ActionsToExecute = A(disable); });
         var steps = new Action[] { () => alternate.ExecuteAction(), () => alternate.ExecuteAction(), () => invert.StopAction(), () => invert.ExecuteAction(), () => trigger.InvertedExecutionTypeExecute(), () => trigger.ExecuteActions() };
         Assert.Equal(L(false, true, false, true, false, true), steps.Select(s => { s(); return door.activeSelf; }).ToList());
 
-        var events = M<AlternateActions>(a => { a.FirstAction = new UnityEvent(); a.SecondAction = new UnityEvent(); });
+        var events = Make<AlternateActions>(a => { a.FirstAction = new UnityEvent(); a.SecondAction = new UnityEvent(); });
         events.FirstAction.AddListener(() => log += "1");
         events.SecondAction.AddListener(() => log += "2");
-        var ordered = M<OrderedEvents>(o => o.Events = L(events.SecondAction, events.FirstAction));
+        var ordered = Make<OrderedEvents>(o => o.Events = L(events.SecondAction, events.FirstAction));
         var once = C("c");
         once.ExecuteOnlyOnce = true;
         foreach (var action in A(events, events, ordered, once, once))
@@ -183,7 +174,7 @@ public class TriggersAndActionsTests
     public void InvokeActionBaseDelaysRepeatsWaitsFramesAndCancelsOnDisable()
     {
         Reset();
-        var invoke = M<InvokeActionBase>(i => { i.ActionBaseToInvoke = C("i"); i.AdditionalActionsToInvoke = A(C("+")); i.InSeconds = 0.5f; });
+        var invoke = Make<InvokeActionBase>(i => { i.ActionBaseToInvoke = C("i"); i.AdditionalActionsToInvoke = A(C("+")); i.InSeconds = 0.5f; });
         var action = (ActionBase)invoke;
         action.ExecuteAction();
         S(0.45f);
@@ -208,7 +199,7 @@ public class TriggersAndActionsTests
     public void InvokeActionsBaseDrawsTheFirstDelayAndCancelsOnDisable()
     {
         Reset();
-        var invoke = M<InvokeActionsBase>(i => { i.ActionsToInvoke = A(C("i"), null); i.Randomize = true; i.MinSeconds = 1f; i.MaxSeconds = 2f; i.Repeating = true; i.RepeatRate = 5f; });
+        var invoke = Make<InvokeActionsBase>(i => { i.ActionsToInvoke = A(C("i"), null); i.Randomize = true; i.MinSeconds = 1f; i.MaxSeconds = 2f; i.Repeating = true; i.RepeatRate = 5f; });
         ((ActionBase)invoke).ExecuteAction();
         S(0.98f);
         S(1.04f);
@@ -223,16 +214,16 @@ public class TriggersAndActionsTests
         Reset();
         C("t").gameObject.tag = "Switch";
         C("x");
-        var byTag = M<ExecuteActionsInGameObject>(e => e.GameObjectTag = "Switch");
+        var byTag = Make<ExecuteActionsInGameObject>(e => e.GameObjectTag = "Switch");
         byTag.ExecuteAction();
         byTag.GameObjectTag = "";
         Assert.False(byTag.ExecuteAction());
         Assert.Equal("t", log);
 
         GameObject a = G("A"), b = G("B");
-        M<DisableGameObject>(d => d.GameObjectToDisable = a);
-        M<DisableGameObject>(d => d.GameObjectToDisable = b);
-        var byType = M<ExecuteActionsOfType>(e => e.TypeName = typeof(DisableGameObject).FullName);
+        Make<DisableGameObject>(d => d.GameObjectToDisable = a);
+        Make<DisableGameObject>(d => d.GameObjectToDisable = b);
+        var byType = Make<ExecuteActionsOfType>(e => e.TypeName = typeof(DisableGameObject).FullName);
         byType.ExecuteAction();
         Assert.False(a.activeSelf || b.activeSelf);
         byType.StopAction();
@@ -245,15 +236,15 @@ public class TriggersAndActionsTests
         Reset();
         GameObject door = G("Door"), wall = G("Wall");
         wall.tag = "Wall";
-        var alternate = M<DisableGameObject>(d => { d.GameObjectToDisable = door; d.Alternate = true; d.GameObjectTag = "Wall"; });
+        var alternate = Make<DisableGameObject>(d => { d.GameObjectToDisable = door; d.Alternate = true; d.GameObjectTag = "Wall"; });
         alternate.ExecuteAction();
         Assert.False(door.activeSelf || wall.activeSelf);
         alternate.ExecuteAction();
         Assert.True(door.activeSelf);
 
-        var sprite = M<SpriteRenderer>();
+        var sprite = Make<SpriteRenderer>();
         var life = sprite.gameObject.AddComponent<LifeTime>();
-        var disable = M<Disable>(d => { d.RenderersToDisable = L<Renderer>(sprite); d.MonoBehavioursToDisable = L<Behaviour>(life); });
+        var disable = Make<Disable>(d => { d.RenderersToDisable = L<Renderer>(sprite); d.MonoBehavioursToDisable = L<Behaviour>(life); });
         disable.ExecuteAction();
         Assert.False(sprite.enabled || life.enabled);
         disable.StopAction();
@@ -266,7 +257,7 @@ public class TriggersAndActionsTests
         Reset();
         SceneManager.SetBuildScenes("Assets/Scenes/A.unity", "Assets/Scenes/B.unity");
         GameObject kept = G("Music"), other = G("Level");
-        M<DontDestroyOnLoad>(d => d.GameObject = kept).ExecuteAction();
+        Make<DontDestroyOnLoad>(d => d.GameObject = kept).ExecuteAction();
         SceneManager.LoadScene("B");
         Step();
         Assert.True(SceneManager.GetActiveScene().name == "B" && kept != null && other == null);
@@ -280,7 +271,7 @@ public class TriggersAndActionsTests
         var gun = G("Gun");
         gun.transform.position = new Vector3(1, 2, 0);
         gun.transform.rotation = Quaternion.Euler(0, 0, 90);
-        M<InstantiatePrefab>(i => { i.PrefabName = "Prefabs/Bullet"; i.Parent = gun; i.SetRotationToParent = true; }).ExecuteAction();
+        Make<InstantiatePrefab>(i => { i.PrefabName = "Prefabs/Bullet"; i.Parent = gun; i.SetRotationToParent = true; }).ExecuteAction();
         var bullet = gun.transform.GetChild(0);
         Assert.StartsWith("Bullet", bullet.name);
         Assert.Equal(gun.transform.position, bullet.position);
@@ -292,7 +283,7 @@ public class TriggersAndActionsTests
     {
         Reset();
         var objects = L(G("A", false), G("B"), G("C", false));
-        var switcher = M<SwitchGameObjects>(s => s.GO = objects);
+        var switcher = Make<SwitchGameObjects>(s => s.GO = objects);
         Step();
         var active = Enumerable.Range(0, 3).Select(i => switcher.ExecuteAction() ? objects.Single(o => o.activeSelf).name : "");
         Assert.Equal("CAB", string.Concat(active));
@@ -304,9 +295,9 @@ public class TriggersAndActionsTests
         Reset();
         SetPersistentDataPath(Directory.CreateTempSubdirectory().FullName);
         GameObject first = G("Hint", false), second = G("Hint2", false);
-        M<SetAcitveOnce>(s => { s.GameObject = first; s.PlayerPref = "HintShown"; });
+        Make<SetAcitveOnce>(s => { s.GameObject = first; s.PlayerPref = "HintShown"; });
         Step();
-        M<SetAcitveOnce>(s => { s.GameObject = second; s.PlayerPref = "HintShown"; });
+        Make<SetAcitveOnce>(s => { s.GameObject = second; s.PlayerPref = "HintShown"; });
         StepSeconds(0.2f);
         Assert.True(first.activeSelf && !second.activeSelf);
     }
@@ -315,8 +306,8 @@ public class TriggersAndActionsTests
     public void HideOrShowObjectActsAtItsTiming()
     {
         Reset();
-        var onAwake = M<HideOrShowObject>(h => h.ActionTiming = ActionTiming.OnAwake);
-        var onStart = M<HideOrShowObject>(h => h.ActionTiming = ActionTiming.OnStart);
+        var onAwake = Make<HideOrShowObject>(h => h.ActionTiming = ActionTiming.OnAwake);
+        var onStart = Make<HideOrShowObject>(h => h.ActionTiming = ActionTiming.OnStart);
         Assert.True(!onAwake.gameObject.activeSelf && onStart.gameObject.activeSelf);
         Step();
         Assert.False(onStart.gameObject.activeSelf);
@@ -326,17 +317,17 @@ public class TriggersAndActionsTests
     public void SetTextPositionAndColours()
     {
         Reset();
-        var text = M<Text>();
-        M<SetText>(s => { s.Text = text; s.TextToSet = "Go"; }).ExecuteAction();
+        var text = Make<Text>();
+        Make<SetText>(s => { s.Text = text; s.TextToSet = "Go"; }).ExecuteAction();
         GameObject mover = G("Mover"), spot = G("Spot");
         spot.transform.position = new Vector3(3, 4, 0);
-        M<SetPosition>(s => { s.GameObjectToChangePosition = mover; s.GameObjectToGetPosition = spot; }).ExecuteAction();
-        var sprite = M<SpriteRenderer>();
-        M<SetSpriteColor>(s => { s.SpriteRenderers = L(sprite); s.Color = Color.red; }).ExecuteAction();
+        Make<SetPosition>(s => { s.GameObjectToChangePosition = mover; s.GameObjectToGetPosition = spot; }).ExecuteAction();
+        var sprite = Make<SpriteRenderer>();
+        Make<SetSpriteColor>(s => { s.SpriteRenderers = L(sprite); s.Color = Color.red; }).ExecuteAction();
         Assert.Equal(("Go", spot.transform.position, Color.red), (text.text, mover.transform.position, sprite.color));
 
         text.color = Color.blue;
-        var ui = M<SetUIColor>(s => { s.UIElements = L<Graphic>(text); s.Color = Color.green; });
+        var ui = Make<SetUIColor>(s => { s.UIElements = L<Graphic>(text); s.Color = Color.green; });
         ui.ExecuteAction();
         Assert.Equal(Color.green, text.color);
         ui.StopAction();
@@ -347,30 +338,30 @@ public class TriggersAndActionsTests
     public void CursorFrameRateQuitAndProcessActions()
     {
         Reset();
-        M<ShowCursor>(s => s.Visible = false).ExecuteAction();
-        var hide = M<HideCursor>();
+        Make<ShowCursor>(s => s.Visible = false).ExecuteAction();
+        var hide = Make<HideCursor>();
         hide.StopAction();
         Assert.True(Cursor.visible);
         hide.ExecuteAction();
         Assert.False(Cursor.visible);
-        M<SetFPS>(s => s.FPS = 30).ExecuteAction();
+        Make<SetFPS>(s => s.FPS = 30).ExecuteAction();
         Assert.Equal((0, 30), (QualitySettings.vSyncCount, Application.targetFrameRate));
-        M<Quit>().ExecuteAction();
+        Make<Quit>().ExecuteAction();
         Assert.True(QuitRequested);
-        Assert.True(M<ProcessStart>(p => p.ProcessName = "true").ExecuteAction());
+        Assert.True(Make<ProcessStart>(p => p.ProcessName = "true").ExecuteAction());
     }
 
     [Fact]
     public void SetTimeScaleSlowsTheGameAndRestores()
     {
         Reset();
-        var slow = M<SetTimeScale>(s => { s.TimeScale = 0.5f; s.AlternateStartStop = true; });
+        var slow = Make<SetTimeScale>(s => { s.TimeScale = 0.5f; s.AlternateStartStop = true; });
         slow.ExecuteAction();
         StepSeconds(1f);
         Assert.Equal(0.5f, Time.time, 3);
         slow.ExecuteAction();
         Assert.Equal(1f, Time.timeScale);
-        var dash = M<SetTimeScale>(s => { s.GlobalTimeToSet = SetTimeScale.GlobalTimes.DashTime; s.StartingTimeScale = 0.8f; });
+        var dash = Make<SetTimeScale>(s => { s.GlobalTimeToSet = SetTimeScale.GlobalTimes.DashTime; s.StartingTimeScale = 0.8f; });
         dash.ExecuteAction();
         Assert.Equal(0.45f, Time.timeScale);
         dash.StopAction();
@@ -384,10 +375,10 @@ public class TriggersAndActionsTests
     public void OverriteInSecondsLifeTimeAndCheckCollisions()
     {
         Reset();
-        var one = M<InvokeActionBase>();
-        var many = M<InvokeActionsBase>();
-        var overwrite = M<OverriteInSeconds>(o => o.Overwrite = true);
-        var life = M<LifeTime>();
+        var one = Make<InvokeActionBase>();
+        var many = Make<InvokeActionsBase>();
+        var overwrite = Make<OverriteInSeconds>(o => o.Overwrite = true);
+        var life = Make<LifeTime>();
         Step();
         Assert.True(one.OverrideInSeconds && many.OverrideInSeconds && !overwrite.Overwrite);
         StepSeconds(1f);
@@ -396,10 +387,10 @@ public class TriggersAndActionsTests
         life.enabled = true;
         Assert.Equal(0f, life.LifeTimeValue);
 
-        M<BoxCollider2D>();
-        M<BoxCollider2D>().transform.position = new Vector3(0.5f, 0, 0);
-        M<BoxCollider2D>().transform.position = new Vector3(9, 0, 0);
-        M<CheckCollisions>().ExecuteAction();
+        Make<BoxCollider2D>();
+        Make<BoxCollider2D>().transform.position = new Vector3(0.5f, 0, 0);
+        Make<BoxCollider2D>().transform.position = new Vector3(9, 0, 0);
+        Make<CheckCollisions>().ExecuteAction();
         Assert.Equal((2, 3), (Logs.Count(l => l == "Found bug"), Logs.Count(l => l == "Duplicate")));
     }
 
@@ -407,13 +398,13 @@ public class TriggersAndActionsTests
     public void RegexInputValidatorRunsSuccessOrError()
     {
         Reset();
-        var field = M<InputField>();
-        var validator = M<RegexInputValidator>(v =>
+        var field = Make<InputField>();
+        var validator = Make<RegexInputValidator>(v =>
         {
             v.InputField = field;
             v.RegexExpression = "[a-z]+";
-            v.Success = M<InvokeTrigger>(t => t.ActionsToExecute = A(C("s")));
-            v.Error = M<InvokeTrigger>(t => t.ActionsToExecute = A(C("e")));
+            v.Success = Make<InvokeTrigger>(t => t.ActionsToExecute = A(C("s")));
+            v.Error = Make<InvokeTrigger>(t => t.ActionsToExecute = A(C("e")));
         });
         void Check(string input, bool completely)
         {
