@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -35,19 +34,12 @@ namespace GameLibrary.Persistence
         }
 
         /// <summary>
-        /// Reads an object from XML text. Null or empty text gives a new T when T has a
-        /// parameterless constructor (recordings without a payload are read this way), otherwise
-        /// default(T).
+        /// Reads an object from XML text; null or empty text gives default(T).
         /// </summary>
         public static T Deserialize<T>(string xml)
         {
             if (string.IsNullOrEmpty(xml))
             {
-                var type = typeof(T);
-                if (!type.IsValueType && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null)
-                {
-                    return Activator.CreateInstance<T>();
-                }
                 return default(T);
             }
 
