@@ -23,7 +23,7 @@ public class LevelInfoViewModel : MonoBehaviour
         }
         else
         {
-            // The first five build indices are not levels. World 1 has 12 levels, later worlds 15
+            // Level N sits at build index N + 5. World 1 has 12 levels, later worlds 15
             // each; for example build index 22 gives 17, then 5 in world 2.
             int buildIndex = currentScene.buildIndex - 5;
             int world = 1;

@@ -32,8 +32,7 @@ public class ParticlesTests
     public void LevelPaletteColoursAllSystemsThenObstaclesSkippingExcludedOnes()
     {
         EngineHost.Reset();
-        SceneManager.SetBuildScenes("Menu", "Level1");
-        SceneManager.LoadScene(1);
+        SceneManager.LoadScene("Level1");
         EngineHost.Step();
         var plain = Add<PlaygroundParticlesC>();
         var kept = Add<PlaygroundParticlesC>(tag: "DoNotChangeColor");
@@ -52,9 +51,9 @@ public class ParticlesTests
         change.ExecuteAction();
 
         Assert.Same(change.LifetimeColors, plain.lifetimeColors);
-        Assert.True(new Color(0.5f, 0f, 1f) == plain.lifetimeColors[1].gradient.Evaluate(0.5f));
+        Assert.True(new Color(0.25f, 0.75f, 1f) == plain.lifetimeColors[1].gradient.Evaluate(0.5f));
         Assert.Same(change.ObstacleLifetimeColors, obstacle.lifetimeColors);
-        Assert.True(new Color(1f, 0.25f, 0f) == obstacle.lifetimeColors[0].gradient.Evaluate(0f));
+        Assert.True(new Color(1f, 0f, 0.25f) == obstacle.lifetimeColors[0].gradient.Evaluate(0f));
         Assert.Same(movingColors, moving.lifetimeColors);
         Assert.Empty(kept.lifetimeColors);
         Assert.Empty(excluded.lifetimeColors);

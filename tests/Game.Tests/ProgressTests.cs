@@ -86,7 +86,7 @@ public class ProgressTests
         Fresh();
         Assert.Equal(Level2, LoadWith(l => l.LevelName = "Level2"));
         Assert.Equal(Level2, Player.CurrentPlayer.CurrentLevel.Path);
-        Assert.Equal(Level1, LoadWith(l => { l.LevelInt = 5; l.LoadAsynchron = true; }));
+        Assert.Equal(Level1, LoadWith(l => { l.LevelInt = 6; l.LoadAsynchron = true; }));
         Assert.Equal(Level13, LoadWith(l => { l.LevelPath = Level13; l.LoadAsynchron = true; }));
         Assert.Equal(Level13, LoadWith(l => l.CurrentLevel = true));
 

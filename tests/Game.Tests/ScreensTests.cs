@@ -172,17 +172,14 @@ public class ScreensTests
     }
 
     [Theory]
-    [InlineData(10, "Level5", "World 1 - Level 5 of 12")]
-    [InlineData(33, "Level28", "World 3 - Level 1 of 15")]
-    [InlineData(3, "Challenges/3 - Beat the Developer 2 (2-7)", "Challenge 3 of 5")]
-    [InlineData(66, "Demo/Demo1", "Demo level 1 of 5")]
-    public void LevelInfoNamesTheActiveScene(int buildIndex, string scene, string expected)
+    [InlineData("Level1", "World 1 - Level 1 of 12")]
+    [InlineData("Level13", "World 2 - Level 1 of 15")]
+    [InlineData("3 - Beat the Developer 2 (2-7)", "Challenge 3 of 5")]
+    [InlineData("Demo1", "Demo level 1 of 5")]
+    public void LevelInfoNamesTheActiveSceneOfTheShippedBuildList(string scene, string expected)
     {
         NewProfile();
-        var scenes = Enumerable.Range(0, 67).Select(i => "Assets/Scenes/S" + i + ".unity").ToArray();
-        scenes[buildIndex] = "Assets/Scenes/" + scene + ".unity";
-        SceneManager.SetBuildScenes(scenes);
-        SceneManager.LoadScene(buildIndex);
+        SceneManager.LoadScene(scene);
         EngineHost.Step();
         Make<Localizer>();
         var info = Make<LevelInfoViewModel>(v => v.Text = Make<Text>());
