@@ -11,7 +11,7 @@ public class OpenSteamStore : ActionBase
             SteamFriends.ActivateGameOverlayToWebPage("http://store.steampowered.com/app/640890/Will_Glow_the_Wisp/");
         } else
         {
-            System.Diagnostics.Process.Start("http://store.steampowered.com/app/640890/Will_Glow_the_Wisp/");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://store.steampowered.com/app/640890/Will_Glow_the_Wisp/") { UseShellExecute = true });
         }
         return true;
     }

@@ -10,7 +10,7 @@ public class ProcessStart : ActionBase
 
 	protected override bool Execute()
 	{
-        Process.Start(ProcessName);
+        Process.Start(new ProcessStartInfo(ProcessName) { UseShellExecute = true });
 
         return true;
     }

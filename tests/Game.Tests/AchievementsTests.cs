@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using Localization;
@@ -156,7 +155,9 @@ public class AchievementsTests : IDisposable
 
         SteamFriends.LastOverlayPage = null;
         SteamManager.Initialized = false;
-        Assert.Throws<Win32Exception>(() => store.ExecuteAction());
+        var opened = TestSetup.RecordSystemOpener();
+        Assert.True(store.ExecuteAction());
+        Assert.Equal("http://store.steampowered.com/app/640890/Will_Glow_the_Wisp/", opened());
         Assert.Null(SteamFriends.LastOverlayPage);
     }
 

@@ -71,7 +71,9 @@ public class OnlineTests : IDisposable
         Assert.Equal(new[] { "Ann", "Bob", "Cat" }, rows.Select(x => x.Name.text));
         Assert.Equal(Localizer.Instance.GetTranslation("EndLevel.Sec", "12.345"), rows[0].Value.text);
         Assert.True(rows[0].Link.gameObject.activeSelf);
-        Assert.Equal("https://ann.example", rows[0].Link.GetComponent<ProcessStart>().ProcessName);
+        var opened = TestSetup.RecordSystemOpener();
+        rows[0].Link.onClick.Invoke();
+        Assert.Equal("https://ann.example", opened());
         Assert.False(rows[1].Link.gameObject.activeSelf);
         Assert.False(rows[2].Link.gameObject.activeSelf);
 
@@ -153,7 +155,9 @@ public class OnlineTests : IDisposable
         Until(() => rows[0].Name.text == "Ann");
         Assert.Equal("Jo", rows[1].Name.text);
         Assert.True(rows[0].AddFriend.gameObject.activeSelf);
-        Assert.Equal("https://ann.example", rows[0].Link.GetComponent<ProcessStart>().ProcessName);
+        var opened = TestSetup.RecordSystemOpener();
+        rows[0].Link.onClick.Invoke();
+        Assert.Equal("https://ann.example", opened());
         Assert.False(rows[1].Link.gameObject.activeSelf);
 
         friends.Search(string.Empty);
@@ -323,7 +327,9 @@ public class OnlineTests : IDisposable
         }
 
         var link = new GameObject("Link").AddComponent<ProcessStart>();
-        typeof(T).GetField("Link").SetValue(row, link.gameObject.AddComponent<Button>());
+        var linkButton = link.gameObject.AddComponent<Button>();
+        linkButton.onClick.AddListener(() => link.ExecuteAction());
+        typeof(T).GetField("Link").SetValue(row, linkButton);
         return row;
     }
 
