@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Moves its object through the positions of PathInformation, one after the other, at Speed units
-/// per second while IsRunning; it stops by itself at the last one.
+/// Moves its object toward the next position of PathInformation at Speed units per second while
+/// IsRunning; it stops by itself when it gets there, so each start goes one target further.
 /// </summary>
 public class Tween : MonoBehaviour
 {
@@ -11,57 +11,37 @@ public class Tween : MonoBehaviour
 
     public float Speed;
 
-    private bool isRunning;
-
     private int currentTarget;
 
     /// <summary>
-    /// Setting it starts the path over from its first target (true) or stops it (false).
+    /// Setting it true starts toward the next target of the path; false stops it.
     /// </summary>
-    public bool IsRunning
-    {
-        get
-        {
-            return this.isRunning;
-        }
-
-        set
-        {
-            this.isRunning = value;
-            this.currentTarget = 0;
-        }
-    }
+    public bool IsRunning { get; set; }
 
     public void Update()
     {
-        if (!this.isRunning)
+        if (!this.IsRunning)
         {
             return;
         }
 
-        var step = this.Speed * Time.deltaTime;
-        while (this.currentTarget < this.PathInformation.Count)
+        if (this.currentTarget >= this.PathInformation.Count)
         {
-            var target = this.PathInformation[this.currentTarget].TargetPosition;
-            if (target == null)
-            {
-                this.currentTarget++;
-                continue;
-            }
-
-            var distance = Vector3.Distance(this.transform.position, target.position);
-            if (step < distance)
-            {
-                this.transform.position = Vector3.Lerp(this.transform.position, target.position, step / distance);
-                return;
-            }
-
-            // Reached this target; what is left of the step goes toward the next one.
-            this.transform.position = target.position;
-            step -= distance;
-            this.currentTarget++;
+            this.IsRunning = false;
+            return;
         }
 
-        this.isRunning = false;
+        var target = this.PathInformation[this.currentTarget].TargetPosition;
+        var step = this.Speed * Time.deltaTime;
+        var distance = Vector3.Distance(this.transform.position, target.position);
+        if (step < distance)
+        {
+            this.transform.position = Vector3.Lerp(this.transform.position, target.position, step / distance);
+            return;
+        }
+
+        this.transform.position = target.position;
+        this.currentTarget++;
+        this.IsRunning = false;
     }
 }

@@ -320,7 +320,7 @@ public class MotionTests
     }
 
     [Fact]
-    public void TweenFollowsItsPathAtSpeedAndRestartsWhenRunAgain()
+    public void TweenFliesToTheNextTargetOfItsPathEachTimeItIsStarted()
     {
         EngineHost.Reset();
         var button = Obj("Button");
@@ -331,14 +331,14 @@ public class MotionTests
         tween.IsRunning = true;
 
         EngineHost.Step(4);
+        Near(0, 2, button.transform.position);
+        Assert.False(tween.IsRunning);
+
+        tween.IsRunning = true;
+        EngineHost.Step(2);
         Near(2, 2, button.transform.position);
         EngineHost.Step(2);
         Near(3, 2, button.transform.position);
         Assert.False(tween.IsRunning);
-
-        tween.IsRunning = true;
-        EngineHost.Step(1);
-        // Back toward the first target.
-        Near(2, 2, button.transform.position);
     }
 }

@@ -92,16 +92,7 @@ public class ScreensTests
         Player.CurrentPlayer.AddOrUpdateLevel("Assets/Scenes/The Beginning/Level2.unity", 1, true);
         var generator = LevelSelection();
         MainViewModel.Instance.View = View.LevelSelection;
-        var closest = new Dictionary<LevelButtonView, float>();
-        for (int frame = 0; frame < 120; frame++)
-        {
-            EngineHost.Step();
-            foreach (var b in generator.GetComponentsInChildren<LevelButtonView>())
-            {
-                var slot = generator.LevelButtonPositionsOrdered[Array.IndexOf(generator.GetComponentsInChildren<LevelButtonView>(), b)].position;
-                closest[b] = Math.Min(closest.TryGetValue(b, out var d) ? d : float.MaxValue, Vector3.Distance(b.transform.position, slot));
-            }
-        }
+        EngineHost.StepSeconds(3);
 
         var buttons = generator.GetComponentsInChildren<LevelButtonView>();
         Assert.Equal(12, buttons.Length);
@@ -112,7 +103,7 @@ public class ScreensTests
         for (int i = 0; i < buttons.Length; i++)
         {
             var start = buttons[i].transform.parent.localPosition;
-            Assert.True(closest[buttons[i]] <= buttons[i].GetComponent<Tween>().Speed * EngineHost.FrameDeltaTime);
+            Assert.True(buttons[i].transform.position == generator.LevelButtonPositionsOrdered[i].position);
             Assert.True(Math.Abs(start.y) < 120 && Math.Abs(start.y) >= 100 - Math.Abs(start.x), start.ToString());
         }
 
