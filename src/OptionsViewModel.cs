@@ -147,10 +147,17 @@ public class OptionsViewModel : MonoBehaviour
     /// </summary>
     public void ChangeLanguage()
     {
-        Localizer.Instance.LanguageCode = Localizer.Instance.GetLanguageCode(this.Languages.captionText.text);
+        var languageCode = Localizer.Instance.GetLanguageCode(this.Languages.captionText.text);
+        if (languageCode == Localizer.Instance.LanguageCode)
+        {
+            return;
+        }
+
+        Localizer.Instance.LanguageCode = languageCode;
         this.Languages.ClearOptions();
         this.Languages.AddOptions(Localizer.Instance.GetAvailableLanguages().ToList());
         this.Languages.captionText.text = Localizer.Instance.GetLanguageName();
+        this.Languages.value = this.Languages.options.Select(x => x.text).ToList().IndexOf(this.Languages.captionText.text);
     }
 
     /// <summary>

@@ -52,11 +52,12 @@ public class VibrateGamePad : ActionBase
 	}
 
     /// <summary>
-    /// Only clears the flag, so Update stops re-sending the vibration.
+    /// Clears the flag, so Update stops re-sending the vibration, and stops the pad at this importance.
     /// </summary>
     protected override bool Stop()
     {
         vibrate = false;
+        XinputGamePadExtension.Instance.SetVibration(PlayerIndex, 0f, 0f, Importance);
         return true;
     }
     #endregion

@@ -213,7 +213,7 @@ public class InputTests
     }
 
     [Fact]
-    public void VibrateGamePadStartsAfterItsDelayAndIsClearedAfterAbort()
+    public void VibrateGamePadStartsAfterItsDelayAndStopsAtItsImportanceAfterAbort()
     {
         EngineHost.Reset();
         GamePad.Vibration.Clear();
@@ -223,6 +223,7 @@ public class InputTests
         vibrate.DelayStart = 0.1f;
         vibrate.AbortAfter = 0.2f;
         vibrate.LeftAmount = 0.3f;
+        vibrate.Importance = 1;
         go.SetActive(true);
         vibrate.ExecuteAction();
 
@@ -234,8 +235,6 @@ public class InputTests
         EngineHost.Step();
         Assert.Equal((0.3f, 0.5f), GamePad.Vibration[PlayerIndex.One]);
         EngineHost.StepSeconds(0.2f);
-        XinputGamePadExtension.Instance.SetVibration(PlayerIndex.One, 0f, 0f);
-        EngineHost.Step();
         Assert.Equal((0f, 0f), GamePad.Vibration[PlayerIndex.One]);
         Assert.Empty(EngineHost.Errors);
     }

@@ -48,6 +48,7 @@ public class ScreensTests
         NewProfile();
         PlayerPrefs.SetString("CurrentRes", "1920 x 1080 | 60");
         PlayerPrefs.SetFloat("MusicVolume", -10);
+        PlayerPrefs.SetString("LanguageCode", "de-de");
         var res720 = new Resolution { width = 1280, height = 720, refreshRate = 60 };
         Screen.resolutions = new[] { res720, res720, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         var music = new AudioMixer();
@@ -72,13 +73,15 @@ public class ScreensTests
 
         Assert.Equal(new[] { "1280 x 720 | 60", "1920 x 1080 | 60" }, options.Resolutions.options.Select(x => x.text));
         Assert.Equal(1, options.Resolutions.value);
-        Assert.Equal("English", options.Languages.captionText.text);
+        Assert.Equal(("Deutsch", 1), (options.Languages.captionText.text, options.Languages.value));
         Assert.True(music.GetFloat("Master", out var volume) && volume == -10 && Screen.width == 1920);
 
         options.Resolutions.value = 0;
         Assert.True(Screen.width == 1280 && PlayerPrefs.GetString("CurrentRes") == "1280 x 720 | 60");
         options.EffectSlider.value = 50;
         Assert.True(sounds.GetFloat("Master", out volume) && volume == 20 && PlayerPrefs.GetFloat("EffectsVolume") == 20);
+        options.Languages.value = 0;
+        Assert.Equal(("en-us", "English"), (Localizer.Instance.LanguageCode, options.Languages.captionText.text));
         options.Languages.value = 1;
         Assert.Equal("de-de", Localizer.Instance.LanguageCode);
         Assert.Equal(new[] { "Englisch", "Deutsch" }, options.Languages.options.Select(x => x.text));

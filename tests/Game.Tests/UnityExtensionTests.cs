@@ -159,23 +159,21 @@ public class UnityExtensionTests
     }
 
     [Fact]
-    public void PooledObjectGroupPreloadsHandsOutFreeInstancesAndGrows()
+    public void PooledObjectGroupHandsOutItsPreloadedCopiesThenGrowsAllActive()
     {
         EngineHost.Reset();
         var prefab = new GameObject("Coin");
-        prefab.SetActive(false);
         EngineHost.RegisterPrefab("Coin", prefab);
         var group = new PooledObjectGroup("Coin", 2);
+        prefab.SetActive(false);
 
-        var first = group.GetPooledObject();
-        var second = group.GetPooledObject();
-        var grown = group.GetPooledObject();
-        first.SetActive(false);
+        var handedOut = new[] { group.GetPooledObject(), group.GetPooledObject(), group.GetPooledObject() };
 
-        Assert.True(first != second && second.activeSelf);
-        Assert.DoesNotContain(grown, new[] { first, second });
-        Assert.Same(first, group.GetPooledObject());
-        Assert.True(first.activeSelf);
+        Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == "Coin(Clone)"));
+        Assert.True(handedOut.All(x => x.activeSelf));
+        handedOut[0].SetActive(false);
+        Assert.Same(handedOut[0], group.GetPooledObject());
+        Assert.True(handedOut[0].activeSelf);
     }
 
     [Fact]

@@ -23,7 +23,9 @@ namespace UnityExtension.ObjectPooling
         {
             for (int i = this.pooledObjects.Count; i < numberOfObjectsToInstantiate; i++)
             {
-                this.pooledObjects.Add((GameObject)Object.Instantiate(Resources.Load(Name)));
+                var gameObject = (GameObject)Object.Instantiate(Resources.Load(Name));
+                gameObject.SetActive(false);
+                this.pooledObjects.Add(gameObject);
             }
         }
 
@@ -65,6 +67,7 @@ namespace UnityExtension.ObjectPooling
         private GameObject InstantiatePrefab()
         {
             var gameObject = (GameObject)Object.Instantiate(Resources.Load(Name));
+            gameObject.SetActive(true);
 
             this.pooledObjects.Add(gameObject);
 

@@ -33,9 +33,7 @@ namespace UnityExtension.ObjectPooling
                 this.groups.Add(prefabName, group);
             }
 
-            var pooledObject = group.GetPooledObject();
-            pooledObject.SetActive(true);
-            return pooledObject;
+            return group.GetPooledObject();
         }
     }
 }
