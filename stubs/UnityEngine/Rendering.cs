@@ -148,13 +148,15 @@ public struct Resolution
 /// <summary>The screen: 1920x1080 by default; SetResolution changes it.</summary>
 public static class Screen
 {
-    public static int width { get; private set; }
-    public static int height { get; private set; }
+    public static int width => currentResolution.width;
+    public static int height => currentResolution.height;
     public static bool fullScreen { get; set; }
 
     /// <summary>The modes offered (the host may replace them).</summary>
     public static Resolution[] resolutions { get; set; }
-    public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
+
+    /// <summary>The mode last set.</summary>
+    public static Resolution currentResolution { get; private set; }
 
     static Screen()
     {
@@ -163,15 +165,13 @@ public static class Screen
 
     public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate = 0)
     {
-        Screen.width = width;
-        Screen.height = height;
+        currentResolution = new Resolution { width = width, height = height, refreshRate = preferredRefreshRate };
         fullScreen = fullscreen;
     }
 
     internal static void Clear()
     {
-        width = 1920;
-        height = 1080;
+        currentResolution = new Resolution { width = 1920, height = 1080, refreshRate = 60 };
         fullScreen = true;
         resolutions = new[]
         {

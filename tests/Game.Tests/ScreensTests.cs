@@ -49,7 +49,7 @@ public class ScreensTests
         PlayerPrefs.SetString("CurrentRes", "1920 x 1080 | 60");
         PlayerPrefs.SetFloat("MusicVolume", -10);
         PlayerPrefs.SetString("LanguageCode", "de-de");
-        var res720 = new Resolution { width = 1280, height = 720, refreshRate = 60 };
+        var res720 = new Resolution { width = 1280, height = 720, refreshRate = 144 };
         Screen.resolutions = new[] { res720, res720, new Resolution { width = 1920, height = 1080, refreshRate = 60 } };
         var music = new AudioMixer();
         var sounds = new AudioMixer();
@@ -71,13 +71,13 @@ public class ScreensTests
         });
         EngineHost.Step();
 
-        Assert.Equal(new[] { "1280 x 720 | 60", "1920 x 1080 | 60" }, options.Resolutions.options.Select(x => x.text));
+        Assert.Equal(new[] { "1280 x 720 | 144", "1920 x 1080 | 60" }, options.Resolutions.options.Select(x => x.text));
         Assert.Equal(1, options.Resolutions.value);
         Assert.Equal(("Deutsch", 1), (options.Languages.captionText.text, options.Languages.value));
         Assert.True(music.GetFloat("Master", out var volume) && volume == -10 && Screen.width == 1920);
 
         options.Resolutions.value = 0;
-        Assert.True(Screen.width == 1280 && PlayerPrefs.GetString("CurrentRes") == "1280 x 720 | 60");
+        Assert.True(Screen.currentResolution.Equals(res720) && PlayerPrefs.GetString("CurrentRes") == "1280 x 720 | 144");
         options.EffectSlider.value = 50;
         Assert.True(sounds.GetFloat("Master", out volume) && volume == 20 && PlayerPrefs.GetFloat("EffectsVolume") == 20);
         options.Languages.value = 0;
