@@ -26,10 +26,8 @@ namespace ParticlePlayground
     {
         public Transform transform;
         public Vector3 position;
-        public Quaternion rotation;
-        public Vector3 localScale;
 
-        /// <summary>Copies the wrapped transform's current position, rotation and scale.</summary>
+        /// <summary>Copies the wrapped transform's current position.</summary>
         public void Update()
         {
             if (this.transform == null)
@@ -38,8 +36,6 @@ namespace ParticlePlayground
             }
 
             this.position = this.transform.position;
-            this.rotation = this.transform.rotation;
-            this.localScale = this.transform.localScale;
         }
     }
 
@@ -66,6 +62,5 @@ namespace ParticlePlayground
     /// <summary>The particle that took part in a collision event.</summary>
     public class PlaygroundEventParticle
     {
-        public Vector3 position;
     }
 }

@@ -21,9 +21,7 @@ public class AudioSource : Behaviour
 
     public AudioClip clip { get; set; }
     public float pitch { get; set; } = 1f;
-    public float volume { get; set; } = 1f;
     public bool loop { get; set; }
-    public bool mute { get; set; }
 
     /// <summary>True after Play until Stop, or until a non-looping clip of known length has run out.</summary>
     public bool isPlaying
@@ -45,6 +43,5 @@ public class AudioSource : Behaviour
     }
 
     public void Stop() => this.playing = false;
-    public void Pause() => this.playing = false;
     public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => this.PlayedOneShots.Add(clip);
 }

@@ -33,10 +33,7 @@ public struct Color
     public static Color green => new Color(0f, 1f, 0f, 1f);
     public static Color blue => new Color(0f, 0f, 1f, 1f);
     public static Color yellow => new Color(1f, 0.921568632f, 0.0156862754f, 1f);
-    public static Color cyan => new Color(0f, 1f, 1f, 1f);
-    public static Color magenta => new Color(1f, 0f, 1f, 1f);
     public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1f);
-    public static Color grey => gray;
     public static Color clear => new Color(0f, 0f, 0f, 0f);
 
     public static Color Lerp(Color a, Color b, float t)
@@ -45,10 +42,6 @@ public struct Color
         return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
     }
 
-    public static Color operator +(Color a, Color b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a);
-    public static Color operator -(Color a, Color b) => new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a);
-    public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
-    public static Color operator *(Color a, float f) => new Color(a.r * f, a.g * f, a.b * f, a.a * f);
     public static bool operator ==(Color a, Color b) => Math.Abs(a.r - b.r) < 1e-5f && Math.Abs(a.g - b.g) < 1e-5f && Math.Abs(a.b - b.b) < 1e-5f && Math.Abs(a.a - b.a) < 1e-5f;
     public static bool operator !=(Color a, Color b) => !(a == b);
     public static implicit operator Color32(Color c) => new Color32(ToByte(c.r), ToByte(c.g), ToByte(c.b), ToByte(c.a));

@@ -29,16 +29,9 @@ public class Component : Object
 
     public bool CompareTag(string tag) => this.gameObjectRef.CompareTag(tag);
     public T GetComponent<T>() => this.gameObjectRef.GetComponent<T>();
-    public Component GetComponent(Type type) => this.gameObjectRef.GetComponent(type);
     public T[] GetComponents<T>() => this.gameObjectRef.GetComponents<T>();
-    public T GetComponentInChildren<T>(bool includeInactive = false) => this.gameObjectRef.GetComponentInChildren<T>(includeInactive);
+    public T GetComponentInChildren<T>() => this.gameObjectRef.GetComponentInChildren<T>();
     public T[] GetComponentsInChildren<T>(bool includeInactive = false) => this.gameObjectRef.GetComponentsInChildren<T>(includeInactive);
-    public T GetComponentInParent<T>() => this.gameObjectRef.GetComponentInParent<T>();
-
-    public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-    {
-        this.gameObjectRef.SendMessage(methodName, value, options);
-    }
 }
 
 /// <summary>A component that can be enabled and disabled.</summary>

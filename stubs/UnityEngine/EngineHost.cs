@@ -30,17 +30,11 @@ public static class EngineHost
     /// <summary>Set when the game called Application.Quit.</summary>
     public static bool QuitRequested;
 
-    /// <summary>Every address passed to Application.OpenURL.</summary>
-    public static readonly List<string> OpenedUrls = new List<string>();
-
     /// <summary>Messages of Debug.Log.</summary>
     public static readonly List<string> Logs = new List<string>();
 
     /// <summary>Messages of Debug.LogError and Debug.LogException (including exceptions thrown by scripts).</summary>
     public static readonly List<string> Errors = new List<string>();
-
-    /// <summary>Layer names by layer number (Unity's built-in ones by default).</summary>
-    public static readonly string[] LayerNames = new string[32];
 
     internal sealed class InvokeEntry
     {
@@ -48,11 +42,6 @@ public static class EngineHost
         public string Method;
         public double Due;
         public float Rate;
-    }
-
-    static EngineHost()
-    {
-        ResetLayers();
     }
 
     /// <summary>Destroys every object and clears scenes, time, input, invokes, coroutines, prefabs and caches.</summary>
@@ -75,7 +64,6 @@ public static class EngineHost
         Screen.Clear();
         EventSystem.current = null;
         Cursor.visible = true;
-        Cursor.lockState = CursorLockMode.None;
         QualitySettings.vSyncCount = 1;
         Application.targetFrameRate = -1;
         Random.InitState(0);
@@ -88,10 +76,8 @@ public static class EngineHost
         Sync();
         QuitRequested = false;
         Application.isPlaying = true;
-        OpenedUrls.Clear();
         Errors.Clear();
         Logs.Clear();
-        ResetLayers();
     }
 
     /// <summary>Runs the given number of frames.</summary>
@@ -122,21 +108,10 @@ public static class EngineHost
         PlayerPrefs.Values = null;
     }
 
-    private static void ResetLayers()
-    {
-        Array.Clear(LayerNames, 0, LayerNames.Length);
-        LayerNames[0] = "Default";
-        LayerNames[1] = "TransparentFX";
-        LayerNames[2] = "Ignore Raycast";
-        LayerNames[4] = "Water";
-        LayerNames[5] = "UI";
-    }
-
     private static void Sync()
     {
         Time.time = (float)Now;
         Time.fixedTime = (float)FixedNow;
-        Time.unscaledTime = (float)Unscaled;
         Time.realtimeSinceStartup = (float)Unscaled;
         Time.timeSinceLevelLoad = (float)(Now - LevelStart);
     }
@@ -148,7 +123,6 @@ public static class EngineHost
         Time.frameCount++;
         Unscaled += FrameDeltaTime;
         Now += delta;
-        Time.unscaledDeltaTime = FrameDeltaTime;
         Time.deltaTime = (float)delta;
         Sync();
         RunStarts();
@@ -319,8 +293,6 @@ public static class Time
     public static float deltaTime { get; internal set; }
     public static float fixedDeltaTime { get; set; } = 0.02f;
     public static float fixedTime { get; internal set; }
-    public static float unscaledTime { get; internal set; }
-    public static float unscaledDeltaTime { get; internal set; }
     public static float realtimeSinceStartup { get; internal set; }
     public static float timeSinceLevelLoad { get; internal set; }
     public static float timeScale { get; set; } = 1f;

@@ -17,8 +17,6 @@ public class UnityEvent
     private List<UnityAction> listeners = new List<UnityAction>();
 
     public void AddListener(UnityAction call) => this.listeners.Add(call);
-    public void RemoveListener(UnityAction call) => this.listeners.Remove(call);
-    public void RemoveAllListeners() => this.listeners.Clear();
 
     public void Invoke()
     {
@@ -34,8 +32,6 @@ public class UnityEvent<T0>
     private List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 
     public void AddListener(UnityAction<T0> call) => this.listeners.Add(call);
-    public void RemoveListener(UnityAction<T0> call) => this.listeners.Remove(call);
-    public void RemoveAllListeners() => this.listeners.Clear();
 
     public void Invoke(T0 arg0)
     {

@@ -1,16 +1,9 @@
-// Stand-in for Unity's UnityEngine.GameObject: holds components and a transform, activation, tags, layers and messages.
+// Stand-in for Unity's UnityEngine.GameObject: holds components and a transform, activation, tags and layers.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine;
-
-/// <summary>Options for SendMessage.</summary>
-public enum SendMessageOptions
-{
-    RequireReceiver,
-    DontRequireReceiver
-}
 
 /// <summary>A scene object: a transform plus components.</summary>
 public sealed class GameObject : Object
@@ -45,8 +38,6 @@ public sealed class GameObject : Object
     }
 
     public Transform transform => (Transform)this.components[0];
-
-    public GameObject gameObject => this;
 
     public int layer { get; set; }
 
@@ -142,23 +133,6 @@ public sealed class GameObject : Object
         }
 
         return default(T);
-    }
-
-    /// <summary>Calls the named method on every MonoBehaviour of this object.</summary>
-    public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-    {
-        this.Deliver(methodName, value, value != null, options);
-    }
-
-    public void SendMessage(string methodName, SendMessageOptions options) => this.Deliver(methodName, null, false, options);
-
-    internal void Deliver(string methodName, object value, bool hasArg, SendMessageOptions options)
-    {
-        bool received = false;
-        foreach (var b in this.components.OfType<MonoBehaviour>().ToArray())
-            received |= !b.destroyed && b.Send(methodName, value, hasArg);
-        if (!received && options == SendMessageOptions.RequireReceiver)
-            Debug.LogError("SendMessage " + methodName + " has no receiver!");
     }
 
     public static GameObject FindGameObjectWithTag(string tag) => EngineHost.Objects.FirstOrDefault(go => go.activeInHierarchy && go.tag == tag);

@@ -32,7 +32,6 @@ public static class Input
     private static Vector3 mouse;
 
     public static Vector3 mousePosition => mouse;
-    public static bool anyKey => now.Count > 0;
     public static bool anyKeyDown => now.Any(k => !before.Contains(k));
 
     /// <summary>Host: sets an axis value (read by GetAxis and GetAxisRaw).</summary>
@@ -43,9 +42,6 @@ public static class Input
 
     /// <summary>Host: presses or releases a key.</summary>
     public static void SetKey(KeyCode key, bool pressed) => Set(key, pressed);
-
-    /// <summary>Host: presses or releases a mouse button (0 left, 1 right, 2 middle).</summary>
-    public static void SetMouseButton(int button, bool pressed) => Set(KeyCode.Mouse0 + button, pressed);
 
     /// <summary>Host: moves the mouse (screen pixels).</summary>
     public static void SetMousePosition(Vector3 position) => mouse = position;
@@ -79,9 +75,4 @@ public static class Input
     public static bool GetButtonDown(string buttonName) => now.Contains(buttonName) && !before.Contains(buttonName);
     public static bool GetButtonUp(string buttonName) => !now.Contains(buttonName) && before.Contains(buttonName);
     public static bool GetKey(KeyCode key) => now.Contains(key);
-    public static bool GetKeyDown(KeyCode key) => now.Contains(key) && !before.Contains(key);
-    public static bool GetKeyUp(KeyCode key) => !now.Contains(key) && before.Contains(key);
-    public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-    public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-    public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 }

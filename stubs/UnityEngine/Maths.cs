@@ -22,7 +22,6 @@ public struct Vector2
     public static Vector2 up => new Vector2(0f, 1f);
     public static Vector2 down => new Vector2(0f, -1f);
     public static Vector2 left => new Vector2(-1f, 0f);
-    public static Vector2 right => new Vector2(1f, 0f);
     public float sqrMagnitude => this.x * this.x + this.y * this.y;
     public float magnitude => (float)Math.Sqrt(this.sqrMagnitude);
 
@@ -39,7 +38,6 @@ public struct Vector2
 
     public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
     public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-    public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
     public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
     public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
@@ -67,28 +65,16 @@ public struct Vector3
         this.z = z;
     }
 
-    public Vector3(float x, float y)
-        : this(x, y, 0f)
-    {
-    }
-
     public static Vector3 zero => new Vector3(0f, 0f, 0f);
     public static Vector3 one => new Vector3(1f, 1f, 1f);
     public static Vector3 up => new Vector3(0f, 1f, 0f);
-    public static Vector3 down => new Vector3(0f, -1f, 0f);
     public static Vector3 left => new Vector3(-1f, 0f, 0f);
     public static Vector3 right => new Vector3(1f, 0f, 0f);
     public static Vector3 forward => new Vector3(0f, 0f, 1f);
-    public static Vector3 back => new Vector3(0f, 0f, -1f);
     public float sqrMagnitude => this.x * this.x + this.y * this.y + this.z * this.z;
     public float magnitude => (float)Math.Sqrt(this.sqrMagnitude);
 
     public Vector3 normalized => this.magnitude > 1e-5f ? this / this.magnitude : zero;
-
-    public void Normalize()
-    {
-        this = this.normalized;
-    }
 
     public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
     public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
@@ -107,7 +93,6 @@ public struct Vector3
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-    public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
     public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -159,8 +144,6 @@ public struct Quaternion
         return n == 0f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
     }
 
-    public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-
     public static Quaternion FromToRotation(Vector3 from, Vector3 to)
     {
         var axis = Vector3.Cross(from, to);
@@ -211,20 +194,6 @@ public struct Quaternion
     }
 
     public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
-    public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-    {
-        t = Mathf.Clamp01(t);
-        if (Dot(a, b) < 0f)
-            b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-        return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
-    }
-
-    private static Quaternion Normalize(Quaternion q)
-    {
-        var m = (float)Math.Sqrt(Dot(q, q));
-        return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
-    }
 
     /// <summary>Euler angles in degrees (0..360), in Unity's z-x-y order.</summary>
     public Vector3 eulerAngles
@@ -279,8 +248,6 @@ public struct Quaternion
         return v + q.w * t + Vector3.Cross(u, t);
     }
 
-    public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-    public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
     public override bool Equals(object other) => other is Quaternion q && this.x.Equals(q.x) && this.y.Equals(q.y) && this.z.Equals(q.z) && this.w.Equals(q.w);
     public override int GetHashCode() => HashCode.Combine(this.x, this.y, this.z, this.w);
     public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", this.x, this.y, this.z, this.w);
@@ -292,37 +259,17 @@ public static class Mathf
     public const float PI = 3.14159274f;
     public const float Deg2Rad = PI / 180f;
     public const float Rad2Deg = 180f / PI;
-    public const float Infinity = float.PositiveInfinity;
-    public const float NegativeInfinity = float.NegativeInfinity;
     public static readonly float Epsilon = float.Epsilon;
 
     public static float Abs(float f) => Math.Abs(f);
-    public static int Abs(int i) => Math.Abs(i);
-    public static float Min(float a, float b) => a < b ? a : b;
-    public static int Min(int a, int b) => a < b ? a : b;
     public static float Max(float a, float b) => a > b ? a : b;
-    public static int Max(int a, int b) => a > b ? a : b;
-    public static float Sqrt(float f) => (float)Math.Sqrt(f);
-    public static float Sin(float f) => (float)Math.Sin(f);
-    public static float Cos(float f) => (float)Math.Cos(f);
     public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-    public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-    public static float Sign(float f) => f >= 0f ? 1f : -1f;
     public static float Floor(float f) => (float)Math.Floor(f);
-    public static int FloorToInt(float f) => (int)Math.Floor(f);
-    public static int RoundToInt(float f) => (int)Math.Round(f);
     public static float Clamp01(float value) => value < 0f ? 0f : (value > 1f ? 1f : value);
     public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
     public static int Clamp(int value, int min, int max) => value < min ? min : (value > max ? max : value);
     public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-    public static float InverseLerp(float a, float b, float value) => a != b ? Clamp01((value - a) / (b - a)) : 0f;
     public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0f, length);
-    public static float PingPong(float t, float length) => length - Abs(Repeat(t, length * 2f) - length);
-
-    public static float MoveTowards(float current, float target, float maxDelta)
-    {
-        return Abs(target - current) <= maxDelta ? target : current + Sign(target - current) * maxDelta;
-    }
 
     /// <summary>Lerp between angles in degrees along the shorter way.</summary>
     public static float LerpAngle(float a, float b, float t)
@@ -383,16 +330,6 @@ public static class Random
             return min + (int)(Next() % (uint)(max - min));
         return max + 1 + (int)(Next() % (uint)(min - max));
     }
-
-    public static Vector2 insideUnitCircle
-    {
-        get
-        {
-            var angle = Range(0f, 2f * Mathf.PI);
-            var radius = Mathf.Sqrt(value);
-            return new Vector2(Mathf.Cos(angle) * radius, Mathf.Sin(angle) * radius);
-        }
-    }
 }
 
 /// <summary>An axis-aligned box.</summary>
@@ -418,31 +355,12 @@ public struct Bounds
             && this.min.y <= other.max.y && this.max.y >= other.min.y
             && this.min.z <= other.max.z && this.max.z >= other.min.z;
     }
-
-    public bool Contains(Vector3 point)
-    {
-        return point.x >= this.min.x && point.x <= this.max.x && point.y >= this.min.y && point.y <= this.max.y
-            && point.z >= this.min.z && point.z <= this.max.z;
-    }
-
 }
 
-/// <summary>A 2D rectangle (x, y is its minimum corner).</summary>
+/// <summary>A 2D rectangle.</summary>
 [Serializable]
 public struct Rect
 {
-    public float x;
-    public float y;
     public float width;
     public float height;
-
-    public Rect(float x, float y, float width, float height)
-    {
-        this.x = x;
-        this.y = y;
-        this.width = width;
-        this.height = height;
-    }
-
-    public Vector2 size => new Vector2(this.width, this.height);
 }

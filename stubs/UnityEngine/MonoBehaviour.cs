@@ -96,10 +96,7 @@ public class MonoBehaviour : Behaviour
         EngineHost.Invokes.Add(new EngineHost.InvokeEntry { Owner = this, Method = methodName, Due = EngineHost.Now + time, Rate = repeatRate });
     }
 
-    public void CancelInvoke() => EngineHost.Invokes.RemoveAll(i => i.Owner == (object)this);
     public void CancelInvoke(string methodName) => EngineHost.Invokes.RemoveAll(i => i.Owner == (object)this && i.Method == methodName);
-    public bool IsInvoking() => EngineHost.Invokes.Any(i => i.Owner == (object)this);
-    public bool IsInvoking(string methodName) => EngineHost.Invokes.Any(i => i.Owner == (object)this && i.Method == methodName);
 
     /// <summary>Starts a coroutine; it runs at once up to its first yield.</summary>
     public Coroutine StartCoroutine(IEnumerator routine)
@@ -118,14 +115,6 @@ public class MonoBehaviour : Behaviour
         return coroutine;
     }
 
-    public void StopCoroutine(Coroutine routine) => routine?.Finish();
-
-    public void StopCoroutine(IEnumerator routine)
-    {
-        foreach (var c in EngineHost.Coroutines.Where(c => c.Owner == (object)this && c.Stack.Contains(routine)).ToArray())
-            c.Finish();
-    }
-
     public void StopAllCoroutines()
     {
         foreach (var c in EngineHost.Coroutines.Where(c => c.Owner == (object)this).ToArray())
@@ -136,14 +125,6 @@ public class MonoBehaviour : Behaviour
 /// <summary>Base of the objects a coroutine may yield.</summary>
 public class YieldInstruction
 {
-}
-
-/// <summary>Waits the given scaled time.</summary>
-public sealed class WaitForSeconds : YieldInstruction
-{
-    internal readonly float Seconds;
-
-    public WaitForSeconds(float seconds) => this.Seconds = seconds;
 }
 
 /// <summary>Resumes at the end of the frame.</summary>
@@ -172,7 +153,6 @@ public sealed class Coroutine : YieldInstruction
     internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
     internal bool Done;
     internal int AfterFrame = int.MinValue;
-    internal double AtTime = double.MinValue;
     internal bool EndOfFrame;
     internal Func<bool> Until;
 
@@ -184,14 +164,13 @@ public sealed class Coroutine : YieldInstruction
 
     internal bool Ready
     {
-        get { return !this.Done && !this.EndOfFrame && Time.frameCount > this.AfterFrame && EngineHost.Now >= this.AtTime && (this.Until == null || this.Until()); }
+        get { return !this.Done && !this.EndOfFrame && Time.frameCount > this.AfterFrame && (this.Until == null || this.Until()); }
     }
 
     /// <summary>Runs the routine up to its next wait.</summary>
     internal void Advance()
     {
         this.AfterFrame = int.MinValue;
-        this.AtTime = double.MinValue;
         this.EndOfFrame = false;
         this.Until = null;
         while (!this.Done && this.Stack.Count > 0)
@@ -222,9 +201,6 @@ public sealed class Coroutine : YieldInstruction
                 case IEnumerator nested:
                     this.Stack.Push(nested);
                     continue;
-                case WaitForSeconds wait:
-                    this.AtTime = EngineHost.Now + wait.Seconds;
-                    break;
                 case WaitForEndOfFrame _:
                     this.EndOfFrame = true;
                     return;
@@ -258,6 +234,5 @@ public sealed class Coroutine : YieldInstruction
 public class AsyncOperation : YieldInstruction
 {
     public bool isDone { get; internal set; }
-    public float progress { get; internal set; }
     public bool allowSceneActivation { get; set; } = true;
 }

@@ -57,16 +57,12 @@ public struct NetworkViewID
     private readonly int id;
 
     internal NetworkViewID(int id) => this.id = id;
-    public static NetworkViewID unassigned => default(NetworkViewID);
     public override string ToString() => "ViewID " + this.id;
 }
 
 /// <summary>Details passed to RPC and serialization callbacks.</summary>
 public struct NetworkMessageInfo
 {
-    public double timestamp { get; internal set; }
-    public NetworkPlayer sender { get; internal set; }
-    public NetworkView networkView { get; internal set; }
 }
 
 /// <summary>The network session: disconnected with no peers unless the host sets them.</summary>
@@ -76,7 +72,6 @@ public static class Network
 
     public static NetworkPeerType peerType { get; private set; }
     public static bool isServer => peerType == NetworkPeerType.Server;
-    public static bool isClient => peerType == NetworkPeerType.Client;
     public static NetworkPlayer player => new NetworkPlayer(0);
     public static NetworkPlayer[] connections => peers;
 
@@ -109,8 +104,6 @@ public class NetworkView : Behaviour
 
     [field: NonSerialized]
     public NetworkViewID viewID { get; set; } = new NetworkViewID(++lastId);
-    public bool isMine => true;
-    public NetworkPlayer owner => Network.player;
 
     /// <summary>Calls the [RPC] method locally unless the mode sends only to others (or the server when not serving).</summary>
     public void RPC(string name, RPCMode mode, params object[] args)
@@ -140,7 +133,7 @@ public class NetworkView : Behaviour
                     continue;
                 var arguments = args.ToList();
                 if (method.GetParameters().Length == args.Length + 1)
-                    arguments.Add(new NetworkMessageInfo { sender = Network.player, networkView = this, timestamp = Time.time });
+                    arguments.Add(default(NetworkMessageInfo));
                 method.Invoke(receiver, arguments.ToArray());
                 break;
             }
@@ -154,7 +147,6 @@ public class BitStream
     private readonly Queue<object> values = new Queue<object>();
 
     public bool isWriting { get; set; } = true;
-    public bool isReading => !this.isWriting;
 
     public void Serialize<T>(ref T value)
     {

@@ -34,7 +34,6 @@ public class Object
     }
 
     public static bool operator !=(Object a, Object b) => !(a == b);
-    public static implicit operator bool(Object o) => o != null;
     public override bool Equals(object other) => other == null ? this.destroyed : (other is Object o && this == o);
     public override int GetHashCode() => this.instanceId;
     public override string ToString() => this.name + " (" + this.GetType().FullName + ")";
@@ -47,12 +46,9 @@ public class Object
         return copy;
     }
 
-    public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, default(Vector3), default(Quaternion));
-    public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, default(Vector3), default(Quaternion));
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
-    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
+    public static Object Instantiate(Object original) => Cloner.Clone(original, false, default(Vector3), default(Quaternion));
+    public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, true, position, rotation);
     public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-    public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
 
     /// <summary>Destroys the object at the end of the current frame.</summary>
@@ -105,7 +101,7 @@ public class Object
 /// <summary>Instantiate's copier: clones a hierarchy and remaps references that point inside it.</summary>
 internal static class Cloner
 {
-    internal static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
+    internal static Object Clone(Object original, bool place, Vector3 position, Quaternion rotation)
     {
         if (original == null)
             throw new ArgumentException("The Object you want to instantiate is null.");
@@ -126,8 +122,6 @@ internal static class Cloner
         }
 
         root.name = source.name + "(Clone)";
-        if (parent != null)
-            root.transform.SetParent(parent, false);
         if (place)
         {
             root.transform.position = position;

@@ -27,9 +27,6 @@ public struct LayerMask
 
     public static implicit operator int(LayerMask mask) => mask.mask;
     public static implicit operator LayerMask(int value) => new LayerMask { mask = value };
-    public static int NameToLayer(string layerName) => Array.IndexOf(EngineHost.LayerNames, layerName);
-    public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? EngineHost.LayerNames[layer] ?? string.Empty : string.Empty;
-    public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
 }
 
 /// <summary>A 2D body: velocity, forces, gravity and drag, moved each fixed step.</summary>
@@ -201,25 +198,20 @@ public class BoxCollider2D : Collider2D
     }
 }
 
-/// <summary>Result of a 2D raycast; true when something was hit.</summary>
+/// <summary>Result of a 2D raycast.</summary>
 public struct RaycastHit2D
 {
     public Collider2D collider { get; internal set; }
     public Vector2 point { get; internal set; }
     public float distance { get; internal set; }
-    public Transform transform => this.collider != null ? this.collider.transform : null;
-    public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 }
 
 /// <summary>What OnCollisionEnter2D/Exit2D receive: the other side of the contact.</summary>
 public class Collision2D
 {
     public Collider2D collider { get; internal set; }
-    public Collider2D otherCollider { get; internal set; }
     public Rigidbody2D rigidbody { get; internal set; }
-    public Vector2 relativeVelocity { get; internal set; }
     public GameObject gameObject => this.rigidbody != null ? this.rigidbody.gameObject : this.collider.gameObject;
-    public Transform transform => this.gameObject.transform;
 }
 
 /// <summary>2D queries, gravity, and the contact bookkeeping run after each fixed step.</summary>
@@ -298,9 +290,7 @@ public static class Physics2D
         object arg = other;
         if (!trigger)
         {
-            var otherBody = other.destroyed ? null : other.attachedRigidbody;
-            var v = (otherBody != null ? otherBody.velocity : Vector2.zero) - (body != null ? body.velocity : Vector2.zero);
-            arg = new Collision2D { collider = other, otherCollider = self, rigidbody = otherBody, relativeVelocity = v };
+            arg = new Collision2D { collider = other, rigidbody = other.destroyed ? null : other.attachedRigidbody };
         }
 
         var targets = body != null && body.gameObject != self.gameObject ? new[] { self.gameObject, body.gameObject } : new[] { self.gameObject };

@@ -1,5 +1,5 @@
-// Stand-in for Unity's PlayerPrefs and Application: preferences kept in a small file in persistentDataPath; quitting and
-// opening addresses are recorded on EngineHost.
+// Stand-in for Unity's PlayerPrefs and Application: preferences kept in a small file in persistentDataPath; quitting is
+// recorded on EngineHost.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -45,9 +45,6 @@ public static class PlayerPrefs
     public static void SetInt(string key, int value) => Store[key] = value;
     public static void SetFloat(string key, float value) => Store[key] = value;
     public static void SetString(string key, string value) => Store[key] = value;
-    public static bool HasKey(string key) => Store.ContainsKey(key);
-    public static void DeleteKey(string key) => Store.Remove(key);
-    public static void DeleteAll() => Store.Clear();
 
     public static void Save()
     {
@@ -80,7 +77,6 @@ public static class Application
     public static bool isEditor => false;
     public static int targetFrameRate { get; set; } = -1;
     public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
-    public static string loadedLevelName => SceneManager.GetActiveScene().name;
 
     /// <summary>Saves the preferences and records the request in EngineHost.QuitRequested.</summary>
     public static void Quit()
@@ -88,7 +84,4 @@ public static class Application
         PlayerPrefs.Save();
         EngineHost.QuitRequested = true;
     }
-
-    /// <summary>Records the address in EngineHost.OpenedUrls.</summary>
-    public static void OpenURL(string url) => EngineHost.OpenedUrls.Add(url);
 }

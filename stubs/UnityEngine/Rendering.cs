@@ -35,8 +35,6 @@ public class SpriteRenderer : Renderer
 {
     public Sprite sprite { get; set; }
     public Color color { get; set; } = Color.white;
-    public bool flipX { get; set; }
-    public bool flipY { get; set; }
 }
 
 /// <summary>Draws a mesh.</summary>
@@ -53,7 +51,6 @@ public class ParticleSystem : Component
 public class TextMesh : Component
 {
     public string text { get; set; } = string.Empty;
-    public Color color { get; set; } = Color.white;
 }
 
 /// <summary>Base of textures.</summary>
@@ -79,7 +76,6 @@ public class Texture2D : Texture
     public Color GetPixel(int x, int y) => this.pixels[this.Index(x, y)];
     public void SetPixel(int x, int y, Color color) => this.pixels[this.Index(x, y)] = color;
     public Color[] GetPixels() => (Color[])this.pixels.Clone();
-    public void SetPixels(Color[] colors) => Array.Copy(colors, this.pixels, Math.Min(colors.Length, this.pixels.Length));
 
     public void Apply()
     {
@@ -110,9 +106,7 @@ public class Sprite : Object
 /// <summary>A camera; screen/world conversions use orthographic maths.</summary>
 public class Camera : Behaviour
 {
-    public bool orthographic { get; set; } = true;
     public float orthographicSize { get; set; } = 5f;
-    public Color backgroundColor { get; set; } = Color.black;
     public float aspect => (float)Screen.width / Screen.height;
 
     /// <summary>The first enabled camera tagged MainCamera on an active object.</summary>
@@ -127,12 +121,6 @@ public class Camera : Behaviour
     public Vector3 ScreenToWorldPoint(Vector3 position)
     {
         return this.ViewportToWorldPoint(new Vector3(position.x / Screen.width, position.y / Screen.height, position.z));
-    }
-
-    public Vector3 WorldToScreenPoint(Vector3 position)
-    {
-        var local = Quaternion.Inverse(this.transform.rotation) * (position - this.transform.position);
-        return new Vector3((local.x / (this.orthographicSize * this.aspect) + 1f) * 0.5f * Screen.width, (local.y / this.orthographicSize + 1f) * 0.5f * Screen.height, local.z);
     }
 }
 
@@ -181,19 +169,10 @@ public static class Screen
     }
 }
 
-/// <summary>How the cursor is held.</summary>
-public enum CursorLockMode
-{
-    None,
-    Locked,
-    Confined
-}
-
 /// <summary>The mouse cursor.</summary>
 public static class Cursor
 {
     public static bool visible { get; set; } = true;
-    public static CursorLockMode lockState { get; set; }
 }
 
 /// <summary>Quality settings.</summary>
@@ -208,17 +187,8 @@ public static class GUIUtility
     public static string systemCopyBuffer { get; set; } = string.Empty;
 }
 
-/// <summary>How a Canvas is drawn.</summary>
-public enum RenderMode
-{
-    ScreenSpaceOverlay,
-    ScreenSpaceCamera,
-    WorldSpace
-}
-
 /// <summary>The root of a UI.</summary>
 public class Canvas : Behaviour
 {
     public Camera worldCamera { get; set; }
-    public RenderMode renderMode { get; set; }
 }

@@ -13,20 +13,11 @@ public class TextAsset : Object
 {
     private readonly byte[] data;
 
-    public TextAsset()
-        : this(string.Empty)
-    {
-    }
-
-    public TextAsset(string text) => this.data = Encoding.UTF8.GetBytes(text);
-
     internal TextAsset(byte[] data, string name)
     {
         this.data = data;
         this.name = name;
     }
-
-    public byte[] bytes => this.data;
 
     public string text
     {

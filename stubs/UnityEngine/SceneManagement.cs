@@ -22,7 +22,6 @@ public struct Scene
     public string name { get; internal set; }
     public string path { get; internal set; }
     public int buildIndex { get; internal set; }
-    public bool isLoaded => this.IsValid() && SceneManager.GetActiveScene().path == this.path;
     public bool IsValid() => this.path != null;
     public override string ToString() => this.name;
 }
@@ -36,8 +35,6 @@ public static class SceneManager
     private static AsyncOperation pendingOperation;
 
     public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-
-    public static int sceneCountInBuildSettings => BuildScenes.Count;
 
     /// <summary>Host: sets the build list (scene paths); the first becomes active if no scene is.</summary>
     public static void SetBuildScenes(params string[] paths)
@@ -90,10 +87,7 @@ public static class SceneManager
         if (pendingIndex < 0)
             return;
         if (!pendingOperation.allowSceneActivation)
-        {
-            pendingOperation.progress = 0.9f;
             return;
-        }
 
         var index = pendingIndex;
         var operation = pendingOperation;
@@ -104,7 +98,6 @@ public static class SceneManager
         active = GetSceneByBuildIndex(index);
         EngineHost.RestartLevelTime();
         sceneLoaded?.Invoke(active, LoadSceneMode.Single);
-        operation.progress = 1f;
         operation.isDone = true;
     }
 

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine;
 
-/// <summary>Coordinate space for Translate and Rotate.</summary>
+/// <summary>Coordinate space for Rotate.</summary>
 public enum Space
 {
     World,
@@ -153,13 +153,6 @@ public class Transform : Component, IEnumerable
         var local = this.parentTransform == null ? point : this.parentTransform.InverseTransformPoint(point);
         var p = Quaternion.Inverse(this.localRotationValue) * (local - this.localPositionValue);
         return new Vector3(Div(p.x, this.localScaleValue.x), Div(p.y, this.localScaleValue.y), Div(p.z, this.localScaleValue.z));
-    }
-
-    public Vector3 TransformDirection(Vector3 direction) => this.rotation * direction;
-
-    public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-    {
-        this.position += relativeTo == Space.Self ? this.TransformDirection(translation) : translation;
     }
 
     public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)

@@ -23,13 +23,11 @@ public class MaskableGraphic : Graphic
 public class Text : MaskableGraphic
 {
     public string text { get; set; } = string.Empty;
-    public int fontSize { get; set; } = 14;
 }
 
 /// <summary>An image.</summary>
 public class Image : MaskableGraphic
 {
-    public Sprite sprite { get; set; }
 }
 
 /// <summary>Explicit or automatic neighbours for keyboard/gamepad navigation.</summary>
@@ -47,8 +45,6 @@ public struct Navigation
     public Mode mode { get; set; }
     public Selectable selectOnUp { get; set; }
     public Selectable selectOnDown { get; set; }
-    public Selectable selectOnLeft { get; set; }
-    public Selectable selectOnRight { get; set; }
 }
 
 /// <summary>Base of the interactive widgets.</summary>
@@ -56,7 +52,6 @@ public class Selectable : UIBehaviour
 {
     public bool interactable { get; set; } = true;
     public Navigation navigation { get; set; } = new Navigation { mode = Navigation.Mode.Automatic };
-    public Graphic targetGraphic { get; set; }
 
     /// <summary>Makes this the current EventSystem's selected object.</summary>
     public virtual void Select() => EventSystem.current?.SetSelectedGameObject(this.gameObject);
@@ -146,15 +141,9 @@ public class InputField : Selectable
     {
     }
 
-    [Serializable]
-    public class SubmitEvent : UnityEvent<string>
-    {
-    }
-
     private string content = string.Empty;
 
     public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-    public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 
     public string text
     {
@@ -176,20 +165,9 @@ public class Dropdown : Selectable
     [Serializable]
     public class OptionData
     {
-        public OptionData()
-        {
-        }
-
         public OptionData(string text) => this.text = text;
 
-        public OptionData(string text, Sprite image)
-        {
-            this.text = text;
-            this.image = image;
-        }
-
         public string text { get; set; }
-        public Sprite image { get; set; }
     }
 
     [Serializable]

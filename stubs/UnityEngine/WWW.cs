@@ -15,9 +15,6 @@ public class WWWForm
     private readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
     public void AddField(string fieldName, string value) => this.fields.Add(new KeyValuePair<string, string>(fieldName, value));
-    public void AddField(string fieldName, int i) => this.AddField(fieldName, i.ToString());
-    public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
-    public byte[] data => new FormUrlEncodedContent(this.fields).ReadAsByteArrayAsync().Result;
     internal HttpContent Content() => new FormUrlEncodedContent(this.fields);
 }
 
@@ -31,18 +28,17 @@ public class WWW : CustomYieldInstruction, IDisposable
     private string failure;
 
     public WWW(string url)
-        : this(url, new HttpRequestMessage(HttpMethod.Get, url))
+        : this(new HttpRequestMessage(HttpMethod.Get, url))
     {
     }
 
     public WWW(string url, WWWForm form)
-        : this(url, new HttpRequestMessage(HttpMethod.Post, url) { Content = form.Content() })
+        : this(new HttpRequestMessage(HttpMethod.Post, url) { Content = form.Content() })
     {
     }
 
-    private WWW(string url, HttpRequestMessage request)
+    private WWW(HttpRequestMessage request)
     {
-        this.url = url;
         Task.Run(async () =>
         {
             try
@@ -65,9 +61,6 @@ public class WWW : CustomYieldInstruction, IDisposable
         });
     }
 
-    public string url { get; }
-    public bool isDone => this.done;
-    public float progress => this.done ? 1f : 0f;
 
     /// <summary>Null on success; the failure or "status reason" otherwise.</summary>
     public string error => this.done ? this.failure : null;
