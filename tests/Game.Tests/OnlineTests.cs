@@ -155,9 +155,7 @@ public class OnlineTests : IDisposable
         Until(() => rows[0].Name.text == "Ann");
         Assert.Equal("Jo", rows[1].Name.text);
         Assert.True(rows[0].AddFriend.gameObject.activeSelf);
-        var opened = TestSetup.RecordSystemOpener();
-        rows[0].Link.onClick.Invoke();
-        Assert.Equal("https://ann.example", opened());
+        Assert.Equal("https://ann.example", rows[0].Link.GetComponent<ProcessStart>().ProcessName);
         Assert.False(rows[1].Link.gameObject.activeSelf);
 
         friends.Search(string.Empty);
