@@ -26,9 +26,9 @@ public class Attractor2D : ActionBase
         {
             if (collider.attachedRigidbody != null)
             {
-                // Cancels each body's current velocity with an opposite impulse so the pull starts
-                // from rest.
-                collider.attachedRigidbody.AddForce(collider.attachedRigidbody.velocity * -1, ForceMode2D.Impulse);
+                // Cancels each body's current velocity with an opposite impulse (velocity times mass)
+                // so the pull starts from rest.
+                collider.attachedRigidbody.AddForce(collider.attachedRigidbody.velocity * -collider.attachedRigidbody.mass, ForceMode2D.Impulse);
             }
         }
         // Executing again while running adds another repeating call, which adds more pull per
@@ -56,7 +56,7 @@ public class Attractor2D : ActionBase
                 else
                 {
                     collider.attachedRigidbody.AddForceAtPosition(direction * ForceMultiplicator / (distance + 1),
-                        Physics2D.Raycast(StartingPoint.position, direction, Radius).point, ForceMode2D);
+                        Physics2D.Raycast(StartingPoint.position, direction * -1, Radius).point, ForceMode2D);
                     if (AddTorgue)
                     {
                         collider.attachedRigidbody.AddTorque((StartingPoint.position.y - collider.transform.position.y) * TorgueMultiplicator / (distance + 1), ForceMode2D);

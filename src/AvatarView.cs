@@ -41,9 +41,9 @@ public class AvatarView : ActionBase
     public void Initialize()
     {
         this.LoadAvatarInformation();
-        // IndexOf gives -1 when the saved avatar is not in the list, and the next indexer access
-        // would then throw.
-        this.currentAvatarIndex = this.AvatarInformations.Select(x => x.PrefabPath).ToList().IndexOf(Player.CurrentPlayer.SelectedAvatar);
+        // An avatar that is not in the list (none saved, or removed since) starts the picker at the
+        // first avatar.
+        this.currentAvatarIndex = Math.Max(0, this.AvatarInformations.Select(x => x.PrefabPath).ToList().IndexOf(Player.CurrentPlayer.SelectedAvatar));
         // With preview loading skipped, no avatar is saved and the text is not filled in, so the
         // caller must call SetText itself.
         if (this.SkipPreviewAvatarLoading)

@@ -96,7 +96,7 @@ public class ChangeManipulatorSize : ActionBase
 
     /// <summary>
     /// Only one resize runs at a time: a second call during a resize returns false. Start runs
-    /// again if it could not resolve the manipulator earlier.
+    /// again if it could not resolve the manipulator earlier; without one the call returns false.
     /// </summary>
     protected override bool Execute()
     {
@@ -109,6 +109,11 @@ public class ChangeManipulatorSize : ActionBase
         if (firstManipulator == null)
         {
             Start();
+        }
+        if (firstManipulator == null)
+        {
+            isExecuting = false;
+            return false;
         }
         startSize = firstManipulator.size;
         // ChangeSize runs every DeltaTime seconds, starting immediately, until the target size is

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using ParticlePlayground;
 using UnityEngine;
 
@@ -65,7 +66,7 @@ public class ChangeParticleTime : ActionBase
         }
         doBackwards = false;
         currentCall++;
-        particlesToSlowDown = GameObject.FindObjectsOfType<PlaygroundParticlesC>();
+        particlesToSlowDown = GameObject.FindObjectsOfType<PlaygroundParticlesC>().Where(x => !excludedSystems.Contains(x)).ToArray();
         if (ResetAfterFinished)
         {
             playGroundStartTimeScaleRelation.Clear();

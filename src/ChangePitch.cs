@@ -58,6 +58,7 @@ public class ChangePitch : ActionBase
             if (Mathf.Approximately(AudioSource.pitch, currentPitchGoal))
             {
                 changing = false;
+                return;
             }
 
             var operation = 1f;

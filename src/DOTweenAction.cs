@@ -35,9 +35,7 @@ public class DOTweenAction : ActionBase
         {
             case DOTweenActions.RealRestart:
                 Animation.RealRestart();
-                // This case breaks out of the switch and returns false, unlike the other handled
-                // cases.
-                break;
+                return true;
 
             case DOTweenActions.Pause:
                 Animation.tween.Pause();
@@ -67,7 +65,7 @@ public class DOTweenAction : ActionBase
                 Animation.tween.PlayBackwards();
                 return true;
         }
-        // Unhandled enum values also report failure.
+        // Unhandled enum values report failure.
         return false;
     }
 

@@ -48,8 +48,13 @@ public class EnableProjectileOnCollision : MonoBehaviour
                 return;
             }
 
-            // Effects needs one inactive object for every hit still within TimeUntilDisable.
+            // A hit while every effect is still shown gets no effect.
             var effect = Effects.FirstOrDefault(x => !x.activeInHierarchy);
+            if (effect == null)
+            {
+                return;
+            }
+
             effect.SetActive(true);
             var followTarget = effect.GetComponentInChildren<FollowTarget>();
             followTarget.Target = bullet.transform;

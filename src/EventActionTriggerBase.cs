@@ -16,6 +16,12 @@ public class EventActionTriggerBase : TriggerBase {
         EventActionBase.ActionStopped += ActionStoppedCallback;
     }
 
+    public void OnDestroy()
+    {
+        EventActionBase.ActionExecuted -= ActionExecutedCallback;
+        EventActionBase.ActionStopped -= ActionStoppedCallback;
+    }
+
     private void ActionExecutedCallback(bool result)
     {
         // The success and failure branches are independent, so results are never double-counted.

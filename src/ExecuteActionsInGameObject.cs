@@ -23,12 +23,14 @@ public class ExecuteActionsInGameObject : ActionBase
         var gameobjects=GameObject.FindGameObjectsWithTag(GameObjectTag);
         foreach (var gameObject in gameobjects)
         {
-            // This includes this component itself if it sits on a tagged object, which would
-            // recurse.
+            // This component itself is skipped if it sits on a tagged object, as it would recurse.
             var actions=gameObject.GetComponents<ActionBase>();
             foreach (var actionBase in actions)
             {
-                actionBase.ExecuteAction();
+                if (actionBase != this)
+                {
+                    actionBase.ExecuteAction();
+                }
             }
         }
 

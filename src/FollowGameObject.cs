@@ -22,6 +22,10 @@ public class FollowGameObject : ActionBase
     {
         // Copies the position once per execution; it does not keep following afterwards.
         var gameObject = GameObject.FindGameObjectWithTag(TagOfGameObjectToFollow);
+        if (gameObject == null)
+        {
+            return false;
+        }
         GameObjectToMove.transform.position = gameObject.transform.position;
         return true;
     }

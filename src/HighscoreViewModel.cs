@@ -97,7 +97,7 @@ public class HighscoreViewModel : MonoBehaviour
 
     public void Previous()
     {
-        StartIndex -= NumberOfHighscores;
+        StartIndex = System.Math.Max(0, StartIndex - NumberOfHighscores);
         GetHighscores();
     }
 

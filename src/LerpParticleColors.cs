@@ -47,13 +47,16 @@ public class LerpParticleColors : ActionBase
             var startAlpha = new List<GradientAlphaKey>();
             var cColors = new List<GradientColorKey>();
             var cAlpha = new List<GradientAlphaKey>();
-            // Copies one alpha key per colour key, so alpha keys beyond the colour key count are
-            // dropped.
+            // Colour keys and alpha keys are copied each in their own loop, as their counts may
+            // differ.
             for (int i = 0; i < color.gradient.colorKeys.Count(); i++)
             {
                 startColors.Add(new GradientColorKey(new Color(color.gradient.colorKeys[i].color.r, color.gradient.colorKeys[i].color.g, color.gradient.colorKeys[i].color.b, color.gradient.colorKeys[i].color.a), color.gradient.colorKeys[i].time));
-                startAlpha.Add(new GradientAlphaKey(color.gradient.alphaKeys[i].alpha, color.gradient.alphaKeys[i].time));
                 cColors.Add(new GradientColorKey(new Color(color.gradient.colorKeys[i].color.r, color.gradient.colorKeys[i].color.g, color.gradient.colorKeys[i].color.b, color.gradient.colorKeys[i].color.a), color.gradient.colorKeys[i].time));
+            }
+            for (int i = 0; i < color.gradient.alphaKeys.Count(); i++)
+            {
+                startAlpha.Add(new GradientAlphaKey(color.gradient.alphaKeys[i].alpha, color.gradient.alphaKeys[i].time));
                 cAlpha.Add(new GradientAlphaKey(color.gradient.alphaKeys[i].alpha, color.gradient.alphaKeys[i].time));
             }
             // startingColors stay unchanged as the lerp source, while currentColors are rewritten

@@ -25,9 +25,9 @@ public class LerpToPosition : ActionBase
     {
         if (this.executing)
         {
-            TransformToLerp.position = Vector3.Lerp(startPosition, TransformToLerpTo.position, currentRatio);
-            // Steps per frame, not per second: DeltaRatio 0.05 takes 20 frames.
+            // Steps per frame, not per second: DeltaRatio 0.05 takes 20 frames, the last at the target.
             currentRatio += DeltaRatio;
+            TransformToLerp.position = Vector3.Lerp(startPosition, TransformToLerpTo.position, currentRatio);
             if (currentRatio >= 1)
             {
                 this.executing = false;

@@ -290,11 +290,10 @@ public class LevelGenerator : ActionBase
         {
             var connectToTile = GetOffset(connectTo.PositionX, connectTo.PositionY, connectTo.DockSide);
 
-            // Any candidate whose front cell is occupied cancels the whole search, not just that
-            // candidate.
+            // A candidate whose front cell is occupied is skipped; the others are still searched.
             if (!PathfindingTile.IsPositionFree(levelTiles, connectToTile.PositionX, connectToTile.PositionY))
             {
-                return Enumerable.Empty<PathfindingTile>();
+                continue;
             }
 
             var newShortestConnection = fromTile.GetShortestConnection(levelTiles, connectToTile, MaximumSidewayLength);
@@ -323,9 +322,10 @@ public class LevelGenerator : ActionBase
         if (DestroyBorders)
         {
             foreach (var levelPart in
-                levelParts.Where(x => x.LevelPartType == LevelPartType.SingleBorder))
+                levelParts.Where(x => x.LevelPartType == LevelPartType.SingleBorder).ToList())
             {
                 levelPart.Destroy();
+                levelParts.Remove(levelPart);
             }
         }
     }

@@ -18,6 +18,12 @@ public class LevelInformationCollectionHelper
     private string nameAdditionForLocalStorage;
     private object lockObject = new object();
 
+    /// <summary>
+    /// Reset while a queued background write is pending; shared, because helpers in several
+    /// components save to the same files.
+    /// </summary>
+    private static ManualResetEventSlim written = new ManualResetEventSlim(true);
+
     public LevelInformationCollectionHelper(TypeOfLevelInformations typeOfLevelInformations)
     {
         this.nameAdditionForLocalStorage = typeOfLevelInformations.ToString();
@@ -54,8 +60,9 @@ public class LevelInformationCollectionHelper
     public void SaveLevelInformationCollection(LevelInformationCollection levelInformationCollection, string levelPath)
     {
         string path = this.GetPath(levelPath);
-        // Merge base is the file's current content, read under the same lock the background writer
-        // holds.
+        // Merge base is the file's current content, read once the previous save's background write
+        // has finished and under the same lock the background writer holds.
+        written.Wait();
         var currentInformations = LoadLevelInformations(levelPath);
 
         //should always work since each level has at least one LevelInformation
@@ -88,13 +95,14 @@ public class LevelInformationCollectionHelper
         
         // The write runs on a thread pool thread so the frame is not blocked; the lock keeps two
         // queued saves, or a save and a load, from touching the file at once.
+        written.Reset();
         ThreadPool.QueueUserWorkItem((x) =>
         {
             lock (lockObject)
             {
                 UnityExtension.Persistence.GameSaveManager.SaveToPath<LevelInformationCollection>(currentInformations, path);
             }
-            
+            written.Set();
         }, null);
     }
 

@@ -391,10 +391,15 @@ public class LevelSelectionGenerator : MonoBehaviour
 
     public void OnDestroy()
     {
-        // The Localizer may already be gone during shutdown. ViewChanged is never unsubscribed.
+        // The Localizer and the MainViewModel may already be gone during shutdown.
         if (Localization.Localizer.Instance != null)
         {
             Localization.Localizer.Instance.LanguageChanged -= updateHeaderText;
+        }
+
+        if (MainViewModel.Instance != null)
+        {
+            MainViewModel.Instance.ViewChanged -= Instance_ViewChanged;
         }
     }
 }

@@ -39,8 +39,8 @@ public class LoadLevel : ActionBase
         }
         else if (this.LastLevel)
         {
-            // Needs at least one unfinished level in the player's list.
-            var level = Player.CurrentPlayer.Levels.FirstOrDefault(x => x.Finished == false);
+            // The first unfinished level; once every level is finished, the campaign's last level.
+            var level = Player.CurrentPlayer.Levels.FirstOrDefault(x => x.Finished == false) ?? LevelProgressionManager.Instance.LevelProgressionDataObject.LevelsOrdered.Last();
             Load(level.Path.Split('/').Last().Split('.')[0]);
         }
         else if (this.NextLevel)

@@ -26,6 +26,15 @@ public class NotifyChangeTrigger : TriggerBase {
         }
     }
 
+    public void OnDestroy()
+    {
+        var notify = INotifyChangedBehaviour as INotifyPropertyChanged;
+        if (notify != null)
+        {
+            notify.PropertyChanged -= NotifyChangedOnPropertyChanged;
+        }
+    }
+
     private void NotifyChangedOnPropertyChanged(object sender, PropertyChangedEventArgs propertyChangedEventArgs)
     {
         ExecuteActions();

@@ -19,6 +19,14 @@ public class OnCollision : TriggerBase {
         }
     }
 
+    public void OnDestroy()
+    {
+        if (PlaygroundParticleCollisionManager.Instance != null)
+        {
+            PlaygroundParticleCollisionManager.Instance.OnCollision -= InstanceOnOnCollision;
+        }
+    }
+
     private void InstanceOnOnCollision(PlaygroundEventParticle playgroundParticlesC)
     {
         // Particle hits skip the layer mask check.

@@ -184,7 +184,7 @@ public class OptionsViewModel : MonoBehaviour
     public void SaveResolution()
     {
         if (this.resoltionKeyValues.ContainsKey(this.Resolutions.captionText.text)
-            && !AreResolutionsEqual(this.resoltionKeyValues[this.Resolutions.captionText.text], Screen.currentResolution))
+            && (!AreResolutionsEqual(this.resoltionKeyValues[this.Resolutions.captionText.text], Screen.currentResolution) || this.Fullscreen.isOn != Screen.fullScreen))
         {
             PlayerPrefs.SetString("CurrentRes", this.Resolutions.captionText.text);
             PlayerPrefs.Save();

@@ -57,7 +57,7 @@ public class Rewind : ActionBase
 
         if (tween != null)
         {
-            string targetTween = RewindReactions.FirstOrDefault(y => y.CurrentId == tween.id).TargetId;
+            string targetTween = RewindReactions.FirstOrDefault(y => string.Equals(y.CurrentId, tween.id, StringComparison.OrdinalIgnoreCase)).TargetId;
             tween.tween.Pause();
 
             RealRestartById(targetTween);

@@ -92,7 +92,7 @@ public class ShootAll : ActionBase
             // down.
             if (this.Repeating || this.itterations > 0)
             {
-                this.itterations--;
+                this.itterations = Math.Max(0, this.itterations - 1);
                 this.currentbulletPoolers = this.bulletPoolers.ToList();
             }
             else

@@ -26,7 +26,8 @@ public class SpeedUp : MonoBehaviour {
         {
             if(_boost == null)
             {
-                _boost = FindObjectOfType<Boost>();
+                // The player's Boost; projectiles carry Boosts of their own.
+                _boost = FindObjectsOfType<Boost>().FirstOrDefault(x => x.CompareTag("Player"));
             }
             return _boost;
         }

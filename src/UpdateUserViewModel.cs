@@ -67,7 +67,7 @@ public class UpdateUserViewModel : MonoBehaviour
         "(?(\\[)" +						// Opening litaral domain-literal
         "(\\[(\\d{1,3}\\.){3}\\d{1,3}\\])|" +  // Or
         "(([0-9a-z][-\\w]*[0-9a-z]*\\.)+[a-z0-9][\\-a-z0-9]{0,22}[a-z0-9]))" +
-        "$");
+        "$", RegexOptions.IgnoreCase);
 
     /// <summary>
     /// Errors the reaching server.

@@ -9,7 +9,7 @@ public class VibrateGamePad : ActionBase
     public float RightAmount = 0.5f;
     public PlayerIndex PlayerIndex;
     /// <summary>
-    /// DelayStart of 0 or less vibrates at once.
+    /// DelayStart of 0 or less vibrates at once; AbortAfter of 0 or less vibrates until stopped.
     /// </summary>
     public float AbortAfter = -1f;
     public float DelayStart = -1f;
@@ -39,7 +39,10 @@ public class VibrateGamePad : ActionBase
         vibrate = true;
         // Called directly so vibration starts this frame rather than the next.
         Update();
-        Invoke("Stop", AbortAfter);
+        if (AbortAfter > 0f)
+        {
+            Invoke("Stop", AbortAfter);
+        }
     }
 
 	public void Update()

@@ -11,14 +11,21 @@ public class WWWExtended : IDisposable
 
     private WWW www;
 
+    /// <summary>
+    /// Makes the request anew for a retry; null when only a finished WWW was handed in.
+    /// </summary>
+    private Func<WWW> send;
+
     public WWWExtended(int maxTrials, string url)
         : this(maxTrials, new WWW(url))
     {
+        this.send = () => new WWW(url);
     }
 
     public WWWExtended(int maxTrials, string url, WWWForm formData)
         : this(maxTrials, new WWW(url, formData))
     {
+        this.send = () => new WWW(url, formData);
     }
 
     public WWWExtended(int maxTrials, WWW www)
@@ -29,10 +36,16 @@ public class WWWExtended : IDisposable
     
     public IEnumerator Get()
     {
-        // Each pass yields the same WWW object, so a retry waits on the request that already
-        // finished rather than sending a new one. With maxTrials 0 nothing is awaited.
+        // A failed request is sent again, up to maxTrials requests in all; a WWW handed in is only
+        // awaited again. With maxTrials 0 nothing is awaited.
         for (var i = 0; i < maxTrials; i++)
         {
+            if (i > 0 && this.send != null)
+            {
+                this.WWW.Dispose();
+                this.WWW = this.send();
+            }
+
             yield return this.WWW;
             if (string.IsNullOrEmpty(this.WWW.error))
             {

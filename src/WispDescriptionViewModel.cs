@@ -16,6 +16,8 @@ public class WispDescriptionViewModel : MonoBehaviour
 
     private void Start()
     {
+        // A new scene's text is empty, so the path kept from an earlier scene is cleared.
+        LastSelectedAvatarPrefabPath = string.Empty;
         this.Invoke(nameof(ShowText), 0.1f);
     }
 

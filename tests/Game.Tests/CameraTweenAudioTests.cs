@@ -124,8 +124,8 @@ public class CameraTweenAudioTests
         animation.tween.Pause();
         Assert.True(Do(DOTweenActions.PlayNext, 1));
         animation.endValueV3 = new Vector3(0, 6, 0);
-        // Rebuilt from the rewound start, so the new end value applies; this case reports false.
-        Assert.False(Do(DOTweenActions.RealRestart, 0));
+        // Rebuilt from the rewound start, so the new end value applies.
+        Assert.True(Do(DOTweenActions.RealRestart, 0));
         Near(0, 0.5f, go.transform.position);
         Do(DOTweenActions.Stop, 0);
 
@@ -326,6 +326,9 @@ public class CameraTweenAudioTests
         EngineHost.StepSeconds(0.05f);
         Assert.Equal(1.2f, source.pitch, 3);
         EngineHost.StepSeconds(0.2f);
+        Assert.Equal(1.5f, source.pitch, 3);
+        pitch.ExecuteAction();
+        EngineHost.StepSeconds(0.05f);
         Assert.Equal(1.5f, source.pitch, 3);
         pitch.StopAction();
         EngineHost.StepSeconds(0.3f);

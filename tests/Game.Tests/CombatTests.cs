@@ -252,6 +252,8 @@ public class CombatTests
         bullet.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 0);
         EngineHost.Step(12);
         Assert.True(effect.activeSelf);
+        Body("Second", 10, 0);
+        EngineHost.Step(2);
         Assert.Equal(bullet.transform.position, effect.transform.position);
         Assert.True(bullet.transform.position.x > 0.1f);
         EngineHost.StepSeconds(1);

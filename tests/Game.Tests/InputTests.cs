@@ -236,6 +236,10 @@ public class InputTests
         Assert.Equal((0.3f, 0.5f), GamePad.Vibration[PlayerIndex.One]);
         EngineHost.StepSeconds(0.2f);
         Assert.Equal((0f, 0f), GamePad.Vibration[PlayerIndex.One]);
+        (vibrate.DelayStart, vibrate.AbortAfter) = (-1, -1);
+        vibrate.ExecuteAction();
+        EngineHost.StepSeconds(0.5f);
+        Assert.Equal((0.3f, 0.5f), GamePad.Vibration[PlayerIndex.One]);
         Assert.Empty(EngineHost.Errors);
     }
 }

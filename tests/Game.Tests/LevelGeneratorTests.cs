@@ -70,23 +70,25 @@ public class LevelGeneratorTests
     }
 
     [Fact]
-    public void SideTrackTakesTheShortestPathEvenWhenALaterDockIsOutOfReach()
+    public void SideTrackTakesTheShortestPathPastABlockedDockAndOneOutOfReach()
     {
         EngineHost.Reset();
         var generator = Generator(3);
         var parts = new List<ILevelPart>();
-        Dock Up(int x)
+        Dock Up(int x, int y = 0)
         {
             var tile = generator.TileConfiguration[0].Instantiate();
-            tile.transform.position = new Vector3(x * 10, 0, 0);
-            parts.Add(new MapTile(tile, x, 0));
+            tile.transform.position = new Vector3(x * 10, y * 10, 0);
+            parts.Add(new MapTile(tile, x, y));
             return tile.GetComponentsInChildren<Dock>().Single(d => d.DockSide == DockPoint.Up);
         }
 
         var from = Up(0);
+        var blocked = Up(5);
+        Up(5, 1);
         var near = Up(2);
         var far = Up(10);
-        foreach (var step in generator.TryConnect(from, new[] { near, far }, parts))
+        foreach (var step in generator.TryConnect(from, new[] { blocked, near, far }, parts))
         {
         }
 

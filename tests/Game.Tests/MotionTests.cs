@@ -143,12 +143,11 @@ public class MotionTests
 
         setter.ExecuteAction();
         lerp.ExecuteAction();
-        EngineHost.Step(2);
+        EngineHost.Step(1);
         Near(1, 0, lerper.transform.position);
         EngineHost.Step(10);
 
-        // The last ratio drawn is 1 - DeltaRatio: it stops one step short of the target.
-        Near(3, 0, lerper.transform.position);
+        Near(4, 0, lerper.transform.position);
     }
 
     [Fact]

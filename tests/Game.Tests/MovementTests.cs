@@ -289,17 +289,18 @@ public class MovementTests
     {
         EngineHost.Reset();
         var center = new GameObject("Hole");
+        center.transform.position = Vector3.up;
         var attractor = center.AddComponent<Attractor2D>();
         (attractor.StartingPoint, attractor.LayersToInclude, attractor.Radius, attractor.ForceMultiplicator) = (center.transform, -1, 10, 7);
         (attractor.RepeatRate, attractor.ForceMode2D) = (0.1f, ForceMode2D.Impulse);
-        var body = Body(6, 0);
+        var body = Body(6, 1);
         body.velocity = new Vector2(0, 3);
 
         attractor.ExecuteAction();
         EngineHost.Step();
         Assert.Equal(new Vector2(-1, 0), body.velocity);
         EngineHost.StepSeconds(0.25f);
-        Assert.True(body.velocity.x < -2.5f);
+        Assert.True(body.velocity.x < -2.5f && body.angularVelocity == 0);
         attractor.StopAction();
         var speed = body.velocity;
         EngineHost.StepSeconds(0.3f);
@@ -320,6 +321,9 @@ public class MovementTests
             (speedUp.LayerMask, speedUp.Modifier) = (1, modifier);
         }
 
+        var projectile = Wisp();
+        projectile.gameObject.tag = "Untagged";
+        projectile.gameObject.SetActive(true);
         var boost = Wisp();
         boost.gameObject.AddComponent<CircleCollider2D>();
         boost.gameObject.SetActive(true);

@@ -132,6 +132,39 @@ public class OnlineTests : IDisposable
     }
 
     [Fact]
+    public void AFailedRequestIsSentAgainUpToItsTrials()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var sent = 0;
+        System.Threading.Tasks.Task.Run(() =>
+        {
+            while (true)
+            {
+                using (var stream = listener.AcceptTcpClient().GetStream())
+                {
+                    stream.Read(new byte[4096]);
+                    stream.Write(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 500 Down\r\nContent-Length: 0\r\n\r\n"));
+                }
+
+                sent++;
+            }
+        });
+        using (var www = new WWWExtended(3, "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/"))
+        {
+            for (var get = www.Get(); get.MoveNext();)
+            {
+                Until(() => !((WWW)get.Current).keepWaiting);
+            }
+
+            Assert.False(www.Successful);
+        }
+
+        SpinWait.SpinUntil(() => sent == 3, 3000); Assert.Equal(3, sent);
+        listener.Stop();
+    }
+
+    [Fact]
     public void FriendsViewShowsFriendsOrTheServersSearchResults()
     {
         var main = new GameObject("Main").AddComponent<MainViewModel>();
@@ -199,10 +232,10 @@ public class OnlineTests : IDisposable
         Assert.Equal(Localizer.Instance.GetTranslation("UpdateUser.EmailError"), form.Error.text);
         Assert.DoesNotContain(this.server.Users, x => x.Name == "Tester");
 
-        form.Email.text = "tess@mail.example";
+        form.Email.text = "Tess@Mail.example";
         form.UpdateUser();
         Until(() => this.server.Users.Any(x => x.Name == "Tester" && x.DisplayNameYouTuber == "Tess" && x.IsYoutuber));
-        Assert.Equal("tess@mail.example", GameSaveManager.Load<Player>("Tester").User.Email);
+        Assert.Equal("Tess@Mail.example", GameSaveManager.Load<Player>("Tester").User.Email);
 
         this.server.Stop();
         form.UpdateUser();

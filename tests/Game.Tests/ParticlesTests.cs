@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Assets.Actions;
 using ParticlePlayground;
 using UnityEngine;
@@ -15,12 +16,14 @@ public class ParticlesTests
     {
         EngineHost.Reset();
         var p = Add<PlaygroundParticlesC>();
-        var slow = Add<ChangeParticleTime>(a => { a.ValueToChange = -0.2f; a.TimesToChange = 3; a.TimeBetweenSteps = 0.5f; a.ResetAfterFinished = true; a.TimeToWaitTilLReset = 1; a.DoStepsBackwards = stepsBackwards; });
+        var excluded = Add<PlaygroundParticlesC>();
+        var slow = Add<ChangeParticleTime>(a => { a.excludedSystems = L(excluded); a.ValueToChange = -0.2f; a.TimesToChange = 3; a.TimeBetweenSteps = 0.5f; a.ResetAfterFinished = true; a.TimeToWaitTilLReset = 1; a.DoStepsBackwards = stepsBackwards; });
 
         Assert.True(slow.ExecuteAction());
         Assert.False(slow.ExecuteAction());
         EngineHost.StepSeconds(1.2f);
         Assert.Equal(0.4f, p.particleTimescale, 3);
+        Assert.Equal(1f, excluded.particleTimescale);
         EngineHost.StepSeconds(1f);
         Assert.Equal(stepsBackwards ? 0.6f : 1f, p.particleTimescale, 3);
         EngineHost.StepSeconds(1f);
@@ -238,7 +241,7 @@ public class ParticlesTests
         var subscribe = enemy.gameObject.AddComponent<SubscribeToParticlePlaygroundManager>();
         var health = Add<Health>(h => h.MaxLife = 10);
         var damage = new List<ActionBase> { Add<DealDamage>(d => { d.Amount = 1; d.Health = health; }) };
-        Add<OnCollision>(t => t.ActionsToExecute = damage);
+        var trigger = Add<OnCollision>(t => t.ActionsToExecute = damage);
         Add<OnCollision>(t => { t.ActionsToExecute = damage; t.ExcludeParticleCollision = true; });
         EngineHost.Step();
 
@@ -249,6 +252,9 @@ public class ParticlesTests
             p.HostCollide(new PlaygroundEventParticle());
         }
 
+        UnityEngine.Object.Destroy(trigger.gameObject);
+        EngineHost.Step();
+        active.HostCollide(new PlaygroundEventParticle());
         Assert.Equal(9f, health.CurrentLife);
     }
 
@@ -257,6 +263,7 @@ public class ParticlesTests
     {
         EngineHost.Reset();
         var p = Add<PlaygroundParticlesC>(s => s.lifetimeColors.Add(new PlaygroundGradientC()));
+        p.lifetimeColors[0].gradient.SetKeys(new[] { 0f, 0.5f, 1f }.Select(t => new GradientColorKey(Color.white, t)).ToArray(), p.lifetimeColors[0].gradient.alphaKeys);
         var lerp = Add<LerpParticleColors>(a => { a.ParticleSystem = p; a.ColorToLerpTo = Color.black; a.DeltaTime = 1; a.InvertDeltaTime = 0.1f; a.LerpDelta = a.InvertLerpDelta = 0.25f; a.MaxLerp = 0.5f; });
         EngineHost.Step(3);
         Func<float> red = () => p.lifetimeColors[0].gradient.Evaluate(0).r;

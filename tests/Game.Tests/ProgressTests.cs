@@ -98,6 +98,8 @@ public class ProgressTests
         LoadWith(l => l.LevelName = "Demo5");
         LoadWith(l => l.NextLevel = true);
         Assert.Equal(Level1, Player.CurrentPlayer.CurrentSelectedLevel);
+        Player.CurrentPlayer.Levels.ForEach(x => x.Finished = true);
+        Assert.Equal("Assets/Scenes/Demo/Demo5.unity", LoadWith(l => l.LastLevel = true));
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -188,6 +190,12 @@ public class ProgressTests
         Assert.Equal(level.BestTime, stored.BestTime);
         Assert.Equal("Anna", stored.UserName.Name);
         Assert.Empty(EngineHost.Errors);
+        foreach (var name in new[] { "Ben", "Cid" })
+        {
+            helper.SaveLevelInformation(new LevelInformation { Path = Level2, UserName = new GameLibrary.LanvoFenCommunication.DataObjects.User { Name = name } }, Level2);
+        }
+
+        Assert.True(SpinWait.SpinUntil(() => helper.LoadLevelInformations(Level2).LevelInformations.Count == 2, 3000));
     }
 
     private static (int NewBest, Text Time) Finish(float seconds)

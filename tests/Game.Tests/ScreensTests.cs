@@ -309,6 +309,7 @@ public class ScreensTests
         var parent = Make<Transform>().gameObject;
         var view = Make<AvatarView>(v => { v.AvatarName = Make<Text>(); v.Accelration = Make<Text>(); v.Speed = Make<Text>(); v.Control = Make<Text>(); v.Ability = Make<Text>(); v.ParentGameObject = parent; });
 
+        Player.CurrentPlayer.SelectedAvatar = "Prefabs/Avatars/Removed";
         view.Initialize();
         Assert.Equal(("Blue", "Accelration 3/5", "BluePreview"), (view.AvatarName.text, view.Accelration.text, parent.transform.GetChild(0).name.Replace("(Clone)", string.Empty)));
         view.NextAvatar();
@@ -329,6 +330,9 @@ public class ScreensTests
         var description = Make<WispDescriptionViewModel>(d => d.DescriptionText = Make<Text>());
         EngineHost.StepSeconds(0.2f);
         Assert.Equal("Acceleration 3, speed 3, control 3", description.DescriptionText.text);
+        var reloaded = Make<WispDescriptionViewModel>(d => d.DescriptionText = Make<Text>());
+        EngineHost.StepSeconds(0.2f);
+        Assert.Equal(description.DescriptionText.text, reloaded.DescriptionText.text);
 
         change.ExecuteAction();
         description.ShowText();
@@ -336,7 +340,6 @@ public class ScreensTests
         change.StopAction();
         change.StopAction();
         Assert.Equal("Prefabs/Avatars/Green", Player.CurrentPlayer.SelectedAvatar);
-        WispDescriptionViewModel.LastSelectedAvatarPrefabPath = string.Empty;
     }
 
     private static IEnumerable<LevelButtonView> Buttons(LevelSelectionGenerator generator, string world) =>

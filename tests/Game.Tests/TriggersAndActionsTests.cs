@@ -101,9 +101,12 @@ public class TriggersAndActionsTests
     {
         Reset();
         var model = Make<LevelFinishedViewModel>(m => m.Text = Make<Text>());
-        Make<NotifyChangeTrigger>(t => { t.INotifyChangedBehaviour = model; t.RunOnStart = true; t.ActionsToExecute = A(C("n")); });
+        var trigger = Make<NotifyChangeTrigger>(t => { t.INotifyChangedBehaviour = model; t.RunOnStart = true; t.ActionsToExecute = A(C("n")); });
         Step();
         model.LevelText = "Level Complete";
+        UnityEngine.Object.Destroy(trigger.gameObject);
+        Step();
+        model.LevelText = "Next";
         Assert.Equal("nn", log);
         Assert.Empty(Errors);
         Make<NotifyChangeTrigger>(t => t.INotifyChangedBehaviour = Make<CoinPickUps>());
@@ -214,7 +217,7 @@ public class TriggersAndActionsTests
         Reset();
         C("t").gameObject.tag = "Switch";
         C("x");
-        var byTag = Make<ExecuteActionsInGameObject>(e => e.GameObjectTag = "Switch");
+        var byTag = Make<ExecuteActionsInGameObject>(e => e.GameObjectTag = e.gameObject.tag = "Switch");
         byTag.ExecuteAction();
         byTag.GameObjectTag = "";
         Assert.False(byTag.ExecuteAction());
