@@ -43,9 +43,8 @@ public class ChangeBetweenAvatars : ActionBase
 
     public void Start()
     {
-        // IndexOf gives -1 when the saved avatar is not in the list, so CurrentAvatarInformation
-        // throws until Execute or Stop runs.
-        currentIndex = AvatarNames.IndexOf(Player.CurrentPlayer.SelectedAvatar);
+        // A saved avatar that is not in the list starts at the first avatar.
+        currentIndex = Math.Max(0, AvatarNames.IndexOf(Player.CurrentPlayer.SelectedAvatar));
     }
 
     /// <summary>

@@ -326,6 +326,7 @@ public class ScreensTests
     {
         NewProfile();
         Make<Localizer>();
+        Player.CurrentPlayer.SelectedAvatar = "Prefabs/Avatars/Removed";
         var change = Make<ChangeBetweenAvatars>();
         var description = Make<WispDescriptionViewModel>(d => d.DescriptionText = Make<Text>());
         EngineHost.StepSeconds(0.2f);
