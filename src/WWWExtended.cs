@@ -14,7 +14,7 @@ public class WWWExtended : IDisposable
     /// <summary>
     /// Makes the request anew for a retry; null when only a finished WWW was handed in.
     /// </summary>
-    private Func<WWW> send;
+    private readonly Func<WWW> send;
 
     public WWWExtended(int maxTrials, string url)
         : this(maxTrials, new WWW(url))

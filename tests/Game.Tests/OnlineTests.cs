@@ -160,7 +160,8 @@ public class OnlineTests : IDisposable
             Assert.False(www.Successful);
         }
 
-        SpinWait.SpinUntil(() => sent == 3, 3000); Assert.Equal(3, sent);
+        SpinWait.SpinUntil(() => sent == 3, 3000);
+        Assert.Equal(3, sent);
         listener.Stop();
     }
 
