@@ -159,7 +159,7 @@ public class UnityExtensionTests
     }
 
     [Fact]
-    public void PooledObjectGroupHandsOutItsPreloadedCopiesThenGrowsAllActive()
+    public void PooledObjectGroupHandsOutItsPreloadedCopiesThenGrowsAllActiveOrRunsOut()
     {
         EngineHost.Reset();
         var prefab = new GameObject("Coin");
@@ -174,6 +174,12 @@ public class UnityExtensionTests
         handedOut[0].SetActive(false);
         Assert.Same(handedOut[0], group.GetPooledObject());
         Assert.True(handedOut[0].activeSelf);
+
+        var fixedGroup = new PooledObjectGroup("Coin", 1, false);
+        fixedGroup.InstanciateAdditionalObjects(1);
+        var taken = new[] { fixedGroup.GetPooledObject(), fixedGroup.GetPooledObject(), fixedGroup.GetPooledObject() };
+        Assert.Equal(2, taken.Distinct().Count(x => x != null));
+        Assert.Null(taken[2]);
     }
 
     [Fact]

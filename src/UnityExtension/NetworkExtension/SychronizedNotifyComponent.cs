@@ -209,7 +209,7 @@ namespace UnityExtension.NetworkExtension
 
             if (isEnum)
                 this.propertyInfoSetter[propertyInfo](
-                    Enum.Parse(propertyInfo.PropertyType, System.Enum.GetNames(propertyInfo.PropertyType)[serializeBuffer]));
+                    Enum.ToObject(propertyInfo.PropertyType, serializeBuffer));
             else
                 this.propertyInfoSetter[propertyInfo](serializeBuffer);
         }

@@ -31,7 +31,7 @@ namespace UnityExtension.ObjectPooling
 
         public void InstanciateAdditionalObjects(int numberOfObjectsToInstantiate)
         {
-            for (int i = this.pooledObjects.Count; i < numberOfObjectsToInstantiate; i++)
+            for (int i = 0; i < numberOfObjectsToInstantiate; i++)
             {
                 var gameObject = (GameObject)Object.Instantiate(Resources.Load(Name));
                       
@@ -55,12 +55,14 @@ namespace UnityExtension.ObjectPooling
                 {
                     return this.InstantiatePrefab();
                 }
-                else
+                else if (pooledGameObject != null)
                 {
                     pooledGameObject.SetActive(true);
 
                     return pooledGameObject;
                 }
+
+                return null;
             }
         }
 

@@ -102,9 +102,7 @@ namespace UnityExtension.UI.TextureExtension
             {
                 for (int y = (int)foundPixel.y - thickness; y <= foundPixel.y + thickness; y++)
                 {
-                    // Column 0 and row 0 are excluded by the strict greater-than tests, so the
-                    // outline never lands on the left or bottom edge.
-                    if (x > 0 && y > 0 && y < texture2d.height && x < texture2d.width)
+                    if (x >= 0 && y >= 0 && y < texture2d.height && x < texture2d.width)
                     {
                         // Uses <= while the visibility test uses >=, so a pixel whose alpha equals
                         // minimumAlpha exactly counts both as shape and as outline.
