@@ -12,7 +12,7 @@ public class AchievementViewModel : MonoBehaviour
 
     public GameObject ChallengeParent;
 
-    private Achievement achviement;
+    private Achievement achievement;
 
     /// <summary>
     /// Only challenge entries change color and swap the image for the challenge panel; other types
@@ -21,7 +21,7 @@ public class AchievementViewModel : MonoBehaviour
     public void Initialize(Achievement newAchievement)
     {
         AchievmentText.text = Localizer.Instance.GetTranslation(newAchievement.HeadlineKey);
-        achviement = newAchievement;
+        achievement = newAchievement;
 
         if (newAchievement.AchievementType == AchievementType.Challenge)
         {
@@ -35,9 +35,9 @@ public class AchievementViewModel : MonoBehaviour
     {
         // Only challenge entries respond to the second button, which loads their challenge level;
         // the null check covers frames before Initialize.
-        if(achviement != null && achviement.AchievementType == AchievementType.Challenge && Input.GetButtonDown(ButtonInputTriggerBase.ButtonsToButtonName[GameButtons.Second]))
+        if(achievement != null && achievement.AchievementType == AchievementType.Challenge && Input.GetButtonDown(ButtonInputTriggerBase.ButtonsToButtonName[GameButtons.Second]))
         {
-            LoadLevelManager.Instance.LoadLevel(achviement.ChallengeLevelPath, true);
+            LoadLevelManager.Instance.LoadLevel(achievement.ChallengeLevelPath, true);
         }
     }
 }

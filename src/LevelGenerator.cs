@@ -112,7 +112,7 @@ public class LevelGenerator : ActionBase
                 foreach (var currentLevelPart in currentLevelParts.Where(x =>
                 x.LevelPartType != LevelPartType.SingleBorder &&
                 x.LevelPartType != LevelPartType.Beginning &&
-                !(x.LevelPartType == LevelPartType.End)))
+                x.LevelPartType != LevelPartType.End))
                 {
                     var obstacleSpawner = currentLevelPart.GameObject.GetComponentInChildren<ObstacleSpawner>();
                     if (obstacleSpawner != null)
@@ -142,11 +142,11 @@ public class LevelGenerator : ActionBase
         }
     }
 
-    public static void IntantiateGoal(ObstacleSpawner obstacleSpawener)
+    public static void IntantiateGoal(ObstacleSpawner obstacleSpawner)
     {
         var goal = (GameObject) Instantiate(Resources.Load("Prefabs/Goal"));
 
-        obstacleSpawener.SetPosition(goal);
+        obstacleSpawner.SetPosition(goal);
     }
 
     private IEnumerable<object> GenerateAllSideTracks(List<ILevelPart> levelParts)
@@ -264,7 +264,7 @@ public class LevelGenerator : ActionBase
                     var dockSide = GetDirection(fromTile, pathfindingTile);
                     var newestDock = newestGameObject.GetComponentsInChildren<Dock>().FirstOrDefault(x => x.DockSide == dockSide);
 
-                    newestGameObject = IntantiateAndDock(newestDock, xTile, levelParts, isSideTrack: true);
+                    newestGameObject = InstantiateAndDock(newestDock, xTile, levelParts, isSideTrack: true);
 
                     if (Application.isPlaying)
                     {
@@ -330,17 +330,17 @@ public class LevelGenerator : ActionBase
         }
     }
 
-    private GameObject IntantiateAndDock(Dock from, TileConfiguration xTile, List<ILevelPart> levelParts, bool isSideTrack)
+    private GameObject InstantiateAndDock(Dock from, TileConfiguration xTile, List<ILevelPart> levelParts, bool isSideTrack)
     {
         var newTile = xTile.Instantiate();
         SetParentIfExists(newTile);
 
         // The new tile docks on the side facing the source dock, e.g. source Right gives the new
         // tile's Left dock.
-        var newDock = newTile.GetComponentsInChildren<Dock>().FirstOrDefault(x => x.DockSide == @from.OpposingDockPoint);
+        var newDock = newTile.GetComponentsInChildren<Dock>().FirstOrDefault(x => x.DockSide == from.OpposingDockPoint);
         var offset = GetOffset(from.PositionX, from.PositionY, from.DockSide);
 
-        @from.SetDockBehaviour(newDock);
+        from.SetDockBehaviour(newDock);
         from.ExecuteAction();
 
         MapTile newMapTile = new MapTile(newTile, offset.PositionX, offset.PositionY);
@@ -558,14 +558,14 @@ public class LevelGenerator : ActionBase
         }
 
         // Uses the spawn marker that is a direct child of the start tile; throws if none exists.
-        var vector3 = GameObject.FindGameObjectsWithTag("PlayerSpawnPosition").FirstOrDefault(
+        var spawnPosition = GameObject.FindGameObjectsWithTag("PlayerSpawnPosition").FirstOrDefault(
             x =>
                 ReferenceEquals(x.transform.parent.gameObject, startPart.GameObject))
                               .transform.position;
 
-        Player.position = vector3;
+        Player.position = spawnPosition;
         // The camera sits 100 units back on Z so the spawn point stays in view.
-        Camera.main.transform.position = vector3 - new Vector3(0, 0, 100);
+        Camera.main.transform.position = spawnPosition - new Vector3(0, 0, 100);
     }
 
     private void SetParentIfExists(GameObject gameObject)

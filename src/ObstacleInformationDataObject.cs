@@ -32,7 +32,7 @@ public class ObstacleInformationDataObject
     /// <summary>
     /// Loads and instantiates the prefab.
     /// </summary>
-    public GameObject Intantiate()
+    public GameObject Instantiate()
     {
         return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(this.PrefabPath));
     }

@@ -13,9 +13,9 @@ public class ObstacleSpawner : ActionBase
         return true;
     }
 
-    public void Execute(bool destroyObstalce)
+    public void Execute(bool destroyObstacle)
     {
-        if (destroyObstalce)
+        if (destroyObstacle)
         {
             DestroyCurrentObstacle();
         }
@@ -34,7 +34,7 @@ public class ObstacleSpawner : ActionBase
             return;
         }
 
-        var obstacleGameObject = obstacle.Intantiate();
+        var obstacleGameObject = obstacle.Instantiate();
         SetPosition(obstacleGameObject);
     }
 

@@ -31,7 +31,7 @@ public class OptionsViewModel : MonoBehaviour
     /// <summary>
     /// The resoltion key values
     /// </summary>
-    private Dictionary<string, Resolution> resoltionKeyValues;
+    private Dictionary<string, Resolution> resolutionKeyValues;
 
     /// <summary>
     /// The music
@@ -73,7 +73,7 @@ public class OptionsViewModel : MonoBehaviour
     private void Start()
     {
         this.AvailableResolutions = new List<string>();
-        this.resoltionKeyValues = new Dictionary<string, Resolution>();
+        this.resolutionKeyValues = new Dictionary<string, Resolution>();
 
         this.Fullscreen.isOn = Screen.fullScreen;
 
@@ -93,12 +93,12 @@ public class OptionsViewModel : MonoBehaviour
         foreach (var resolution in Screen.resolutions)
         {
             var key = resolution.width + " x " + resolution.height + " | " + resolution.refreshRate;
-            if (this.resoltionKeyValues.ContainsKey(key))
+            if (this.resolutionKeyValues.ContainsKey(key))
             {
                 continue;
             }
 
-            this.resoltionKeyValues.Add(key, resolution);
+            this.resolutionKeyValues.Add(key, resolution);
             this.AvailableResolutions.Add(key);
         }
 
@@ -183,16 +183,16 @@ public class OptionsViewModel : MonoBehaviour
     /// </summary>
     public void SaveResolution()
     {
-        if (this.resoltionKeyValues.ContainsKey(this.Resolutions.captionText.text)
-            && (!AreResolutionsEqual(this.resoltionKeyValues[this.Resolutions.captionText.text], Screen.currentResolution) || this.Fullscreen.isOn != Screen.fullScreen))
+        if (this.resolutionKeyValues.ContainsKey(this.Resolutions.captionText.text)
+            && (!AreResolutionsEqual(this.resolutionKeyValues[this.Resolutions.captionText.text], Screen.currentResolution) || this.Fullscreen.isOn != Screen.fullScreen))
         {
             PlayerPrefs.SetString("CurrentRes", this.Resolutions.captionText.text);
             PlayerPrefs.Save();
             Screen.SetResolution(
-                this.resoltionKeyValues[this.Resolutions.captionText.text].width,
-                this.resoltionKeyValues[this.Resolutions.captionText.text].height,
+                this.resolutionKeyValues[this.Resolutions.captionText.text].width,
+                this.resolutionKeyValues[this.Resolutions.captionText.text].height,
                 this.Fullscreen.isOn,
-                this.resoltionKeyValues[this.Resolutions.captionText.text].refreshRate);
+                this.resolutionKeyValues[this.Resolutions.captionText.text].refreshRate);
         }
     }
 }

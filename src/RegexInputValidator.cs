@@ -14,8 +14,8 @@ public class RegexInputValidator : ActionBase
     
     protected override bool Execute()
     {
-        Regex x = new Regex(RegexExpression);
-        var value = x.Match(InputField.text).Value;
+        Regex regex = new Regex(RegexExpression);
+        var value = regex.Match(InputField.text).Value;
 
         if(string.IsNullOrEmpty(value))
         {

@@ -45,11 +45,11 @@ public class StartGhost : ActionBase
             // instead of respawning. The ghost object itself is kept.
             skipUpdate = true;
 
-            var pgcs = ghostTransform.GetComponentsInChildren<ParticlePlayground.PlaygroundParticlesC>();
+            var particleSystems = ghostTransform.GetComponentsInChildren<ParticlePlayground.PlaygroundParticlesC>();
 
-            foreach (var pgc in pgcs)
+            foreach (var particleSystem in particleSystems)
             {
-                pgc.loop = false;
+                particleSystem.loop = false;
             }
         }
 
@@ -132,12 +132,12 @@ public class StartGhost : ActionBase
                 var tempGhostRecording = new GhostRecording(ghostSession.GhostRecording.AvatarName, ghostSession.GhostRecording.SceneName, ghostSession.GhostRecording.DeltaTime);
                 tempGhostRecording.PlayerPositions = ghostSession.GhostRecording.PlayerPositions.ToList();
 
-                // Counts the recording steps already elapsed. At 3.55 s with DeltaTime 0.1, multi
-                // is 35.5 and the loop drops 36 positions. It stops removing once the list is
-                // empty.
-                var multi = currentPlayTime / tempGhostRecording.DeltaTime;
+                // Counts the recording steps already elapsed. At 3.55 s with DeltaTime 0.1,
+                // elapsedSteps is 35.5 and the loop drops 36 positions. It stops removing once the
+                // list is empty.
+                var elapsedSteps = currentPlayTime / tempGhostRecording.DeltaTime;
 
-                for (int i = 0; i < multi; i++)
+                for (int i = 0; i < elapsedSteps; i++)
                 {
                     if (tempGhostRecording.PlayerPositions.Any())
                     {
