@@ -56,7 +56,7 @@ public class FriendsViewModel : MonoBehaviour
         // With a controller, Steam's gamepad text input is polled while the friends view is open.
         if (ControlScheme.Instance.ControlOption == ControlOption.Controller && MainViewModel.Instance.View == View.Friends)
         {
-            string text = string.Empty;
+            string text;
             if (SteamUtils.GetEnteredGamepadTextInput(out text, 999))
             {
                 // Copies the text only when it changed, so focus moves to Menue just once per

@@ -27,7 +27,7 @@ public class RememberMe : ActionBase
 
         var user = GameSaveManager.LoadEncrypted<User>(defaultUserName, secretKey);
 
-        if(user != null && !string.IsNullOrEmpty(user.Name) && !string.IsNullOrEmpty(user.Name) && !string.IsNullOrEmpty(user.PasswordHash))
+        if(user != null && !string.IsNullOrEmpty(user.Name) && !string.IsNullOrEmpty(user.PasswordHash))
         {
             Login.RememberedUser = user;
             if(GameInformation.Instance.AutoLogIn)

@@ -16,8 +16,6 @@ public class TileConfiguration
 
     public GameObject Instantiate()
     {
-        GameObject tile = (GameObject) UnityEngine.Object.Instantiate(Resources.Load(FullPath));
-
-        return tile;
+        return (GameObject)UnityEngine.Object.Instantiate(Resources.Load(FullPath));
     }
 }

@@ -139,7 +139,7 @@ public class UpdateUserViewModel : MonoBehaviour
         {
             if (this.currentInputType == InputTypeStuff.Name)
             {
-                var output = string.Empty;
+                string output;
                 if (SteamUtils.GetEnteredGamepadTextInput(out output, 999) && this.UserDisplayName.text != output)
                 {
                     this.UserDisplayName.text = output;
@@ -148,7 +148,7 @@ public class UpdateUserViewModel : MonoBehaviour
             }
             else if (this.currentInputType == InputTypeStuff.Link)
             {
-                var output = string.Empty;
+                string output;
                 if (SteamUtils.GetEnteredGamepadTextInput(out output, 999) && this.Link.text != output)
                 {
                     this.Link.text = output;
@@ -157,7 +157,7 @@ public class UpdateUserViewModel : MonoBehaviour
             }
             else
             {
-                var output = string.Empty;
+                string output;
                 if (SteamUtils.GetEnteredGamepadTextInput(out output, 999) && this.Email.text != output)
                 {
                     this.Email.text = output;

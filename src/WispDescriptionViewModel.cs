@@ -33,6 +33,6 @@ public class WispDescriptionViewModel : MonoBehaviour
         }
         LastSelectedAvatarPrefabPath = changer.CurrentAvatarInformation.PrefabPath;
         this.DescriptionText.text = string.Empty;
-        this.DescriptionText.text = Localizer.Instance.GetTranslation("Character.Description", changer.CurrentAvatarInformation.Acceleration, changer.CurrentAvatarInformation.Speed, changer.CurrentAvatarInformation.Control); ;
+        this.DescriptionText.text = Localizer.Instance.GetTranslation("Character.Description", changer.CurrentAvatarInformation.Acceleration, changer.CurrentAvatarInformation.Speed, changer.CurrentAvatarInformation.Control);
     }
 }
