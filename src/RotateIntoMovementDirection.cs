@@ -17,7 +17,7 @@ public class RotateIntoMovementDirection : ActionBase
         if (Mathf.Approximately(dir.x, 0f) && Mathf.Approximately(dir.y, 0f))
             return true;
 
-        var rotation = 57.29578f * Mathf.Atan2(dir.x, -dir.y);
+        var rotation = Mathf.Rad2Deg * Mathf.Atan2(dir.x, -dir.y);
         Transform.eulerAngles = new Vector3(0, 0, Mathf.LerpAngle(Transform.eulerAngles.z, rotation, LerpT));
 
         return true;

@@ -26,8 +26,8 @@ public class RotateWithStick : ActionBase
         if(ControlScheme.Instance.ControlOption == ControlOption.Keyboard)
         {
             var worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            Vector2 dir = ((Vector2)new Vector2(worldPos.x, worldPos.y) - (Vector2)Transform.position).normalized;
-            var rotation = 57.29578f * Mathf.Atan2(dir.x, -dir.y);
+            Vector2 dir = (new Vector2(worldPos.x, worldPos.y) - (Vector2)Transform.position).normalized;
+            var rotation = Mathf.Rad2Deg * Mathf.Atan2(dir.x, -dir.y);
             Transform.eulerAngles = new Vector3(0, 0, Mathf.LerpAngle(Transform.eulerAngles.z, rotation, LerpT));
             return true;
         }
@@ -35,7 +35,7 @@ public class RotateWithStick : ActionBase
         if (Mathf.Approximately(Axis.XAxis, 0f) && Mathf.Approximately(Axis.YAxis, 0f))
             return true;
 
-        var angle = 57.29578f * Mathf.Atan2(Axis.XAxis, -Axis.YAxis);
+        var angle = Mathf.Rad2Deg * Mathf.Atan2(Axis.XAxis, -Axis.YAxis);
         Transform.eulerAngles = new Vector3(0, 0, Mathf.LerpAngle(Transform.eulerAngles.z, angle, LerpT));
         return true;
     }
