@@ -21,7 +21,7 @@ using UnityEngine;
         /// <summary>
         /// Checks all of them, not just the one that changed.
         /// </summary>
-        private void HealthOnHealthChanged(float f)
+        private void HealthOnHealthChanged(float currentLife)
         {
             if (Healths.All(x => x.CurrentLife <= 0))
             {

@@ -45,12 +45,12 @@ public class Boost : ActionBase
 
         // Speed is clamped to 1..40 and halved, giving a 0.51..0.9 scale; for example speed 20
         // gives (10+25)*2/100 = 0.7.
-        var distance = Mathf.Clamp(Mathf.Abs(Rigidbody2D.velocity.magnitude), 1, 40) / 2;
-        var modifier = distance + 25;
+        var halfSpeed = Mathf.Clamp(Mathf.Abs(Rigidbody2D.velocity.magnitude), 1, 40) / 2;
+        var modifier = halfSpeed + 25;
         modifier = modifier * 2;
         modifier = modifier / 100;
-        var now = targetPoint * this.ForceMultiplicator * modifier;
-        var angle = Vector3.Angle(now, Rigidbody2D.velocity);
+        var force = targetPoint * this.ForceMultiplicator * modifier;
+        var angle = Vector3.Angle(force, Rigidbody2D.velocity);
         // Steering more than 115 degrees against travel above about 9 units/s (sqrMagnitude 80)
         // brakes by a quarter of velocity instead of pushing.
         if (angle > completeBreakAngle && Rigidbody2D.velocity.sqrMagnitude > 80)
@@ -65,7 +65,7 @@ public class Boost : ActionBase
             var currentBreakAngleValue = Mathf.Clamp(angle - startingBreakAngle, 0f, 1f);
             var breakAngleMultiplier = currentBreakAngleValue / breakAngleDelta;
             Rigidbody2D.AddForce((-1 * partialBreakForceMultiplier * breakAngleMultiplier * Rigidbody2D.velocity) * Time.fixedDeltaTime * 45, ForceMode2D.Impulse);
-            Rigidbody2D.AddForce(now * Time.fixedDeltaTime * 45, ForceMode2D.Impulse);
+            Rigidbody2D.AddForce(force * Time.fixedDeltaTime * 45, ForceMode2D.Impulse);
         }
     }
 
@@ -81,8 +81,8 @@ public class Boost : ActionBase
         {
             // Between 3 and 18 units/s a light drag fades out linearly: at 9 units/s it is half of
             // 4%.
-            float de = 1f - Mathf.Clamp(Rigidbody2D.velocity.magnitude / 18, 0f, 1f);
-            Rigidbody2D.AddForce(Rigidbody2D.velocity * (-0.04f) * de, ForceMode2D.Impulse);
+            float dragFade = 1f - Mathf.Clamp(Rigidbody2D.velocity.magnitude / 18, 0f, 1f);
+            Rigidbody2D.AddForce(Rigidbody2D.velocity * (-0.04f) * dragFade, ForceMode2D.Impulse);
         }
         
         if (!IsInArrowAcceleration)

@@ -73,15 +73,15 @@ public class ChangeLifeTimeColorsOfParticles : ActionBase
         var index = 0;
         // Each entry needs a matching colour at the same index in the palette; if there are more
         // gradients than palette colours, the index lookup throws.
-        foreach (var pair in LifetimeColors)
+        foreach (var lifetimeColor in LifetimeColors)
         {
-            pair.gradient.colorKeys = new[]{new GradientColorKey(palette.colorset[0].color[index].Color,0),new GradientColorKey(palette.colorset[0].color[index].Color,1)};
+            lifetimeColor.gradient.colorKeys = new[]{new GradientColorKey(palette.colorset[0].color[index].Color,0),new GradientColorKey(palette.colorset[0].color[index].Color,1)};
             index++;
         }
         index = 0;
-        foreach (var keyValuePair in ObstacleLifetimeColors)
+        foreach (var lifetimeColor in ObstacleLifetimeColors)
         {
-            keyValuePair.gradient.colorKeys = new[] { new GradientColorKey(palette.colorset[1].color[index].Color, 0), new GradientColorKey(palette.colorset[1].color[index].Color, 1) };
+            lifetimeColor.gradient.colorKeys = new[] { new GradientColorKey(palette.colorset[1].color[index].Color, 0), new GradientColorKey(palette.colorset[1].color[index].Color, 1) };
             index++;
         }
 
@@ -90,8 +90,8 @@ public class ChangeLifeTimeColorsOfParticles : ActionBase
 
         // Systems skip this when they are in ExcludedParticles or carry the tag DoNotChangeColor,
         // matched without regard to case.
-        var playgrouns = GameObject.FindObjectsOfType<PlaygroundParticlesC>().Where(x => !ExcludedParticles.Contains(x) && !string.Equals(x.tag,"DoNotChangeColor",System.StringComparison.OrdinalIgnoreCase));
-        foreach (var playgroundParticlesC in playgrouns)
+        var playgrounds = GameObject.FindObjectsOfType<PlaygroundParticlesC>().Where(x => !ExcludedParticles.Contains(x) && !string.Equals(x.tag,"DoNotChangeColor",System.StringComparison.OrdinalIgnoreCase));
+        foreach (var playgroundParticlesC in playgrounds)
         {
             // Every matching system gets the same list instance, so a later edit to one entry
             // shows up on all of them.

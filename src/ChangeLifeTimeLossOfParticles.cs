@@ -11,8 +11,8 @@ public class ChangeLifeTimeLossOfParticles : ActionBase
     /// </summary>
     protected override bool Execute()
     {
-        var playgrouns = GameObject.FindObjectsOfType<PlaygroundParticlesC>();
-        foreach (var playgroundParticlesC in playgrouns)
+        var playgrounds = GameObject.FindObjectsOfType<PlaygroundParticlesC>();
+        foreach (var playgroundParticlesC in playgrounds)
         {
             playgroundParticlesC.lifetimeLoss = 0;
         }

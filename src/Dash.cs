@@ -164,8 +164,8 @@ public class Dash : ActionBase
         if(DirectionGameObject != null)
         {
             // Dashes opposite to the direction object's up axis.
-            var r = DirectionGameObject.transform.up * -1;
-            return this.DashToDirection(new Vector2(r.x, r.y));
+            var direction = DirectionGameObject.transform.up * -1;
+            return this.DashToDirection(new Vector2(direction.x, direction.y));
         }
         return this.DashToDirection(new Vector2(Axis.XAxis, Axis.YAxis));
     }

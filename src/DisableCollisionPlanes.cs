@@ -38,8 +38,8 @@ public class DisableCollisionPlanes : ActionBase
         }
         else
         {
-            var particlses = GameObject.FindObjectsOfType<PlaygroundParticlesC>();
-            foreach (var particle in particlses)
+            var allParticles = GameObject.FindObjectsOfType<PlaygroundParticlesC>();
+            foreach (var particle in allParticles)
             {
                 for (var index = 0; index < particle.colliders.Count; index++)
                 {

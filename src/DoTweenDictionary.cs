@@ -18,8 +18,8 @@ public class DOTweenDictionary : MonoBehaviour
     public void DORestart(string itemName)
     {
         DoTweenDictionaryItem item;
-        // GetItem returns true when no usable item is found, so true means skip.
-        if (GetItem(itemName, out item))
+        // IsItemMissing returns true when no usable item is found, so true means skip.
+        if (IsItemMissing(itemName, out item))
         {
             return;
         }
@@ -35,7 +35,7 @@ public class DOTweenDictionary : MonoBehaviour
         }
     }
 
-    private bool GetItem(string itemName, out DoTweenDictionaryItem item)
+    private bool IsItemMissing(string itemName, out DoTweenDictionaryItem item)
     {
         if (Items == null)
         {

@@ -43,9 +43,9 @@ public class ExecuteActionsOfType : ActionBase
         // GetType with a plain full name resolves only types in the calling assembly or mscorlib,
         // and returns null otherwise.
         var type = System.Type.GetType(TypeName);
-        foreach (ActionBase o in FindObjectsOfType(type))
+        foreach (ActionBase action in FindObjectsOfType(type))
         {
-            o.ExecuteAction();
+            action.ExecuteAction();
         }
         return true;
     }
@@ -53,9 +53,9 @@ public class ExecuteActionsOfType : ActionBase
     protected override bool Stop()
     {
         var type = System.Type.GetType(TypeName);
-        foreach (ActionBase o in FindObjectsOfType(type))
+        foreach (ActionBase action in FindObjectsOfType(type))
         {
-            o.StopAction();
+            action.StopAction();
         }
         return true;
     }

@@ -41,30 +41,30 @@ public class LerpParticleColors : ActionBase
         this.invertLerping = false;
         foreach (var color in this.ParticleSystem.lifetimeColors)
         {
-            var v = new PlaygroundGradientC();
-            var c = new PlaygroundGradientC();
+            var startingGradient = new PlaygroundGradientC();
+            var currentGradient = new PlaygroundGradientC();
             var startColors = new List<GradientColorKey>();
             var startAlpha = new List<GradientAlphaKey>();
-            var cColors = new List<GradientColorKey>();
-            var cAlpha = new List<GradientAlphaKey>();
+            var currentColorKeys = new List<GradientColorKey>();
+            var currentAlphaKeys = new List<GradientAlphaKey>();
             // Colour keys and alpha keys are copied each in their own loop, as their counts may
             // differ.
             for (int i = 0; i < color.gradient.colorKeys.Count(); i++)
             {
                 startColors.Add(new GradientColorKey(new Color(color.gradient.colorKeys[i].color.r, color.gradient.colorKeys[i].color.g, color.gradient.colorKeys[i].color.b, color.gradient.colorKeys[i].color.a), color.gradient.colorKeys[i].time));
-                cColors.Add(new GradientColorKey(new Color(color.gradient.colorKeys[i].color.r, color.gradient.colorKeys[i].color.g, color.gradient.colorKeys[i].color.b, color.gradient.colorKeys[i].color.a), color.gradient.colorKeys[i].time));
+                currentColorKeys.Add(new GradientColorKey(new Color(color.gradient.colorKeys[i].color.r, color.gradient.colorKeys[i].color.g, color.gradient.colorKeys[i].color.b, color.gradient.colorKeys[i].color.a), color.gradient.colorKeys[i].time));
             }
             for (int i = 0; i < color.gradient.alphaKeys.Count(); i++)
             {
                 startAlpha.Add(new GradientAlphaKey(color.gradient.alphaKeys[i].alpha, color.gradient.alphaKeys[i].time));
-                cAlpha.Add(new GradientAlphaKey(color.gradient.alphaKeys[i].alpha, color.gradient.alphaKeys[i].time));
+                currentAlphaKeys.Add(new GradientAlphaKey(color.gradient.alphaKeys[i].alpha, color.gradient.alphaKeys[i].time));
             }
             // startingColors stay unchanged as the lerp source, while currentColors are rewritten
             // each step.
-            v.gradient.SetKeys(startColors.ToArray(), startAlpha.ToArray());
-            c.gradient.SetKeys(cColors.ToArray(), cAlpha.ToArray());
-            this.startingColors.Add(v);
-            this.currentColors.Add(c);
+            startingGradient.gradient.SetKeys(startColors.ToArray(), startAlpha.ToArray());
+            currentGradient.gradient.SetKeys(currentColorKeys.ToArray(), currentAlphaKeys.ToArray());
+            this.startingColors.Add(startingGradient);
+            this.currentColors.Add(currentGradient);
         }
     }
 

@@ -28,12 +28,12 @@ public class MoveTowards : ActionBase
     /// </summary>
     protected override bool Execute()
     {
-        var vectorToTarget = this.gameObjectToMoveTo.transform.position;
+        var aimPoint = this.gameObjectToMoveTo.transform.position;
         if (Distance > 0.001f)
         {
             // The aim point is pulled back toward this object by Distance: a target 10 units away
             // with Distance 3 aims 7 units out.
-            vectorToTarget -= (vectorToTarget - this.transform.position).normalized * Distance;
+            aimPoint -= (aimPoint - this.transform.position).normalized * Distance;
         }
         var distance = this.gameObjectToMoveTo.transform.position.x - this.Rigidbody2D.transform.position.x;
         // When closer than MinimumDistance on an axis, the aim point is pushed back on that axis:
@@ -42,11 +42,11 @@ public class MoveTowards : ActionBase
         {
             if (distance > 0)
             {
-                vectorToTarget.x -= (MinimumDistance - distance) * this.MinimumDistanceMultiplicator;
+                aimPoint.x -= (MinimumDistance - distance) * this.MinimumDistanceMultiplicator;
             }
             else
             {
-                vectorToTarget.x -= ((-this.MinimumDistance) - distance) * this.MinimumDistanceMultiplicator;
+                aimPoint.x -= ((-this.MinimumDistance) - distance) * this.MinimumDistanceMultiplicator;
             }
         }
 
@@ -55,25 +55,25 @@ public class MoveTowards : ActionBase
         {
             if (distanceY > 0)
             {
-                vectorToTarget.y -= (MinimumDistance - distanceY) * this.MinimumDistanceMultiplicator;
+                aimPoint.y -= (MinimumDistance - distanceY) * this.MinimumDistanceMultiplicator;
             }
             else
             {
-                vectorToTarget.y -= ((-this.MinimumDistance) - distanceY) * this.MinimumDistanceMultiplicator;
+                aimPoint.y -= ((-this.MinimumDistance) - distanceY) * this.MinimumDistanceMultiplicator;
             }
         }
 
         // Within one unit of the aim point nothing moves.
-        if ((vectorToTarget - this.transform.position).magnitude < 1)
+        if ((aimPoint - this.transform.position).magnitude < 1)
         {
-            if  ((vectorToTarget - this.transform.position).magnitude > -1)
+            if  ((aimPoint - this.transform.position).magnitude > -1)
             {
                 return true;
             }
         }
         // The step length is fixed per call, not scaled by frame time.
-        vectorToTarget = this.transform.position + (vectorToTarget - this.transform.position).normalized * MovementSpeed;
-        this.Rigidbody2D.MovePosition(vectorToTarget);
+        aimPoint = this.transform.position + (aimPoint - this.transform.position).normalized * MovementSpeed;
+        this.Rigidbody2D.MovePosition(aimPoint);
         return true;
     }
 }

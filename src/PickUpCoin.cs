@@ -7,13 +7,13 @@ public class PickUpCoin : ActionBase
     {
         // Counts the coin on the first CoinPickUps found, and fails with an error when the scene
         // has none.
-        var coinpickUp = UnityEngine.Object.FindObjectOfType<CoinPickUps>();
-        if (coinpickUp == null)
+        var coinPickUps = UnityEngine.Object.FindObjectOfType<CoinPickUps>();
+        if (coinPickUps == null)
         {
             Debug.LogError("Scene doesnt have coinPickUps, they are needed");
             return false;
         }
-        coinpickUp.PickedUpCoins++;
+        coinPickUps.PickedUpCoins++;
         return true;
     }
 }

@@ -23,33 +23,33 @@ public class RandomizeTweens : ActionBase
 	{
         var animators = GameObjectToSearchAnimations.GetComponentsInChildren<DOTweenAnimation>();
 
-        foreach(DOTweenAnimation a in animators)
+        foreach(DOTweenAnimation animation in animators)
         {
             var delay = UnityEngine.Random.Range(DelayMin, DelayMax);
-            a.delay = delay;
+            animation.delay = delay;
 
-            if(a.animationType == DG.Tweening.Core.DOTweenAnimationType.LocalRotate || a.animationType == DG.Tweening.Core.DOTweenAnimationType.Rotate)
+            if(animation.animationType == DG.Tweening.Core.DOTweenAnimationType.LocalRotate || animation.animationType == DG.Tweening.Core.DOTweenAnimationType.Rotate)
             {
                 var randomRotationVector3 = Vector3.Lerp(MinimumRotationVector3, MaximumRotationVector3, UnityEngine.Random.Range(0, 1.0f));
-                a.endValueV3 = randomRotationVector3;
+                animation.endValueV3 = randomRotationVector3;
             }
 
-            if (a.animationType == DG.Tweening.Core.DOTweenAnimationType.Move || a.animationType == DG.Tweening.Core.DOTweenAnimationType.LocalMove)
+            if (animation.animationType == DG.Tweening.Core.DOTweenAnimationType.Move || animation.animationType == DG.Tweening.Core.DOTweenAnimationType.LocalMove)
             {
                 var randomMoveVector3 = Vector3.Lerp(MinimumMoveVector3, MaximumMoveVector3, UnityEngine.Random.Range(0, 1.0f));
-                a.endValueV3 = randomMoveVector3;
+                animation.endValueV3 = randomMoveVector3;
             }
 
-            a.tween.Rewind(true);
-            a.tween.Kill(false);
+            animation.tween.Rewind(true);
+            animation.tween.Kill(false);
 
-            if(a.isValid)
+            if(animation.isValid)
             {
-                a.CreateTween();
-                a.tween.Play();
+                animation.CreateTween();
+                animation.tween.Play();
             }
             
-            a.DORestart(true);
+            animation.DORestart(true);
         }
 
 		return true;

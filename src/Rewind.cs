@@ -25,10 +25,10 @@ public class Rewind : ActionBase
     #region Methods
     public void RealRestartById(string id)
     {
-        StartCoroutine(Test(id));
+        StartCoroutine(RealRestartRoutine(id));
     }
 
-    public IEnumerator Test(string id)
+    public IEnumerator RealRestartRoutine(string id)
     {
         DOTweenAnimation reboundTween = TweenParent.GetComponents<DOTweenAnimation>().FirstOrDefault(x => string.Equals(x.id, id, StringComparison.Ordinal));
 

@@ -11,12 +11,12 @@ public class SetGlobalManipulatorTransforms : ActionBase
     {
         // FindGameObjectWithTag returns null when no object has the tag, and the GetComponent call
         // then throws before the null check runs.
-        var manipulator = GameObject.FindGameObjectWithTag("PlaygroundManager").GetComponent<PlaygroundC>();
-        if (manipulator != null)
+        var playgroundManager = GameObject.FindGameObjectWithTag("PlaygroundManager").GetComponent<PlaygroundC>();
+        if (playgroundManager != null)
         {
-            foreach (var gridManipulator in manipulator.manipulators)
+            foreach (var manipulator in playgroundManager.manipulators)
             {
-                gridManipulator.SetTransform(this.Transform);
+                manipulator.SetTransform(this.Transform);
             }
         }
 

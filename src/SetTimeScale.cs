@@ -11,17 +11,17 @@ public class SetTimeScale : ActionBase
 
     public float TimeScale;
     public float StartingTimeScale = -1;
-    private float startFixedDeltaTime;
+    private float timeScaleToRestore;
     public bool AlternateStartStop;
     public bool UseGlobalStartingTime;
     public GlobalTimes GlobalTimeToSet;
 
     private bool doNormalExecute = true;
 
-    public float StartFixedDeltaTime
+    public float TimeScaleToRestore
     {
-        get { return this.startFixedDeltaTime; }
-        set { this.startFixedDeltaTime = value; }
+        get { return this.timeScaleToRestore; }
+        set { this.timeScaleToRestore = value; }
     }
 
     public void Awake()
@@ -29,11 +29,11 @@ public class SetTimeScale : ActionBase
         // Any StartingTimeScale above -1 is used as given; otherwise the scale at Awake is stored.
         if (StartingTimeScale > -1)
         {
-            this.StartFixedDeltaTime = this.StartingTimeScale;
+            this.TimeScaleToRestore = this.StartingTimeScale;
         }
         else
         {
-            this.StartFixedDeltaTime = Time.timeScale;
+            this.TimeScaleToRestore = Time.timeScale;
         }
     }
 
@@ -45,7 +45,7 @@ public class SetTimeScale : ActionBase
         }
         else
         {
-            Time.timeScale = this.StartFixedDeltaTime;
+            Time.timeScale = this.TimeScaleToRestore;
         }
 
         // After a Stop, the next Execute applies the scale again.

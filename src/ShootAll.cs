@@ -24,28 +24,28 @@ public class ShootAll : ActionBase
     public bool BothSides;
     public float Delay = -1;
     List<BulletPooler> bulletPoolers = new List<BulletPooler>();
-    private List<BulletPooler> currentbulletPoolers = new List<BulletPooler>();
-    private int itterations;
+    private List<BulletPooler> currentBulletPoolers = new List<BulletPooler>();
+    private int iterations;
     private bool running;
     public List<ShootAllPatternChanger> Patterns;
-    private int exeuctionCount;
+    private int executionCount;
     private ShootAllPatternChanger currentPattern;
     public void Start()
     {
         // Start runs Execute once, so the counter starts at -1 to make that first run count 0.
-        this.exeuctionCount = -1;
+        this.executionCount = -1;
         // Sorted ascending so LastOrDefault picks the latest pattern reached.
         this.Patterns =  this.Patterns.OrderBy(x => x.OnExecutionCount).ToList();
-        this.itterations = 0;
+        this.iterations = 0;
         this.Execute();
     }
 
     protected override bool Execute()
     {
-        this.exeuctionCount++;
+        this.executionCount++;
         // With no matching pattern newPattern is null, and if that differs from the current one,
         // reading its fields throws.
-        var newPattern = this.Patterns.LastOrDefault(x => x.OnExecutionCount <= this.exeuctionCount);
+        var newPattern = this.Patterns.LastOrDefault(x => x.OnExecutionCount <= this.executionCount);
         if (newPattern != this.currentPattern)
         {
             CancelInvoke("ShootNext");
@@ -65,10 +65,10 @@ public class ShootAll : ActionBase
         }
         else if (!this.running)
         {
-            this.itterations = 0;
+            this.iterations = 0;
             // A fresh run reloads the child poolers, so poolers added later are included.
             this.bulletPoolers = this.gameObject.GetComponentsInChildren<BulletPooler>().ToList();
-            this.currentbulletPoolers = this.bulletPoolers.ToList();
+            this.currentBulletPoolers = this.bulletPoolers.ToList();
             this.CancelInvoke("ShootNext");
             this.InvokeRepeating("ShootNext", 0, this.Delay);
             this.running = true;
@@ -78,7 +78,7 @@ public class ShootAll : ActionBase
             // A trigger during a run restarts the timer and queues one more full pass.
             this.CancelInvoke("ShootNext");
             this.InvokeRepeating("ShootNext", 0, this.Delay);
-            this.itterations++;
+            this.iterations++;
         }
 
         return true;
@@ -86,14 +86,14 @@ public class ShootAll : ActionBase
 
     public void ShootNext()
     {
-        if (!this.currentbulletPoolers.Any())
+        if (!this.currentBulletPoolers.Any())
         {
             // Repeating refills forever; otherwise each queued pass refills once and is counted
             // down.
-            if (this.Repeating || this.itterations > 0)
+            if (this.Repeating || this.iterations > 0)
             {
-                this.itterations = Math.Max(0, this.itterations - 1);
-                this.currentbulletPoolers = this.bulletPoolers.ToList();
+                this.iterations = Math.Max(0, this.iterations - 1);
+                this.currentBulletPoolers = this.bulletPoolers.ToList();
             }
             else
             {
@@ -103,23 +103,23 @@ public class ShootAll : ActionBase
             }
 
         }
-        this.currentbulletPoolers[0].ExecuteAction();
-        this.currentbulletPoolers.RemoveAt(0);
+        this.currentBulletPoolers[0].ExecuteAction();
+        this.currentBulletPoolers.RemoveAt(0);
 
-        if (this.currentbulletPoolers.Any() && this.BothSides)
+        if (this.currentBulletPoolers.Any() && this.BothSides)
         {
             // With both sides on, a second pooler past the middle of the rest fires too: with 5
             // left it is index 3, and with 1 left it is clamped to index 0.
-            var index = (this.currentbulletPoolers.Count / 2) + 1;
+            var index = (this.currentBulletPoolers.Count / 2) + 1;
 
-            if (index >= this.currentbulletPoolers.Count)
+            if (index >= this.currentBulletPoolers.Count)
             {
-                index = this.currentbulletPoolers.Count - 1;
+                index = this.currentBulletPoolers.Count - 1;
             }
 
-            var secondMissingPrefab = this.currentbulletPoolers[index];
-            secondMissingPrefab.ExecuteAction();
-            this.currentbulletPoolers.Remove(secondMissingPrefab);
+            var secondBulletPooler = this.currentBulletPoolers[index];
+            secondBulletPooler.ExecuteAction();
+            this.currentBulletPoolers.Remove(secondBulletPooler);
         }
     }
 }
