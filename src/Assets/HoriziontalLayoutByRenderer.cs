@@ -45,7 +45,7 @@ namespace Assets
 
                     // Renderer bounds are centred, so half the width moves the left edge to
                     // currentX.
-                    currentTransform.transform.position = new Vector3(currentX + bounds.size.x / 2, currentTransform.position.y, currentTransform.position.z);
+                    currentTransform.position = new Vector3(currentX + bounds.size.x / 2, currentTransform.position.y, currentTransform.position.z);
                
                     currentX += bounds.size.x + this.XSpacing;
                 }

@@ -2,9 +2,9 @@ namespace DG.Tweening
 {
     public static class DOTweenAnimationExtensions
     {
-        public static bool IsSameOrSubclassOf<T>(this UnityEngine.Component t)
+        public static bool IsSameOrSubclassOf<T>(this UnityEngine.Component component)
         {
-            return (object)t is T;
+            return component is T;
         }
     }
 }

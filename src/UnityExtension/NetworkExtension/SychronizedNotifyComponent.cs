@@ -120,7 +120,7 @@ namespace UnityExtension.NetworkExtension
                         Quaternion serializeBuffer = (Quaternion)originalValue;
                         stream.Serialize(ref serializeBuffer);
                     }
-                    else if (propertyInfo.PropertyType == typeof(short) || propertyInfo.PropertyType == typeof(short))
+                    else if (propertyInfo.PropertyType == typeof(short))
                     {
                         short serializeBuffer = (short)originalValue;
                         stream.Serialize(ref serializeBuffer);
@@ -158,7 +158,7 @@ namespace UnityExtension.NetworkExtension
                         stream.Serialize(ref serializeBuffer);
                         this.propertyInfoSetter[propertyInfo](serializeBuffer);
                     }
-                    else if (propertyInfo.PropertyType == typeof(int) || propertyInfo.PropertyType == typeof(int))
+                    else if (propertyInfo.PropertyType == typeof(int))
                     {
                         IntSetter(stream, propertyInfo);
                     }
@@ -180,7 +180,7 @@ namespace UnityExtension.NetworkExtension
                         stream.Serialize(ref serializeBuffer);
                         this.propertyInfoSetter[propertyInfo](serializeBuffer);
                     }
-                    else if (propertyInfo.PropertyType == typeof(short) || propertyInfo.PropertyType == typeof(short))
+                    else if (propertyInfo.PropertyType == typeof(short))
                     {
                         short serializeBuffer = default(short);
                         stream.Serialize(ref serializeBuffer);
