@@ -33,65 +33,65 @@ namespace Assets.Actions
 
             for (int i = 0; i < AmountOfPrefabs; i++)
             {
-                GameObject obj = (GameObject)Instantiate(Resources.Load(PrefabPath));
+                GameObject bullet = (GameObject)Instantiate(Resources.Load(PrefabPath));
 
-                foreach (var bulletPooler in obj.GetComponentsInChildren<BulletPooler>())
+                foreach (var bulletPooler in bullet.GetComponentsInChildren<BulletPooler>())
                 {
                     bulletPooler.Start();
                 }
 
-                obj.SetActive(false);
+                bullet.SetActive(false);
 
                 if (!Mathf.Approximately(BulletLifetime, -1))
                 {
-                    obj.transform.Find("OnActivate").GetComponent<InvokeActionsBase>().InSeconds = BulletLifetime;
+                    bullet.transform.Find("OnActivate").GetComponent<InvokeActionsBase>().InSeconds = BulletLifetime;
                 }
 
                 if (!Mathf.Approximately(ForceMultiplier, -1))
                 {
-                    obj.GetComponentInChildren<AddForce>(true).Force *= ForceMultiplier;
+                    bullet.GetComponentInChildren<AddForce>(true).Force *= ForceMultiplier;
                 }
 
-                PooledObjects.Add(obj);
+                PooledObjects.Add(bullet);
             }
         }
 
         protected override bool Execute()
         {
             // Reuses an inactive bullet; when all are active the pool grows by one, without limit.
-            GameObject obj = PooledObjects.FirstOrDefault(x => !x.activeInHierarchy);
+            GameObject bullet = PooledObjects.FirstOrDefault(x => !x.activeInHierarchy);
 
-            if (obj == null)
+            if (bullet == null)
             {
-                GameObject newObj = (GameObject)Instantiate(Resources.Load(PrefabPath));
+                GameObject newBullet = (GameObject)Instantiate(Resources.Load(PrefabPath));
 
-                newObj.SetActive(false);
+                newBullet.SetActive(false);
 
                 if (!Mathf.Approximately(BulletLifetime, -1))
                 {
-                    newObj.transform.Find("OnActivate").GetComponent<InvokeActionsBase>().InSeconds = BulletLifetime;
+                    newBullet.transform.Find("OnActivate").GetComponent<InvokeActionsBase>().InSeconds = BulletLifetime;
                 }
 
                 if (!Mathf.Approximately(ForceMultiplier, -1))
                 {
-                    newObj.GetComponentInChildren<AddForce>(true).Force *= ForceMultiplier;
+                    newBullet.GetComponentInChildren<AddForce>(true).Force *= ForceMultiplier;
                 }
 
-                PooledObjects.Add(newObj);
-                obj = newObj;
+                PooledObjects.Add(newBullet);
+                bullet = newBullet;
             }
 
             if (SetPosition)
-                obj.transform.position = transform.position;
+                bullet.transform.position = transform.position;
 
             if (SetRotation)
-                obj.transform.rotation = transform.rotation;
+                bullet.transform.rotation = transform.rotation;
 
             if (OverwriteScale)
-                obj.transform.localScale = Scale;
+                bullet.transform.localScale = Scale;
 
             // Placed before activation so the bullet's activation logic sees its new position.
-            obj.SetActive(true);
+            bullet.SetActive(true);
 
             if (Sound != null)
                 Sound.ExecuteAction();

@@ -26,9 +26,9 @@ namespace Assets.Actions
                 // The starting scales are captured afresh each run, so every step lerps from the
                 // same base.
                 this.particleScaleRelation.Clear();
-                foreach (var partilce in this.Particles)
+                foreach (var particle in this.Particles)
                 {
-                    this.particleScaleRelation.Add(partilce, partilce.scale);
+                    this.particleScaleRelation.Add(particle, particle.scale);
                 }
                 // Time 1 with 10 steps gives one step every 0.1 seconds.
                 this.InvokeRepeating("LerpScale", 0, this.Time / this.Steps);

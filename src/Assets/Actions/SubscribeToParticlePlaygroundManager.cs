@@ -10,9 +10,9 @@ namespace Assets.Actions
         /// </summary>
         protected override bool Execute()
         {
-            var pg = this.GetComponentsInChildren<ParticlePlayground.PlaygroundParticlesC>();
+            var playgrounds = this.GetComponentsInChildren<ParticlePlayground.PlaygroundParticlesC>();
 
-            foreach (var playground in pg)
+            foreach (var playground in playgrounds)
             {
                 PlaygroundParticleCollisionManager.Instance.AddPlayground(playground);
             }

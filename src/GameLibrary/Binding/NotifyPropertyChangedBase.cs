@@ -12,7 +12,7 @@ namespace GameLibrary.Binding
         /// <summary>
         /// Raises PropertyChanged for the named property.
         /// </summary>
-        protected void NotifyPorpertyChanged(string propertyName)
+        protected void NotifyPropertyChanged(string propertyName)
         {
             var handler = PropertyChanged;
             if (handler != null)

@@ -31,7 +31,7 @@ namespace UnityExtension.Localization
             set
             {
                 this.mLanguageCode = value;
-                this.NotifyPorpertyChanged("LanguageCode");
+                this.NotifyPropertyChanged("LanguageCode");
 
                 for (int i = 0; i < this.translations.Count; i++)
                 {

@@ -12,42 +12,42 @@ namespace UnityExtension.UI.TextureExtension
         {
             // Works on an instantiated copy so SetPixel and Apply do not alter the source asset;
             // the copy must be readable for GetPixel and SetPixel.
-            var texturen = Object.Instantiate(texture2d);
-            var shapeInformation = GetNonTransparentPixelShape(minimumAlpha, texturen);
+            var previewTexture = Object.Instantiate(texture2d);
+            var shapeInformation = GetNonTransparentPixelShape(minimumAlpha, previewTexture);
             foreach (var shapeInformationRow in shapeInformation.ShapeInformationRows)
             {
                 foreach (var pixelInformation in shapeInformationRow.PixelInformations)
                 {
                     if (pixelInformation.Visibile)
                     {
-                        texturen.SetPixel((int)pixelInformation.Vector2.x, (int)pixelInformation.Vector2.y, colorOfMarking);
+                        previewTexture.SetPixel((int)pixelInformation.Vector2.x, (int)pixelInformation.Vector2.y, colorOfMarking);
                     }
                 }
             }
 
             // Apply uploads all SetPixel changes at once; without it the preview shows the
             // unmarked pixels.
-            texturen.Apply();
-            return new TextureResult { ShapeInformation = shapeInformation, PreviewTexture = texturen };
+            previewTexture.Apply();
+            return new TextureResult { ShapeInformation = shapeInformation, PreviewTexture = previewTexture };
         }
 
         public static TextureResult DrawOutline(int thickness, float minimumAlpha, Color borderColor, Texture2D texture2d)
         {
-            var texturen = Object.Instantiate(texture2d);
-            var shapeInformation = GetOutlineShapeInformation(thickness, minimumAlpha, texturen);
+            var previewTexture = Object.Instantiate(texture2d);
+            var shapeInformation = GetOutlineShapeInformation(thickness, minimumAlpha, previewTexture);
             foreach (var shapeInformationRow in shapeInformation.ShapeInformationRows)
             {
                 foreach (var pixelInformation in shapeInformationRow.PixelInformations)
                 {
                     if (pixelInformation.Visibile)
                     {
-                        texturen.SetPixel((int)pixelInformation.Vector2.x, (int)pixelInformation.Vector2.y, borderColor);
+                        previewTexture.SetPixel((int)pixelInformation.Vector2.x, (int)pixelInformation.Vector2.y, borderColor);
                     }
                 }
             }
 
-            texturen.Apply();
-            return new TextureResult { ShapeInformation = shapeInformation, PreviewTexture = texturen };
+            previewTexture.Apply();
+            return new TextureResult { ShapeInformation = shapeInformation, PreviewTexture = previewTexture };
         }
 
         /// <summary>
