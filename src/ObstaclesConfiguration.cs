@@ -118,7 +118,7 @@ public class ObstaclesConfiguration : ActionBase
     {
         get
         {
-            return Resources.LoadAll("ObstacleInformationData").Cast<TextAsset>().Select(x => ClassSerializer.Deserialize<ObstacleInformationDataObject>(x.text));
+            return Resources.LoadAll(ObstacleInformation.PathToSavedXmlsFromResources).Cast<TextAsset>().Select(x => ClassSerializer.Deserialize<ObstacleInformationDataObject>(x.text));
         }
     }
 }
