@@ -258,7 +258,7 @@ public static class Mathf
 {
     public const float PI = 3.14159274f;
     public const float Deg2Rad = PI / 180f;
-    public const float Rad2Deg = 180f / PI;
+    public const float Rad2Deg = 1f / Deg2Rad;
     public static readonly float Epsilon = float.Epsilon;
 
     public static float Abs(float f) => Math.Abs(f);
